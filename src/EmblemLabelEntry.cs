@@ -1,0 +1,7 @@
+/// <summary>
+/// Same parsing as EmblemPartEntry; only the type differs.
+/// </summary>
+public class EmblemLabelEntry : EmblemPartEntry
+{
+    
+}

@@ -1,0 +1,11 @@
+public enum RewardType
+{
+    DAILY_REWARD,
+    DIALOG_REWARD,
+    GIFT_CODE,
+    START_UP_GIFT,
+    STARTER_PACK_REWARD,
+    PURCHASE,
+    EVENT_PRIZE,
+    GENERIC
+}

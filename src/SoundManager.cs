@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+public delegate void SoundManagerCallback();
+
+/// <summary>
+/// SndFX is 0, the default for an unset field.
+/// </summary>
+public enum SndType
+{
+    SndFX,
+    SndMusic
+}
