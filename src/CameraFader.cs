@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 
 //Used by the new Fx
-public delegate void fadeCompleted();
 
 /// <summary>
 /// Draws fadeOutTexture over the whole screen at the current alpha, where 1 is fully covered.

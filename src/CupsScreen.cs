@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LordUI;
 using LordLibrary.Audio;
 using TMPro;
 using Maingame;

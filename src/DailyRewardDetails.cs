@@ -1,7 +1,6 @@
 using Maingame;
 using UnityEngine;
 using UnityEngine.UI;
-using LordUI;
 
 /// <summary>
 /// Popup describing one daily reward; Show sets the static entry and day before activating, and

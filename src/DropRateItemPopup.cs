@@ -55,7 +55,7 @@ public class DropRateItemPopup : LordUIMsgBox
     public void OnClose()
     {
         // Closing always reports Yes; the popup has no choice to make.
-        Close(LordUIMsgBox.MsgBoxResult.Yes, false);
+        Close(MsgBoxResult.Yes, false);
     }
 
 }

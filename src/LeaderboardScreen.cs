@@ -219,7 +219,7 @@ public class LeaderboardScreen : LordUIScreen
         Debug.Log("OnGetLeaderboard: res = " + res + " - userInfoRes: " + userInfoRes);
 
         // Keeps the previous userInfo if the request failed or any part of the response is null.
-        if (res && userInfoRes != null && userInfoRes.status == Status.Ok && userInfoRes.userList != null && userInfoRes.userList.ulist != null)
+        if (res && userInfoRes != null && userInfoRes.status == UserInfoStatus.Ok && userInfoRes.userList != null && userInfoRes.userList.ulist != null)
         {
             userInfo = userInfoRes.userList.ulist.ToArray();
         }

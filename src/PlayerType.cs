@@ -8,5 +8,6 @@ public enum PlayerType
     Gk,
     Def,
     Mid,
-    Fwd
+    Fwd,
+    GOALKEEPER = Gk, GK = Gk
 }

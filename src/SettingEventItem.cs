@@ -1,4 +1,3 @@
-using LordUI;
 using System;
 using UnityEngine;
 using LordLibrary.Audio;

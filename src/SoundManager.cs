@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-public delegate void SoundManagerCallback();
 
 /// <summary>
 /// SndFX is 0, the default for an unset field.

@@ -326,7 +326,7 @@ public static class StartMatchInfo
         PlayerPropertiesEntry playerEntry = playerMasterList.GetEntryById(playerId);
         // A NORMAL shooter wears the user's uniform, built synchronously; any other type fetches
         // their own team uniform first.
-        if (playerEntry.collectableType == PlayerCollectableType.NORMAL)
+        if (playerEntry.collectableType == CollectableType.Normal)
         {
             team1Def = teamCatalog.GetUserTeamDataUniform();
             team1Def.players = new string[] { playerId };

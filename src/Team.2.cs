@@ -10,5 +10,7 @@ public delegate void TeamActionFinished();
 public enum TeamSide
 {
     Team1,
-    Team2
+    Team2,
+    Home = Team1, HOME = Team1, HomeTeam = Team1, Player1 = Team1, LEFT = Team1, BOTTOM = Team1,
+    Away = Team2, TOP = Team2
 }

@@ -18,6 +18,7 @@ public enum VersionPopupType
 public enum VersionsAction
 {
     Ok,
+    None = Ok,
     Warning,
     Disable,
     Lock

@@ -1,0 +1,4 @@
+public class AlbumCategoriesMasterList : MasterList<AlbumCategoriesMasterList, AlbumCategoriesEntry>
+{
+    public AlbumCategoriesMasterList() : base("albumCategories") { }
+}

@@ -1,0 +1,8 @@
+public enum BallFX
+{
+    FireBall,
+    Ice,
+    Electricty,
+    Plasma,
+    BlueFire
+}

@@ -1,0 +1,6 @@
+public enum BallTeamOwner
+{
+    Loose,
+    MyTeam,
+    Opponent
+}

@@ -1,0 +1,4 @@
+public class BallsMasterList : MasterList<BallsMasterList, BallEntry>
+{
+    public BallsMasterList() : base("balls") { }
+}

@@ -1,0 +1,7 @@
+public enum CatchRes
+{
+    Goal,
+    Miss,
+    Catch,
+    Bounce
+}

@@ -1,0 +1,4 @@
+public class CheatsEmblemEditor : LordUIScreen
+{
+    public static string GUIName = "CHEATS_EmblemEditor";
+}

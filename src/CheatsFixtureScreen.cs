@@ -1,0 +1,4 @@
+public class CheatsFixtureScreen : LordUIScreen
+{
+    public static string GUIName = "CHEATS_FixtureScreen";
+}

@@ -1,0 +1,4 @@
+public class CheatsSelectBallScreen : LordUIScreen
+{
+    public static string GUIName = "CHEATS_SelectBallScreen";
+}

@@ -1,0 +1,5 @@
+public enum ControlledBy
+{
+    Player,
+    USER_CONTROL = Player
+}

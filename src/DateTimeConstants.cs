@@ -1,0 +1,4 @@
+public static class DateTimeConstants
+{
+    public const int SECS_PER_DAY = 24 * 60 * 60;
+}

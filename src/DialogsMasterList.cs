@@ -1,0 +1,4 @@
+public class DialogsMasterList : MasterList<DialogsMasterList, DialogsEntry>
+{
+    public DialogsMasterList() : base("dialogs") { }
+}

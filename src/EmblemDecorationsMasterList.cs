@@ -1,0 +1,4 @@
+public class EmblemDecorationsMasterList : MasterList<EmblemDecorationsMasterList, EmblemDecorationEntry>
+{
+    public EmblemDecorationsMasterList() : base("emblemDecorations") { }
+}

@@ -1,0 +1,4 @@
+public class EmblemLabelsMasterList : MasterList<EmblemLabelsMasterList, EmblemLabelEntry>
+{
+    public EmblemLabelsMasterList() : base("emblemLabels") { }
+}

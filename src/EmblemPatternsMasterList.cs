@@ -1,0 +1,4 @@
+public class EmblemPatternsMasterList : MasterList<EmblemPatternsMasterList, EmblemPatternEntry>
+{
+    public EmblemPatternsMasterList() : base("emblemPatterns") { }
+}

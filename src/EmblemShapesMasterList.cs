@@ -1,0 +1,4 @@
+public class EmblemShapesMasterList : MasterList<EmblemShapesMasterList, EmblemShapeEntry>
+{
+    public EmblemShapesMasterList() : base("emblemShapes") { }
+}

@@ -1,0 +1,4 @@
+public class EmblemsMasterList : MasterList<EmblemsMasterList, EmblemEntry>
+{
+    public EmblemsMasterList() : base("emblems") { }
+}

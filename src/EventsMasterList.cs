@@ -1,0 +1,4 @@
+public class EventsMasterList : MasterList<EventsMasterList, EventsEntry>
+{
+    public EventsMasterList() : base("events") { }
+}

@@ -1,0 +1,8 @@
+public enum FallDownType
+{
+    Stumble,
+    FallDown,
+    FallDownHard,
+    DownBack,
+    DownForward
+}

@@ -1,0 +1,9 @@
+public enum FieldPosition
+{
+    LD,
+    MD,
+    RD,
+    LF,
+    MF,
+    RF
+}

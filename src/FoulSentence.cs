@@ -1,0 +1,5 @@
+public enum FoulSentence
+{
+    FoulNoCard,
+    FoulYellowCard
+}

@@ -1,0 +1,3 @@
+using System.Collections.Generic;
+
+public delegate void GetAllEmblemsRes(bool res, List<EmblemDataDefinition> emblemDataList);

@@ -1,0 +1,3 @@
+using System.Collections.Generic;
+
+public delegate void GetAllPlayersRes(bool res, List<PlayerAppearance> playerDataList);

@@ -1,0 +1,1 @@
+public delegate void GetEmblemDataRes(bool res, EmblemDataDefinition emblemData);

@@ -1,0 +1,1 @@
+public delegate void GetEmblemListRes(bool res, EmblemDefShortList emblemList);

@@ -1,0 +1,3 @@
+using System;
+
+public delegate void GetServerDateRes(bool res, DateTime serverDate);

@@ -1,0 +1,1 @@
+public delegate void GetStartupGiftRes(bool res, StartupGiftsResponse response);

@@ -1,0 +1,1 @@
+public delegate void GetTeamDataDlg(bool res, TeamData teamData);

@@ -1,0 +1,9 @@
+public enum GoalCol
+{
+    FarLeft,
+    Left,
+    Middle,
+    Right,
+    FarRight,
+    None
+}

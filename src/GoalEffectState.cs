@@ -1,0 +1,5 @@
+public enum GoalEffectState
+{
+    NotActive,
+    Active
+}

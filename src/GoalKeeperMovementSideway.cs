@@ -1,0 +1,6 @@
+public enum GoalKeeperMovementSideway
+{
+    Center,
+    Left,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum GoalRow
+{
+    Bottom,
+    Middle,
+    Top,
+    OverTop
+}

@@ -1,0 +1,5 @@
+public enum MatchControlledBy
+{
+    Player,
+    Replay
+}

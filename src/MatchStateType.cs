@@ -1,0 +1,16 @@
+public enum MatchStateType
+{
+    Unknown,
+    IntroScene,
+    PreKickOff,
+    KickOff,
+    Playing,
+    Goal,
+    Celebration,
+    Replay,
+    FreeKick,
+    Penalty,
+    KickToTargets,
+    Tutorial,
+    Pause
+}

@@ -1,0 +1,5 @@
+public enum MatchUIEffectState
+{
+    NotActive,
+    Active
+}

@@ -1,0 +1,5 @@
+public enum MiniGameType
+{
+    KickToTargets,
+    KickBalls
+}

@@ -1,0 +1,1 @@
+public delegate void OpenPackRes(bool res, BoosterPackContent packContent);

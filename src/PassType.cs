@@ -1,0 +1,6 @@
+public enum PassType
+{
+    Ground,
+    Air,
+    PassToKick
+}

@@ -1,0 +1,5 @@
+public enum PenaltyShootResult
+{
+    Goal,
+    Miss
+}

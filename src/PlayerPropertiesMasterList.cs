@@ -1,0 +1,4 @@
+public class PlayerPropertiesMasterList : MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>
+{
+    public PlayerPropertiesMasterList() : base("playerProperties") { }
+}

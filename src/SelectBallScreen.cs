@@ -1,0 +1,4 @@
+public class SelectBallScreen : LordUIScreen
+{
+    public static string GUIName = "SelectBallScreen";
+}

@@ -1,0 +1,4 @@
+public class ShopMasterList : MasterList<ShopMasterList, ShopEntry>
+{
+    public ShopMasterList() : base("shop") { }
+}

@@ -1,0 +1,4 @@
+public class SpecialActionsMasterList : MasterList<SpecialActionsMasterList, SpecialActionsEntry>
+{
+    public SpecialActionsMasterList() : base("specialActions") { }
+}

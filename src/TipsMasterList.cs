@@ -1,0 +1,4 @@
+public class TipsMasterList : MasterList<TipsMasterList, TipsEntry>
+{
+    public TipsMasterList() : base("tips") { }
+}

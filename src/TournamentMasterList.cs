@@ -1,0 +1,4 @@
+public class TournamentMasterList : MasterList<TournamentMasterList, TournamentEntry>
+{
+    public TournamentMasterList() : base("tournaments") { }
+}

@@ -1,0 +1,4 @@
+public class VersionsMasterList : MasterList<VersionsMasterList, VersionsEntry>
+{
+    public VersionsMasterList() : base("versions") { }
+}

@@ -1,0 +1,4 @@
+// Stands in for the Post Processing Stack; src/ only imports the namespace.
+namespace UnityEngine.PostProcessing
+{
+}
