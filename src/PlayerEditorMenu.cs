@@ -8,6 +8,11 @@ public class PlayerEditorMenu : MonoBehaviorSingleton<PlayerEditorMenu>
 {
     public static int CurrentPlayersVersion = 1;
 
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
     public void OnPlayerListClick()
     {
         MonoBehaviorSingleton<PlayerEditor>.Instance.OpenPlayerListPopup();

@@ -97,7 +97,7 @@ public class ShopConfirmPopup : LordUIScreen
 			buyButtonLayout.LoadFromLayout(weeklyOfferEntry.CurrencyType.ToString());
 			// A weekly DIALOG_REWARD is shown as a player card, with RewardId used as the player
 			// id.
-			if (weeklyOfferEntry.RewardType == RewardType.DIALOG_REWARD)
+			if (weeklyOfferEntry.RewardType == PrizeItemType.PLAYER)
 			{
 				InitWithPlayer(weeklyOfferEntry.RewardId, weeklyOfferEntry.Price);
 			}

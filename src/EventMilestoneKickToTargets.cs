@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class EventMilestoneKickToTargets : EventMilestoneBaseDataDefinition
+{
+    public string playerId;
+}
