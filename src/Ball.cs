@@ -382,18 +382,50 @@ public class Ball : MonoBehaviorSingleton<Ball>
             }
         }
 
-        // The net holds a ball that went in.
-        float halfL = Field.Instance.GetLength() / 2f;
-        if (Field.Instance.IsPositionInGoal(pos) || (Mathf.Abs(transform.position.z) > halfL && Mathf.Abs(pos.x) < Field.Instance.GetGoalWidth() / 2f && pos.y < Field.Instance.GetGoalHeight()))
+        // The net holds a ball that went in: the back, the sides and the roof stop it.
+        if (IsInGoalOrEntering(transform.position, pos))
         {
-            float back = halfL + NetDepth;
+            float halfGw = Field.Instance.GetGoalWidth() / 2f - radius;
+            float back = Field.Instance.GetLength() / 2f + NetDepth;
+            float roof = Field.Instance.GetGoalHeight() - radius;
             if (Mathf.Abs(pos.z) > back)
             {
                 pos.z = Mathf.Sign(pos.z) * back;
-                velocity = new Vector3(velocity.x * 0.2f, velocity.y, 0f);
+                velocity.z = 0f;
+            }
+            if (Mathf.Abs(pos.x) > halfGw)
+            {
+                pos.x = Mathf.Sign(pos.x) * halfGw;
+                velocity.x = 0f;
+            }
+            if (pos.y > roof)
+            {
+                pos.y = roof;
+                velocity.y = Mathf.Min(velocity.y, 0f);
             }
         }
         transform.position = pos;
+    }
+
+    /// <summary>
+    /// True when from is in a goal, or the step from-to crosses a goal line between the posts and
+    /// under the bar.
+    /// </summary>
+    private bool IsInGoalOrEntering(Vector3 from, Vector3 to)
+    {
+        Field field = Field.Instance;
+        if (field.IsPositionInGoal(from))
+        {
+            return true;
+        }
+        float halfL = field.GetLength() / 2f;
+        if (Mathf.Abs(from.z) > halfL || Mathf.Abs(to.z) <= halfL)
+        {
+            return false;
+        }
+        float t = (halfL - Mathf.Abs(from.z)) / (Mathf.Abs(to.z) - Mathf.Abs(from.z));
+        Vector3 cross = Vector3.Lerp(from, to, t);
+        return Mathf.Abs(cross.x) < field.GetGoalWidth() / 2f && cross.y < field.GetGoalHeight();
     }
 
     private void UpdateMagneticPass(float dt)

@@ -25,4 +25,12 @@ public class BitShiftStorage
         int word = id / 32;
         return word < bits.Count && (bits[word] & (1 << (id % 32))) != 0;
     }
+
+    /// <summary>
+    /// Empties the set.
+    /// </summary>
+    public void Reset()
+    {
+        bits.Clear();
+    }
 }

@@ -201,18 +201,20 @@ public class CheatsMainMenuScreen : MonoBehaviour
 
 		// show popup
 		switch (rewardEntry.rewardType) {
-			case RewardType.PLAYER:
+			case PrizeItemType.PLAYER:
 				PlayerPropertiesEntry p = MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.GetEntryById(rewardEntry.prizeId);
 				if (p != null) {
 					PlayerRewardPopup.Show(new PlayerDataProps(p.Id, p.appearanceId), RewardType.GENERIC);
 				}
 				break;
 
-			case RewardType.BRONZE_PACK:
-			case RewardType.SILVER_PACK:
-			case RewardType.GOLD_PACK:
-			case RewardType.HIGH_PACK:
-			case RewardType.BEST_PACK:
+			case PrizeItemType.BOOSTER_PACK_COMMON:
+			case PrizeItemType.BOOSTER_PACK_FREE:
+			case PrizeItemType.BOOSTER_PACK_BRONZE:
+			case PrizeItemType.BOOSTER_PACK_SILVER:
+			case PrizeItemType.BOOSTER_PACK_GOLD:
+			case PrizeItemType.BOOSTER_PACK_PLATINUM:
+			case PrizeItemType.BOOSTER_PACK_INITIAL:
 				LordUIManager.Instance.ActivateGUI(BoosterPackScreen.GUIName, null);
 				break;
 

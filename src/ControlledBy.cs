@@ -1,5 +1,8 @@
-public enum ControlledBy
+/// <summary>
+/// Names some callers give to TeamControlledBy.Human, the team the local user plays.
+/// </summary>
+public static class ControlledBy
 {
-    Player,
-    USER_CONTROL = Player
+    public const TeamControlledBy Player = TeamControlledBy.Human;
+    public const TeamControlledBy USER_CONTROL = TeamControlledBy.Human;
 }

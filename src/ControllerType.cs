@@ -1,4 +1,7 @@
-public enum ControllerType
+/// <summary>
+/// TeamControlledBy.Human under the name PlayerUI reads it.
+/// </summary>
+public static class ControllerType
 {
-    LOCAL
+    public const TeamControlledBy LOCAL = TeamControlledBy.Human;
 }

@@ -45,7 +45,6 @@ public class EditorScreen : LordUIScreen
 
     public void SelectInputField()
     {
-        teamNameInput.Select();
         teamNameInput.ActivateInputField();
     }
 

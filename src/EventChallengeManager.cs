@@ -211,7 +211,7 @@ public class EventChallengeManager : MonoBehaviorSingleton<EventChallengeManager
             case FFEventType.EvnKickToTargetsMilestonesChallenge:
                 StartMatchInfo.gameModeType = MatchModeType.KickToTargets;
                 MonoBehaviorSingleton<LordUIManager>.Instance.ExecuteTransition("hud", null, false, null);
-                MonoBehaviorSingleton<GameLogic>.Instance.ChangeState(GameLogicStates.MATCH);
+                MonoBehaviorSingleton<GameLogic>.Instance.ChangeState(GameLogic.GameLogicStates.MATCH);
                 MonoBehaviorSingleton<SceneLoader>.Instance.ToMatchScene(0);
                 break;
         }

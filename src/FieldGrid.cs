@@ -74,7 +74,7 @@ public class FieldGrid : MonoBehaviorSingleton<FieldGrid> {
     /// </summary>
     public void UpdatePosition(PlayerLogic player) {
         // Guards against calls made before Awake has built the maps.
-        if (playerPos == null) return;
+        if (this.playerPos == null) return;
         int newPosX, newPosY;
         Vector3 playerPos = player.Position;
         

@@ -29,6 +29,7 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
 
     public GameLogicStates CurrentState { get { return currentState; } }
 
+    public enum GameLogicStates { START, UPDATING_PLAYER_SHIRT_PORTRAITS, FIRST_LOADING, LOADING, MANAGER, MATCH, RELOADINGSCENE }
     private enum OnGuiState
     {
         None,

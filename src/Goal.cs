@@ -10,6 +10,11 @@ public class Goal : MonoBehaviour
     /// <summary>
     /// World point of a target cell in this goal's mouth.
     /// </summary>
+    public Vector3 GetPosition()
+    {
+        return Field.Instance.GetGoalPos(teamSide);
+    }
+
     public Vector3 GetGoalSection(GoalCol col, GoalRow row)
     {
         return GoalInfo.GetGoalSection(teamSide, col, row);

@@ -66,7 +66,7 @@ public class HudScreen : LordUIScreen
 
     private void OnPauseButton()
     {
-        MonoBehaviorSingleton<MatchManager>.Instance.SetPause(pause: true);
+        MonoBehaviorSingleton<MatchManager>.Instance.SetPause(enable: true);
     }
 
     private void Update()

@@ -1,4 +1,8 @@
-public enum InjuryName
+/// <summary>
+/// Indices of the injuries master list, as GetInjuriesEntryBy takes them; a knee contusion is
+/// the first, mildest entry.
+/// </summary>
+public static class InjuryName
 {
-    KneeContusion
+    public const int KneeContusion = 0;
 }

@@ -18,6 +18,11 @@ public class LordUI : MonoBehaviour
     public bool DestroyOnHide;
 
     /// <summary>
+    /// The GUI's panels, the first one holding its content.
+    /// </summary>
+    public GameObject[] Panels;
+
+    /// <summary>
     /// Called by the manager each time the GUI is shown, after it is activated.
     /// </summary>
     public virtual void OnShow(LordUIScreenParameters parameters)

@@ -81,6 +81,14 @@ public class LordUIManager : MonoBehaviorSingleton<LordUIManager>
         return gui;
     }
 
+    /// <summary>
+    /// Nothing animates and every GUI shows on top, so the flags change nothing here.
+    /// </summary>
+    public LordUI ActivateGUI(string guiName, bool skipAnimations, bool waitForTransitions, bool onTop, LordUIScreenParameters parameters)
+    {
+        return ActivateGUI(guiName, parameters);
+    }
+
     public void DeactivateGUI(string guiName)
     {
         LordUI gui;

@@ -10,7 +10,8 @@ public class LordUIMsgBox : LordUIScreen
     public delegate void OnMsgBoxCloseHandler(LordUIMsgBox popup, MsgBoxResult result);
 
     public LordUITextMeshPro Title;
-    public LordUITextMeshPro Message;
+    public LordUITextMeshPro TextField;
+    public Image blocker;
     public Button yesButton;
     public Button noButton;
 
@@ -31,8 +32,8 @@ public class LordUIMsgBox : LordUIScreen
     /// </summary>
     public void Setup(string message, string title, OnMsgBoxCloseHandler onClose)
     {
-        if (message != null && Message != null)
-            Message.text = message;
+        if (message != null && TextField != null)
+            TextField.text = message;
         if (title != null && Title != null)
             Title.text = title;
         closeHandler = onClose;

@@ -8,6 +8,11 @@ public class LordUIScreen : LordUI
 {
     protected LordUIScreenParameters lordUIScreenParameters;
 
+    /// <summary>
+    /// The GUI this screen is the root of.
+    /// </summary>
+    protected LordUI lordUI { get { return this; } }
+
     protected virtual void Awake()
     {
         OnAwake();

@@ -185,7 +185,7 @@ public class MiniGameScreen : LordUIScreen
             break;
         }
 
-        MonoBehaviorSingleton<GameLogic>.Instance.ChangeState( GameLogicStates.MATCH);
+        MonoBehaviorSingleton<GameLogic>.Instance.ChangeState( GameLogic.GameLogicStates.MATCH);
         MonoBehaviorSingleton<SceneLoader>.Instance.ToMatchScene( 0);
     }
 

@@ -50,7 +50,7 @@ public class PA_Dribble : PlayerAction
         mover = player.GetMover();
         // The target is 10 units ahead, with no obstacle evasion, at the carrier's with-ball
         // speed.
-        mover.StartMoveNoEvade(player.Position + player.transform.forward * 10, playerProps.GetSpeedWithBall(), false, evadeObstacles:false);
+        mover.StartMoveNoEvade(player.Position + player.transform.forward * 10, playerProps.GetSpeedWithBall(), false);
 
         GameCamera.Instance.SwitchToCloseUp(player);
         player.UI.ShowStaminaFor(1);

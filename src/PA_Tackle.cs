@@ -186,7 +186,7 @@ public class PA_Tackle : PlayerAction
                     if (-45.0f < angle && angle < 45.0f)
                     {
                         Vector3 targetPos = player.Position + playerToTarget * 10.0f;
-                        mover.UpdateTargetPoint(targetPos);
+                        mover.UpdateTargetPoint(targetPos, false);
                         player.transform.LookAt(targetPos);
                     }
                 }

@@ -31,7 +31,9 @@ public enum PlayerActionType
     GoalKeeperThrowBall,
     GoalKeeperTaunt,
     GoalKeeperCatchBall,
-    GoalKeeperWalkLateralToPoint
+    GoalKeeperWalkLateralToPoint,
+    GoalKeeperReactionHumanOnPenalty = GoalKeeperManualReaction,
+    CupCelebrate = CupCelebration
 }
 
 public static class PlayerAnims

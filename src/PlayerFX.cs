@@ -11,5 +11,6 @@ public enum PlayerFX
     FireAreaEffect,
     CircularAura,
     SmokeTrail,
-    TotalNum
+    TotalNum,
+    GroundAura = CircularLight, IceShield = IceAreaEffect, FireShield = FireAreaEffect
 }

@@ -1067,7 +1067,7 @@ public class PlayerLogic : MonoBehaviour
     /// cancelPreviousAction is accepted but not passed on, so a non-cancellable current action
     /// leaves the kick queued.
     /// </summary>
-    public void StartAction_KickToGoal(Vector3 targetPos, float forceNorm, float magnusSpeedNorm, SpecialAction selectedSpecialAction = null, bool cancelPreviousAction = true)
+    public void StartAction_KickToGoal(Vector3 targetPos, float forceNorm, float magnusSpeedNorm = 0f, SpecialAction selectedSpecialAction = null, bool cancelPreviousAction = true)
     {
         BallTrail.Instance.SetTrailType(BallTrailType.Normal);
         PA_KickToGoal pa = (PA_KickToGoal)actionList[(int)PlayerActionType.KickToGoal];

@@ -6,5 +6,6 @@ using UnityEngine;
 public enum PortraitGeneratorMode
 {
     FOR_EDITOR,
-    FOR_GAME
+    FOR_GAME,
+    EDITOR = FOR_EDITOR
 }

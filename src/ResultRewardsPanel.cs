@@ -49,7 +49,7 @@ public class ResultRewardsPanel : MonoBehaviour
             Sprite portraitSprite = Singleton<PlayersResourcesManager>.Instance.GetPortrait(matchReward.playerId);
             AddRewardItem(PrizeItemType.PLAYER, matchReward.playerId, portraitSprite);
         }
-        if (matchReward.boosterPackType != PrizeItemType.NONE)
+        if (matchReward.boosterPackType != BoosterPackType.Free)
         {
             // The pack type name is used both as the localization key and as the icon name prefix,
             // so renaming an enum value needs matching text and icon entries.
@@ -122,7 +122,7 @@ public class ResultRewardsPanel : MonoBehaviour
     }
     void TryShowBoosterPackPrize()
     {
-        if(matchReward.boosterPackType != PrizeItemType.NONE)
+        if(matchReward.boosterPackType != BoosterPackType.Free)
         {
             PrizeItemType convertedPrizeType = RewardsDataManager.ConvertBoosterPackTypeToPrizeItemType(matchReward.boosterPackType);
 

@@ -11,7 +11,7 @@ public static class StringUtil
     /// <summary>
     /// Ordinal comparison: 0 when equal, as string.CompareOrdinal.
     /// </summary>
-    public static int Compare(string a, string b)
+    public static int Compare(this string a, string b)
     {
         return string.CompareOrdinal(a, b);
     }

@@ -49,7 +49,7 @@ public static class TextureUtil
     /// <summary>
     /// src replaces the covered pixels, alpha included.
     /// </summary>
-    public static Texture2D Blit(Texture src, Texture dst, int x, int y)
+    public static Texture2D Blit(this Texture src, Texture dst, int x, int y)
     {
         return BlitRect(src, dst, x, y, 0, 0, src.width, src.height, (s, d) => s, null);
     }
@@ -57,7 +57,7 @@ public static class TextureUtil
     /// <summary>
     /// Only src pixels that are not fully transparent replace the covered pixels.
     /// </summary>
-    public static Texture2D BlitAlpha(Texture src, Texture dst, int x, int y)
+    public static Texture2D BlitAlpha(this Texture src, Texture dst, int x, int y)
     {
         return BlitRect(src, dst, x, y, 0, 0, src.width, src.height, (s, d) => s.a > 0 ? s : d, null);
     }
@@ -66,7 +66,7 @@ public static class TextureUtil
     /// src is blended over dst by its alpha. With keepDstAlpha the result keeps dst's alpha;
     /// otherwise alphas combine.
     /// </summary>
-    public static Texture2D BlitAlphaBlend(Texture src, Texture dst, int x, int y, bool keepDstAlpha = false)
+    public static Texture2D BlitAlphaBlend(this Texture src, Texture dst, int x, int y, bool keepDstAlpha = false)
     {
         return BlitRect(src, dst, x, y, 0, 0, src.width, src.height, (s, d) => Blend(s, d, keepDstAlpha), null);
     }
@@ -75,7 +75,7 @@ public static class TextureUtil
     /// Blends the given parts of src over dst, stacked upwards from (x, y): each part goes above
     /// the previous one.
     /// </summary>
-    public static Texture2D BlitAlphaBlend(Texture src, Texture dst, int x, int y, Rect[] srcRects)
+    public static Texture2D BlitAlphaBlend(this Texture src, Texture dst, int x, int y, params Rect[] srcRects)
     {
         Texture2D result = Copy(dst);
         int atY = y;
@@ -97,7 +97,7 @@ public static class TextureUtil
     /// <summary>
     /// Each pixel multiplied by color (alpha included).
     /// </summary>
-    public static Texture2D ColorizeMultiply(Texture tex, Color color)
+    public static Texture2D ColorizeMultiply(this Texture tex, Color color)
     {
         Texture2D result = Copy(tex);
         Color[] px = result.GetPixels();
@@ -112,7 +112,7 @@ public static class TextureUtil
     /// Two-colour mask: the red channel is the amount of color1 and the green channel the amount
     /// of color2; alpha is kept.
     /// </summary>
-    public static Texture2D ColorizeMultiply(Texture tex, Color color1, Color color2)
+    public static Texture2D ColorizeMultiply(this Texture tex, Color color1, Color color2)
     {
         Texture2D result = Copy(tex);
         Color[] px = result.GetPixels();

@@ -1,33 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// Scrolls the belt texture of a training treadmill while its player runs.
+/// Runs the belt animation of a training treadmill while its player runs, and holds it still
+/// otherwise.
 /// </summary>
 public class TreadmillAnim : MonoBehaviour
 {
-    public Renderer beltRenderer;
-    public float speed = 1f;
-
-    private bool running;
+    public Animator animator;
 
     public void StartAnim()
     {
-        running = true;
+        animator.speed = 1f;
     }
 
     public void StopAnim()
     {
-        running = false;
-    }
-
-    void Update()
-    {
-        if (!running || beltRenderer == null)
-            return;
-
-        Material mat = beltRenderer.material;
-        Vector2 offset = mat.mainTextureOffset;
-        offset.y = Mathf.Repeat(offset.y + speed * Time.deltaTime, 1f);
-        mat.mainTextureOffset = offset;
+        animator.speed = 0f;
     }
 }

@@ -20,8 +20,17 @@ public class TutorialBlockerScreen : MonoBehaviorSingleton<TutorialBlockerScreen
     /// </summary>
     public void ShowArrow(Vector3 targetPosition, Vector3 offset, float angle)
     {
+        ShowArrow(transform, targetPosition, offset, angle);
+    }
+
+    /// <summary>
+    /// Same, with the arrow under parent (a popup's panel), so it shows above that popup.
+    /// </summary>
+    public void ShowArrow(Transform parent, Vector3 targetPosition, Vector3 offset, float angle)
+    {
         if (arrow == null)
             return;
+        arrow.transform.SetParent(parent, false);
         arrow.transform.position = targetPosition;
         arrow.transform.localPosition += offset;
         arrow.transform.localRotation = Quaternion.Euler(0, 0, angle);

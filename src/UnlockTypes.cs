@@ -12,5 +12,6 @@ public enum UnlockTypes
 {
     GAME_SECTION,
     SETTING,
-    MINI_GAME
+    MINI_GAME,
+    COMPETITION
 }

@@ -173,7 +173,7 @@ namespace EvleVia
 			}
 			else if (controlledPlayer.IsIdleOrPerformingBasicActions())
 			{
-				controlledPlayer.StartAction_RunToDir(new Vector3(deltaPos.x, 0f, deltaPos.y), false, confirmedInput:true);
+				controlledPlayer.StartAction_RunToDir(new Vector3(deltaPos.x, 0f, deltaPos.y), false);
 			}
 		}
 

@@ -112,6 +112,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
+
+        public void ActivateInputField() { }   // focus only: text comes from the host's "type" command
     }
 
     public class Dropdown : Selectable

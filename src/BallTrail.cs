@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// The ball's trail; trails holds one trail object per BallTrailType, and only the chosen one is
+/// on.
+/// </summary>
+public class BallTrail : MonoBehaviorSingleton<BallTrail>
+{
+    public GameObject[] trails;
+
+    private BallTrailType trailType;
+
+    public void SetTrailType(BallTrailType type)
+    {
+        trailType = type;
+        if (trails == null)
+        {
+            return;
+        }
+        for (int i = 0; i < trails.Length; i++)
+        {
+            if (trails[i] != null)
+            {
+                trails[i].SetActive(i == (int)type);
+            }
+        }
+    }
+}

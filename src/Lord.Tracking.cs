@@ -1,0 +1,2 @@
+// Imported by MatchInfoScreen; nothing of it is used.
+namespace Lord.Tracking { }

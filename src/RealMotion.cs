@@ -1,0 +1,2 @@
+// Imported by MatchManager; nothing of it is used.
+namespace RealMotion { }

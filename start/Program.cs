@@ -1,0 +1,137 @@
+using System;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
+/// command a line, until quit or the end of input:
+/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit.
+/// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton).
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        EngineHost.LoadScene("StarterScene");
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            if (words[0] == "quit")
+                break;
+            else if (words[0] == "frames")
+                for (int i = int.Parse(rest); i > 0 && !EngineHost.QuitRequested; i--)
+                {
+                    EngineHost.RunFrame();
+                    Thread.Sleep(1);    // lets the server's answers arrive between frames
+                }
+            else if (words[0] == "key")
+                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+            else if (words[0] == "click")
+                Click(rest);
+            else if (words[0] == "type")
+                TypeText(rest);
+            else if (words[0] == "screen")
+                PrintScreen();
+            else
+                Console.WriteLine("commands: frames N, key KEYCODE, click NAME, type NAME TEXT, screen, quit");
+        }
+        Application.Quit();
+    }
+
+    static void Click(string name)
+    {
+        Button button = Find<Button>(name);
+        if (button != null)
+            button.onClick.Invoke();
+    }
+
+    static void TypeText(string args)
+    {
+        string[] words = args.Split(' ', 2);
+        string text = words.Length > 1 ? words[1] : "";
+        Selectable field = Find<Selectable>(words[0], s => s is InputField || s is TMP_InputField);
+        if (field is InputField input)
+        {
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+        }
+        else if (field is TMP_InputField tmpInput)
+            tmpInput.text = text;
+    }
+
+    /// <summary>
+    /// The active T whose GameObject is named name or whose path ends with it; of several, the last
+    /// in the hierarchy, which is the one on top.
+    /// </summary>
+    static T Find<T>(string name, Func<T, bool> match = null) where T : Component
+    {
+        T found = null;
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            T c = go.GetComponent<T>();
+            string path = PathOf(go.transform);
+            if (c != null && go.activeInHierarchy && (match == null || match(c))
+                && (go.name == name || path == name || path.EndsWith("/" + name)))
+                found = c;
+        }
+        if (found == null)
+            Console.WriteLine("no active " + typeof(T).Name + " named " + name);
+        return found;
+    }
+
+    /// <summary>
+    /// Each active GUI's tree, then every other active object that shows a text or a button.
+    /// </summary>
+    static void PrintScreen()
+    {
+        if (LordUIManager.IsAvailable())
+            foreach (LordUI gui in LordUIManager.Instance.GetActiveGUIs().Values)
+                if (gui != null)
+                    PrintTree(gui.transform, 0);
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            string shown = Describe(go);
+            if (go.activeInHierarchy && shown.Length > 0 && go.transform.root.GetComponent<LordUIManager>() == null)
+                Console.WriteLine(PathOf(go.transform) + shown);
+        }
+    }
+
+    static void PrintTree(Transform t, int depth)
+    {
+        if (!t.gameObject.activeSelf)
+            return;
+        Console.WriteLine(new string(' ', 2 * depth) + t.name + Describe(t.gameObject));
+        for (int i = 0; i < t.childCount; i++)
+            PrintTree(t.GetChild(i), depth + 1);
+    }
+
+    static string Describe(GameObject go)
+    {
+        string s = "";
+        foreach (TMP_Text text in go.GetComponents<TMP_Text>())
+            s += " \"" + text.text + "\"";
+        foreach (Text text in go.GetComponents<Text>())
+            s += " \"" + text.text + "\"";
+        foreach (InputField input in go.GetComponents<InputField>())
+            s += " [input \"" + input.text + "\"]";
+        foreach (TMP_InputField input in go.GetComponents<TMP_InputField>())
+            s += " [input \"" + input.text + "\"]";
+        if (go.GetComponent<Button>() != null)
+            s += " [button]";
+        return s;
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// What each scene holds, registered with the engine stand-in. A scene is the prefab description
+/// Resources/Scenes/&lt;name&gt;: its children, in order, are the scene's root objects.
+/// StarterScene is loaded first; SceneLoader adds Stadium1 (the manager) or Stadium1 and MatchScene
+/// (a match) beside it.
+/// </summary>
+public static class Scenes
+{
+    public static readonly string[] Names = { "StarterScene", "Stadium1", "MatchScene" };
+
+    public static void Register()
+    {
+        foreach (string name in Names)
+        {
+            string scene = name;
+            EngineHost.RegisterScene(scene, () => Build(scene));
+        }
+    }
+
+    static void Build(string scene)
+    {
+        GameObject holder = Object.Instantiate(Resources.Load<GameObject>("Scenes/" + scene));
+        while (holder.transform.childCount > 0)
+        {
+            Transform root = holder.transform.GetChild(0);
+            root.SetParent(null, false);
+            // Camera.main is the camera tagged MainCamera, which a description cannot say.
+            if (root.name == "Main Camera")
+                root.tag = "MainCamera";
+        }
+        Object.Destroy(holder);
+    }
+}
