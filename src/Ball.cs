@@ -32,7 +32,7 @@ public class Ball : MonoBehaviorSingleton<Ball>
     public bool goalNotified;
     /// <summary>
     /// The player whose kick, pass or throw is in flight; it can't take the ball back until
-    /// ClearShooter.
+    /// ClearShooter or until someone else has it.
     /// </summary>
     public PlayerLogic sourcePassPlayer;
 
@@ -118,6 +118,7 @@ public class Ball : MonoBehaviorSingleton<Ball>
         if (player != null)
         {
             teamOwner = player.GetTeam();
+            sourcePassPlayer = null;
             movementMode = Movement.Owned;
             velocity = Vector3.zero;
             magneticTarget = null;
@@ -164,7 +165,8 @@ public class Ball : MonoBehaviorSingleton<Ball>
     {
         Release(shooter);
         this.velocity = velocity;
-        acceleration = BallPredict.GetAcceleration(velocity, magnusSpeedNormalized);
+        // The spin pushes across the line to the aimed point, as BallPredict reckons it.
+        acceleration = BallPredict.GetAcceleration(goalPos - transform.position, magnusSpeedNormalized);
         shootTime = 0f;
         shootEta = eta;
         movementMode = Movement.Shoot;

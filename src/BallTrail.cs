@@ -8,11 +8,8 @@ public class BallTrail : MonoBehaviorSingleton<BallTrail>
 {
     public GameObject[] trails;
 
-    private BallTrailType trailType;
-
     public void SetTrailType(BallTrailType type)
     {
-        trailType = type;
         if (trails == null)
         {
             return;

@@ -63,7 +63,3 @@ namespace Cinemachine
         public Target[] m_Targets = new Target[0];
     }
 }
-
-namespace Cinemachine.Utility
-{
-}

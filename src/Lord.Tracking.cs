@@ -1,2 +1,0 @@
-// Imported by MatchInfoScreen; nothing of it is used.
-namespace Lord.Tracking { }

@@ -1,2 +1,0 @@
-// Imported by MatchManager; nothing of it is used.
-namespace RealMotion { }

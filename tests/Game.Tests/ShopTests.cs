@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static UserData NewUser()
+    {
+        EngineHost.Reset();
+        Singleton<UserDataManager>.Release();
+        Singleton<RewardsDataManager>.Release();
+        Singleton<ShopManager>.Release();
+        Singleton<UserDataManager>.Instance.InitUser(null);
+        MasterList<ShopMasterList, ShopEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<PacksOffersMasterList, PacksOffersEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<PlayerLevelProgressMasterList, PlayerLevelProgressEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<UserLevelProgressMasterList, UserLevelProgressEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<UserLevelProgressMasterList, UserLevelProgressEntry>.Instance.CalculateRequiredAbsXP();
+        MasterList<BoosterPacksMasterList, BoosterPacksEntry>.Instance.ReadMasterList(null, true, null);
+        MasterList<MissionsMasterList, MissionsEntry>.Instance.ReadMasterList(null, true, null);
+        UserData user = Singleton<UserDataManager>.Instance.UserData;
+        user.userLevel = 1;
+        return user;
+    }
+
+    [Fact]
+    public void BuyingWithTooLittleCurrencyIsRefusedAndWithEnoughSpendsIt()
+    {
+        UserData user = NewUser();
+        ShopEntry coins = MasterList<ShopMasterList, ShopEntry>.Instance.GetEntryById("coins_small");
+        user.hardCurrency = coins.Price - 1;
+        user.softCurrency = 0;
+
+        bool? bought = null;
+        Singleton<ShopManager>.Instance.Buy(coins, (res, e) => bought = res);
+        Assert.False(bought);
+        Assert.Equal(coins.Price - 1, user.hardCurrency);
+        Assert.Equal(0, user.softCurrency);
+
+        user.hardCurrency = coins.Price + 5;
+        Singleton<ShopManager>.Instance.Buy(coins, (res, e) => bought = res);
+        Assert.True(bought);
+        Assert.Equal(5, user.hardCurrency);
+        Assert.Equal(int.Parse(coins.Reward), user.softCurrency);
+    }
+
+    [Fact]
+    public void RealMoneyPurchaseIsNotGivenWhenTheStoreAnswersUnpaid()
+    {
+        UserData user = NewUser();
+        ShopEntry gems = MasterList<ShopMasterList, ShopEntry>.Instance.GetEntryById("gems_small");
+        MonoBehaviorSingleton<BeLordIAPPurchaser>.Instance.InitializePurchasing();
+        EngineHost.RunFrames(3);
+        int hard = user.hardCurrency;
+
+        bool? bought = null;
+        Singleton<ShopManager>.Instance.Buy(gems, (res, e) => bought = res);
+        EngineHost.RunFrames(3);
+        Assert.False(bought);
+        Assert.Equal(hard, user.hardCurrency);
+    }
+
+    [Fact]
+    public void OpeningAPackDrawsItsCardsIntoTheUserData()
+    {
+        UserData user = NewUser();
+        BoosterPacksEntry silver = MasterList<BoosterPacksMasterList, BoosterPacksEntry>.Instance.GetEntryByType(BoosterPackType.Silver);
+
+        Singleton<RewardsDataManager>.Instance.AddBoosterPack(BoosterPackType.Silver);
+
+        BoosterPackContent content = MonoBehaviorSingleton<BoosterPackManager>.Instance.LastOpenedPackContent;
+        Assert.Equal(content.GetTotalPlayers(), content.playerIdList.Count);
+        Assert.InRange(content.totalRare, silver.minRare, System.Math.Max(silver.minRare, silver.maxRare));
+        foreach (string id in content.playerIdList)
+            Assert.NotNull(user.GetPlayerData(id));
+        Assert.Equal(content.totalSoftCurrency, user.softCurrency);
+    }
+
+    [Fact]
+    public void ADailyMissionCompletesAndPaysOnce()
+    {
+        UserData user = NewUser();
+        MonoBehaviorSingleton<MissionManager>.Instance.GetNewMissionsFromCatalogAndWriteThemToUserData();
+        ChallengeMissionUserData mission = user.missionsData[0];
+        MissionsEntry entry = MasterList<MissionsMasterList, MissionsEntry>.Instance.GetMissionsEntry(mission.missionId);
+        MissionBaseItem item = new GameObject("MissionItem").AddComponent<MissionBaseItem>();
+        item.SetMissionUserData(mission);
+        int soft = user.softCurrency;
+
+        item.OnClaimButtonDown();
+        Assert.Equal(soft, user.softCurrency);
+
+        mission.missionProgress = mission.missionComplete;
+        item.OnClaimButtonDown();
+        item.OnClaimButtonDown();
+        Assert.True(mission.missionClaimed);
+        Assert.Equal(soft + entry.skullies, user.softCurrency);
+    }
+}
