@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Both teams of a match, and the player the user controls. Team1 (Home) is the user's, Team2
-/// the CPU's; while the match is playing each team thinks every frame.
+/// the CPU's; while the match is playing (or a tutorial runs) each team thinks every frame.
 /// </summary>
 public class TeamManager : MonoBehaviorSingleton<TeamManager>
 {
@@ -42,7 +42,7 @@ public class TeamManager : MonoBehaviorSingleton<TeamManager>
     void Update()
     {
         if (!MatchManager.IsAvailable() || !MatchManager.Instance.IsControlledByPlayer() || MatchManager.Instance.IsPaused()
-            || !MatchManager.Instance.IsCurrentStatePlaying())
+            || !(MatchManager.Instance.IsCurrentStatePlaying() || MatchManager.Instance.IsCurrentStateTutorial()))
         {
             return;
         }

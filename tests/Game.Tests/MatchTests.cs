@@ -1,0 +1,97 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+    /// <summary>
+    /// A player whose stats come from the given base values at the given level, with no perks.
+    /// </summary>
+    static PlayerLogic NewPlayer(float baseValue, int absLevel)
+    {
+        PlayerPropertiesEntry entry = new PlayerPropertiesEntry();
+        entry.baseSpeed = entry.baseShoot = entry.baseShootPrecision = baseValue;
+        entry.baseDefense = entry.baseDribbleSkill = entry.basePhysic = baseValue;
+        PlayerDataProps data = (PlayerDataProps)RuntimeHelpers.GetUninitializedObject(typeof(PlayerDataProps));
+        data.absLevel = absLevel;
+        data.SetPlayerPropertiesDef(entry);
+
+        GameObject go = new GameObject("Player");
+        go.SetActive(false);
+        PlayerLogic player = go.AddComponent<PlayerLogic>();
+        player.SetProps(new PlayerProps(data));
+        return player;
+    }
+
+    [Fact]
+    public void ScoreboardCountsGoalsForTheirSideAndEndsAtFullTime()
+    {
+        EngineHost.Reset();
+        Scoreboard scoreboard = Scoreboard.Instance;
+        scoreboard.Reset();
+
+        GameEventDispatcher.Instance.Dispatch(this, new EvnGoal(TeamSide.Team2, null));
+        Assert.Equal(0, scoreboard.GetTeam1Score());
+        Assert.Equal(1, scoreboard.GetTeam2Score());
+        GameEventDispatcher.Instance.Dispatch(this, new EvnGoal(TeamSide.Home, null));
+        GameEventDispatcher.Instance.Dispatch(this, new EvnPenaltyGoal(TeamSide.Team1, null));
+        Assert.Equal(2, scoreboard.GetTeam1Score());
+        Assert.Equal(1, scoreboard.GetTeam2Score());
+
+        // The clock stands until the match plays: 90 seconds of play are full time.
+        EngineHost.RunFrames(300);
+        scoreboard.UnPauseTimer();
+        EngineHost.RunFrames(30 * 45);
+        Assert.False(scoreboard.IsTimeOver());
+        scoreboard.PauseTimer();
+        EngineHost.RunFrames(30 * 60);
+        Assert.False(scoreboard.IsTimeOver());
+        scoreboard.UnPauseTimer();
+        EngineHost.RunFrames(30 * 46);
+        Assert.True(scoreboard.IsTimeOver());
+
+        scoreboard.Reset();
+        Assert.False(scoreboard.IsTimeOver());
+        Assert.Equal(0, scoreboard.GetTeam1Score() + scoreboard.GetTeam2Score());
+    }
+
+    [Fact]
+    public void ActionSolverOutcomeFollowsThePlayersStats()
+    {
+        EngineHost.Reset();
+        bool quiet = EngineHost.Quiet;
+        EngineHost.Quiet = true;
+        try
+        {
+            PlayerLogic strong = NewPlayer(1f, 54);
+            PlayerLogic weak = NewPlayer(0f, 1);
+            PlayerLogic average = NewPlayer(0.5f, 10);
+
+            int strongSteals = 0, weakSteals = 0, evenSteals = 0, strongSaves = 0, weakSaves = 0;
+            const int n = 500;
+            for (int i = 0; i < n; i++)
+            {
+                if (MatchActionSolver.CanStealBall(strong, weak)) strongSteals++;
+                if (MatchActionSolver.CanStealBall(weak, strong)) weakSteals++;
+                if (MatchActionSolver.CanStealBall(average, average)) evenSteals++;
+                if (MatchActionSolver.GoalKeeperCanCatchOrBounce(strong.GetProps(), weak.GetProps(), 0f, 0f)) strongSaves++;
+                if (MatchActionSolver.GoalKeeperCanCatchOrBounce(weak.GetProps(), strong.GetProps(), 1f, 0f)) weakSaves++;
+            }
+
+            Assert.True(strongSteals > n * 0.9f);
+            Assert.True(weakSteals < n * 0.1f);
+            Assert.InRange(evenSteals, n / 10, n * 9 / 10);
+            Assert.True(strongSaves > n * 0.9f);
+            Assert.True(weakSaves < n * 0.1f);
+
+            // Farther shots lose precision, up to a cap.
+            Assert.Equal(0f, MatchActionSolver.GetPrecisionMalusByDistanceToGoal(5f));
+            Assert.True(MatchActionSolver.GetPrecisionMalusByDistanceToGoal(25f) > 0f);
+            Assert.Equal(0.4f, MatchActionSolver.GetPrecisionMalusByDistanceToGoal(100f));
+        }
+        finally
+        {
+            EngineHost.Quiet = quiet;
+        }
+    }
+}
