@@ -34,6 +34,7 @@ public class Ball : MonoBehaviorSingleton<Ball>
     /// The player whose kick, pass or throw is in flight; it can't take the ball back until
     /// ClearShooter or until someone else has it.
     /// </summary>
+    [HideInInspector]
     public PlayerLogic sourcePassPlayer;
 
     private PlayerLogic playerOwner;

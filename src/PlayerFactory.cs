@@ -439,7 +439,7 @@ public class PlayerFactory : MonoBehaviorSingleton<PlayerFactory>
                 hairAttach.transform.localRotation = Quaternion.identity;
 
                 hairAttach.name = attachObject.name;
-                hairAttach.GetComponentInChildren<MeshRenderer>().sharedMaterial = playerMat;
+                hairAttach.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = playerMat;
                 hairAttach.SetActive(true);
             }
         }
@@ -460,7 +460,7 @@ public class PlayerFactory : MonoBehaviorSingleton<PlayerFactory>
                 beardAttach.transform.localRotation = Quaternion.identity;
 
                 beardAttach.name = attachObject.name;
-                beardAttach.GetComponentInChildren<MeshRenderer>().sharedMaterial = playerMat;
+                beardAttach.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = playerMat;
                 beardAttach.SetActive(true);
             }
         }
@@ -482,7 +482,7 @@ public class PlayerFactory : MonoBehaviorSingleton<PlayerFactory>
                 eyeBrowsAttach.transform.localRotation = Quaternion.identity;
 
                 eyeBrowsAttach.name = attachObject.name;
-                eyeBrowsAttach.GetComponentInChildren<MeshRenderer>().sharedMaterial = playerMat;
+                eyeBrowsAttach.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = playerMat;
                 eyeBrowsAttach.SetActive(true);
             }
         }
@@ -503,7 +503,7 @@ public class PlayerFactory : MonoBehaviorSingleton<PlayerFactory>
                 attachAttach.transform.localRotation = Quaternion.identity;
 
                 attachAttach.name = attachObject.name;
-                attachAttach.GetComponentInChildren<MeshRenderer>().sharedMaterial = playerMat;
+                attachAttach.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = playerMat;
                 attachAttach.SetActive(true);
             }
         }

@@ -35,10 +35,21 @@ public static class Program
                 }
             else if (words[0] == "key")
                 EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-            else if (words[0] == "click")
-                Click(rest);
-            else if (words[0] == "type")
-                TypeText(rest);
+            else if (words[0] == "click" || words[0] == "type")
+            {
+                // As the engine's event system does, an exception in a UI handler is logged and the game goes on.
+                try
+                {
+                    if (words[0] == "click")
+                        Click(rest);
+                    else
+                        TypeText(rest);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             else if (words[0] == "screen")
                 PrintScreen();
             else
