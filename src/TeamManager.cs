@@ -36,6 +36,8 @@ public class TeamManager : MonoBehaviorSingleton<TeamManager>
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(transform, false);
+        go.AddComponent<NodeCanvas.Framework.Blackboard>();
+        go.AddComponent<NodeCanvas.BehaviourTrees.BehaviourTreeOwner>();
         return go.AddComponent<Team>();
     }
 

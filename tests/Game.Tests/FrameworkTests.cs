@@ -51,7 +51,7 @@ public class FrameworkTests
         for (int i = 0; i < 2000; i++)
         {
             float f = RandomTable.GetRandom();
-            Assert.InRange(f, 0f, 0.99999f);
+            Assert.True(f >= 0f && f < 1f);
             Assert.InRange(RandomTable.GetRandom(-1f, 1f), -1f, 1f);
             int n = RandomTable.GetRandom(0, 7);
             Assert.InRange(n, 0, 6);
