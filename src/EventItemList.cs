@@ -237,11 +237,11 @@ public class EventItemList : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only MsgBoxResult.NONE counts as confirm here; any other result leaves currency untouched.
+    /// Only the yes button (MsgBoxResult.Yes) confirms; any other result leaves currency untouched.
     /// </summary>
     private void TierBuyConfirm(LordUIMsgBox popup, MsgBoxResult result)
     {
-        if (result == MsgBoxResult.NONE)
+        if (result == MsgBoxResult.Yes)
         {
             // Balance is checked again at confirm time because it may have changed while the popup
             // was open.

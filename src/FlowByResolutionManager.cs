@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Picks how screens initialise: game mode on a landscape screen, UI flow mode on a portrait one.
+/// Picks how screens initialise: game mode on the game's portrait screen, UI flow mode on a
+/// landscape one.
 /// </summary>
 public class FlowByResolutionManager : Singleton<FlowByResolutionManager>
 {
@@ -9,6 +10,6 @@ public class FlowByResolutionManager : Singleton<FlowByResolutionManager>
 
     public void SetFlow()
     {
-        IsUIFlowMode = Screen.height > Screen.width;
+        IsUIFlowMode = Screen.width > Screen.height;
     }
 }

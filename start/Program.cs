@@ -8,7 +8,8 @@ using UnityEngine.UI;
 /// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
 /// command a line, until quit or the end of input:
 /// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit.
-/// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton).
+/// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton); NAME#N picks the
+/// N-th of several in the hierarchy (e.g. eventsItemPrefab/playButton#1 in a list).
 /// </summary>
 public static class Program
 {
@@ -81,17 +82,20 @@ public static class Program
 
     /// <summary>
     /// The active T whose GameObject is named name or whose path ends with it; of several, the last
-    /// in the hierarchy, which is the one on top.
+    /// in the hierarchy, which is the one on top, or the N-th with name#N.
     /// </summary>
     static T Find<T>(string name, Func<T, bool> match = null) where T : Component
     {
         T found = null;
+        int hash = name.LastIndexOf('#'), nth = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0, seen = nth;
+        if (hash > 0)
+            name = name.Substring(0, hash);
         foreach (GameObject go in EngineHost.AllObjects)
         {
             T c = go.GetComponent<T>();
             string path = PathOf(go.transform);
             if (c != null && go.activeInHierarchy && (match == null || match(c))
-                && (go.name == name || path == name || path.EndsWith("/" + name)))
+                && (go.name == name || path == name || path.EndsWith("/" + name)) && (nth == 0 || --seen == 0))
                 found = c;
         }
         if (found == null)
