@@ -6,7 +6,7 @@ using TMPro;
 /// The match scoreboard: both scores and the match clock. The clock runs while unpaused, over
 /// MatchManager.TotalMatchTimeInSecs real seconds, shown as TotalScoreboardMatchTime match seconds
 /// (90 seconds show as 90:00). Goals are counted from EvnGoal and EvnPenaltyGoal for the side
-/// they name.
+/// they name. When the clock runs out it calls MatchManager.SetTimeOver.
 /// </summary>
 public class Scoreboard : MonoBehaviorSingleton<Scoreboard>
 {
@@ -66,8 +66,13 @@ public class Scoreboard : MonoBehaviorSingleton<Scoreboard>
         elapsedTime += Time.deltaTime;
         if (elapsedTime >= GetTotalTime())
         {
-            elapsedTime = GetTotalTime();
-            timeOver = true;
+            // Full time is the match's time over: MatchManager blows the whistle, stops the teams
+            // and records the result.
+            if (MatchManager.IsAvailable())
+                MatchManager.Instance.SetTimeOver();
+            else
+                SetTimeOver();
+            return;
         }
         RefreshTime();
     }

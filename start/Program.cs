@@ -62,7 +62,9 @@ public static class Program
     static void Click(string name)
     {
         Button button = Find<Button>(name);
-        if (button != null)
+        if (button != null && !button.interactable)
+            Console.WriteLine(name + " is not interactable");
+        else if (button != null)
             button.onClick.Invoke();
     }
 
@@ -140,8 +142,8 @@ public static class Program
             s += " [input \"" + input.text + "\"]";
         foreach (TMP_InputField input in go.GetComponents<TMP_InputField>())
             s += " [input \"" + input.text + "\"]";
-        if (go.GetComponent<Button>() != null)
-            s += " [button]";
+        foreach (Button button in go.GetComponents<Button>())
+            s += button.interactable ? " [button]" : " [button, not interactable]";
         return s;
     }
 
