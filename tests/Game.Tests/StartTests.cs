@@ -9,19 +9,44 @@ public class StartTests
     [Fact]
     public void ReturningUserReachesTheMainMenuFromStarterScene()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
+        Launch(ReturningUser(), () => LordUIManager.Instance.IsActive("MainMenu"));
+        Assert.False(UserDataManager.Instance.isANewUser);
+        Assert.True(LordUIManager.Instance.IsActive("MainMenu"));
+    }
 
-        // A first launch makes and saves the new user with its roster; once both tutorials are done,
-        // the next launch is a returning user's.
+    [Fact]
+    public void ExampleCommandsPlayACupMatchToFullTime()
+    {
+        string savedUser = ReturningUser();
+        Release(savedUser);
+        Singleton<ProgressManager>.Release();
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
+            dir = Path.GetDirectoryName(dir);
+        Console.SetIn(new StringReader(File.ReadAllText(Path.Combine(dir, "start", "example.txt"))));
+
+        Program.Main();
+
+        Assert.Equal(MatchModeType.Classic7vs7, StartMatchInfo.gameModeType);
+        Assert.True(Scoreboard.Instance.IsTimeOver());
+        Assert.Equal("90:00", Scoreboard.Instance.timeText.text);
+        // A draw at full time leaves the cup.
+        Assert.True(Singleton<ProgressManager>.Instance.eliminatedFromCup);
+    }
+
+    /// <summary>
+    /// A first launch in a new data folder makes and saves the new user with its roster; once both
+    /// tutorials are done, the next launch is a returning user's. Gives the saved user.
+    /// </summary>
+    static string ReturningUser()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
         Launch(null, () => Singleton<GameLoader>.Instance.Finished);
         Assert.True(UserDataManager.Instance.isANewUser);
         UserDataManager.Instance.UserData.gameplayTutorialDone = true;
         UserDataManager.Instance.UserData.uiTutorialDone = true;
         UserDataManager.Instance.Save(true);
-
-        Launch(PlayerPrefs.GetString(UserDataManager.USER_DATA_KEY), () => LordUIManager.Instance.IsActive("MainMenu"));
-        Assert.False(UserDataManager.Instance.isANewUser);
-        Assert.True(LordUIManager.Instance.IsActive("MainMenu"));
+        return PlayerPrefs.GetString(UserDataManager.USER_DATA_KEY);
     }
 
     /// <summary>
@@ -30,12 +55,7 @@ public class StartTests
     /// </summary>
     static void Launch(string savedUser, Func<bool> done)
     {
-        EngineHost.Reset();
-        if (savedUser != null)
-            PlayerPrefs.SetString(UserDataManager.USER_DATA_KEY, savedUser);
-        Singleton<GameLoader>.Release();
-        Singleton<UserDataManager>.Release();
-        Singleton<LocalStorage>.Release();
+        Release(savedUser);
         Scenes.Register();
         EngineHost.LoadScene("StarterScene");
         // The loader waits for the server's answers (or their failure), which arrive in real time.
@@ -44,5 +64,18 @@ public class StartTests
             EngineHost.RunFrame();
             Thread.Sleep(2);
         }
+    }
+
+    /// <summary>
+    /// Ends the last run (Reset empties PlayerPrefs) and keeps only the saved user, if any.
+    /// </summary>
+    static void Release(string savedUser)
+    {
+        EngineHost.Reset();
+        if (savedUser != null)
+            PlayerPrefs.SetString(UserDataManager.USER_DATA_KEY, savedUser);
+        Singleton<GameLoader>.Release();
+        Singleton<UserDataManager>.Release();
+        Singleton<LocalStorage>.Release();
     }
 }
