@@ -34,6 +34,26 @@ public class StartTests
         Assert.True(Singleton<ProgressManager>.Instance.eliminatedFromCup);
     }
 
+    [Fact]
+    public void WithCheatsOnTheMainMenuKeysAddCurrencyAndOpenAPack()
+    {
+        string savedUser = ReturningUser();
+        Launch(savedUser, () => LordUIManager.Instance.IsActive("MainMenu"));
+        Cheats.EnableCheats();
+        int gems = UserDataManager.Instance.UserData.hardCurrency;
+
+        EngineHost.PressKey(KeyCode.X);
+        EngineHost.RunFrame();
+        EngineHost.PressKey(KeyCode.Alpha1);
+        EngineHost.RunFrames(2);
+
+        Assert.True(UserDataManager.Instance.UserData.hardCurrency > gems);
+        Assert.NotNull(BoosterPackManager.Instance.LastOpenedPackContent);
+        // The opened pack's cards are laid out on the screen's summary.
+        BoosterPackScreen screen = LordUIManager.Instance.GetActiveGUI(BoosterPackScreen.GUIName).GetComponent<BoosterPackScreen>();
+        Assert.NotEqual("0_Cards", screen.summaryReferecePointsParent.GetComponent<LordUILayout>()?.CurrentLayout ?? "0_Cards");
+    }
+
     /// <summary>
     /// A first launch in a new data folder makes and saves the new user with its roster; once both
     /// tutorials are done, the next launch is a returning user's. Gives the saved user.
