@@ -313,12 +313,14 @@ public class Ball : MonoBehaviorSingleton<Ball>
             case Movement.MagneticPass:
                 UpdateMagneticPass(dt);
                 break;
+            case Movement.Idle:
+                break;
             default:
                 return;
         }
 
         CheckGoal();
-        if (movementMode == Movement.Free || movementMode == Movement.MagneticPass)
+        if (movementMode == Movement.Free || movementMode == Movement.MagneticPass || movementMode == Movement.Idle)
         {
             CheckPickUp(prevPos, transform.position);
         }

@@ -15,6 +15,12 @@ public class Goal : MonoBehaviour
         return Field.Instance.GetGoalPos(teamSide);
     }
 
+    // The goal stands on its goal line.
+    void Start()
+    {
+        transform.position = GetPosition();
+    }
+
     public Vector3 GetGoalSection(GoalCol col, GoalRow row)
     {
         return GoalInfo.GetGoalSection(teamSide, col, row);

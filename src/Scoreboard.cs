@@ -93,6 +93,8 @@ public class Scoreboard : MonoBehaviorSingleton<Scoreboard>
         if (evn != null)
         {
             AddGoal(evn.GetTeamSide());
+            // The clock stops until play starts again after the replay and the kick-off.
+            PauseTimer();
         }
     }
 

@@ -17,6 +17,10 @@ public static class Scenes
             string scene = name;
             EngineHost.RegisterScene(scene, () => Build(scene));
         }
+        // The players' animator controller: its kick and tackle states raise the kick and tackle events as they end.
+        Animator.RegisterStateBehaviour("kick", ScriptableObject.CreateInstance<PlayerKickNow>());
+        Animator.RegisterStateBehaviour("penaltyKick", ScriptableObject.CreateInstance<PlayerKickNow>());
+        Animator.RegisterStateBehaviour("tackle", ScriptableObject.CreateInstance<PlayerTackleNow>());
     }
 
     static void Build(string scene)

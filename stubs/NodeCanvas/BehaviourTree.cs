@@ -5,6 +5,8 @@
 //   { "sequence": [nodes] }   the children in order while they succeed
 //   { "condition": "Namespace.ConditionTaskType", "invert": false }
 //   { "action": "Namespace.ActionTaskType" }   Running while the action runs
+// Other keys of a condition or action node set the task's public fields of those names
+// (e.g. { "action": "NodeCanvas.Tasks.Actions.ExecuteFunction_Multiplatform", "function": "PlayerLogic.StartAction_RunToBall" }).
 // Each Tick evaluates the tree once from the root; a running action left out of a tick is interrupted.
 using System.Collections.Generic;
 using System.Linq;
@@ -66,13 +68,21 @@ namespace NodeCanvas.BehaviourTrees
             if (n["sequence"] is JArray seq) return new Composite { isSelector = false, children = seq.Cast<JObject>().Select(Build).ToArray() };
             if (n["condition"] != null)
             {
-                var c = GraphData.NewTask<ConditionTask>(n["condition"]);
+                var c = SetFields(GraphData.NewTask<ConditionTask>(n["condition"]), n);
                 if (c != null && (bool?)n["invert"] == true) c.invert = true;
                 return new ConditionNode { task = c };
             }
-            var a = GraphData.NewTask<ActionTask>(n["action"]);
+            var a = SetFields(GraphData.NewTask<ActionTask>(n["action"]), n);
             if (a != null) m_Actions.Add(a);
             return new ActionNode { task = a };
+        }
+
+        static T SetFields<T>(T task, JObject n) where T : Task
+        {
+            if (task != null)
+                foreach (var p in n.Properties())
+                    if (task.GetType().GetField(p.Name) is System.Reflection.FieldInfo f) f.SetValue(task, p.Value.ToObject(f.FieldType));
+            return task;
         }
 
         protected override void OnGraphStarted()

@@ -86,8 +86,9 @@ namespace NodeCanvas.StateMachines
         {
             if (m_Current == null) return;
             var state = m_Current;
+            // An action ended from outside its update (by an event it heard) has its result already.
             if (state.status == RunStatus.Running && state.action != null)
-                state.status = state.action.Execute(agent, blackboard);
+                state.status = state.action.isRunning || state.action.status == RunStatus.Resting ? state.action.Execute(agent, blackboard) : state.action.status;
             if (m_Current == state) CheckTransitions();
             m_Events.Clear();
         }

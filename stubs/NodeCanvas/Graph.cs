@@ -167,5 +167,13 @@ namespace NodeCanvas.Framework
         }
 
         public override Graph graphBase => m_Graph;
+
+        // An owner made from a prefab that names a graph asset runs its own instance of it, not the prefab's.
+        protected virtual void Awake()
+        {
+            var asset = m_Graph;
+            m_Graph = null;
+            graph = asset;
+        }
     }
 }

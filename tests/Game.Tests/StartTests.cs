@@ -30,8 +30,11 @@ public class StartTests
         Assert.Equal(MatchModeType.Classic7vs7, StartMatchInfo.gameModeType);
         Assert.True(Scoreboard.Instance.IsTimeOver());
         Assert.Equal("90:00", Scoreboard.Instance.timeText.text);
-        // A draw at full time leaves the cup.
-        Assert.True(Singleton<ProgressManager>.Instance.eliminatedFromCup);
+        // The result is recorded: a win stays in the cup with its result, a draw or a loss leaves it.
+        bool won = Scoreboard.Instance.GetTeam1Score() > Scoreboard.Instance.GetTeam2Score();
+        Assert.Equal(!won, Singleton<ProgressManager>.Instance.eliminatedFromCup);
+        if (won)
+            Assert.Single(Singleton<ProgressManager>.Instance.GetTournamentProgress("cup_backyard").matchResults);
     }
 
     [Fact]

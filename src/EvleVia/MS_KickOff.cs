@@ -1,0 +1,32 @@
+namespace EvleVia
+{
+    /// <summary>
+    /// Kick-off, at the start and after each goal: both teams take their kick-off places, the side
+    /// in the blackboard's teamSideInt attacking, the ball goes back to the centre spot, ready to
+    /// count the next goal, and the recording for the next goal's replay starts.
+    /// </summary>
+    public class MS_KickOff : FFActionTask
+    {
+        public override MatchStateType GetStateType()
+        {
+            return MatchStateType.KickOff;
+        }
+
+        protected override void OnExecute()
+        {
+            MonoBehaviorSingleton<MatchManager>.Instance.SetCurrentState(this);
+
+            TeamSide kickOffSide = (TeamSide)blackboard.GetValue<int>("teamSideInt");
+            TeamManager teamManager = MonoBehaviorSingleton<TeamManager>.Instance;
+            teamManager.GetTeam(TeamSide.Team1).ResetFormationToKickoff(kickOffSide == TeamSide.Team1);
+            teamManager.GetTeam(TeamSide.Team2).ResetFormationToKickoff(kickOffSide == TeamSide.Team2);
+
+            Ball ball = MonoBehaviorSingleton<Ball>.Instance;
+            ball.ResetFieldLocation();
+            ball.goalNotified = false;
+            MonoBehaviorSingleton<MatchManager>.Instance.StartRecording();
+
+            EndAction();
+        }
+    }
+}
