@@ -20,10 +20,7 @@ public class StartTests
         string savedUser = ReturningUser();
         Release(savedUser);
         Singleton<ProgressManager>.Release();
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
-            dir = Path.GetDirectoryName(dir);
-        Console.SetIn(new StringReader(File.ReadAllText(Path.Combine(dir, "start", "example.txt"))));
+        Console.SetIn(new StringReader(Example()));
 
         Program.Main();
 
@@ -35,6 +32,32 @@ public class StartTests
         Assert.Equal(!won, Singleton<ProgressManager>.Instance.eliminatedFromCup);
         if (won)
             Assert.Single(Singleton<ProgressManager>.Instance.GetTournamentProgress("cup_backyard").matchResults);
+    }
+
+    [Fact]
+    public void AGoalCountsOnceAndPlayKicksOffAgainAfterItsReplay()
+    {
+        Release(ReturningUser());
+        string example = Example();
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
+        Program.Main();
+        Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
+
+        // The ball, loose, crosses Team1's goal line (+z): a goal for Team2.
+        Ball ball = Ball.Instance;
+        ball.SetPlayerOwner(null);
+        ball.transform.position = Field.Instance.GetGoalPos(TeamSide.Team1) + new Vector3(0f, 0.2f, 0.5f);
+        EngineHost.RunFrames(30);
+        Assert.Equal(0, Scoreboard.Instance.GetTeam1Score());
+        Assert.Equal(1, Scoreboard.Instance.GetTeam2Score());
+        Assert.False(MatchManager.Instance.IsCurrentStatePlaying());
+
+        // After the replay Team1 kicks off from the centre spot.
+        for (int i = 0; i < 1500 && !MatchManager.Instance.IsCurrentStatePlaying(); i++)
+            EngineHost.RunFrame();
+        Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
+        Assert.True(Mathf.Abs(ball.Position.z) < 3f);
+        Assert.Equal(1, Scoreboard.Instance.GetTeam2Score());
     }
 
     [Fact]
@@ -87,6 +110,14 @@ public class StartTests
             EngineHost.RunFrame();
             Thread.Sleep(2);
         }
+    }
+
+    static string Example()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
+            dir = Path.GetDirectoryName(dir);
+        return File.ReadAllText(Path.Combine(dir, "start", "example.txt"));
     }
 
     /// <summary>
