@@ -19,7 +19,6 @@ public class StartTests
     {
         string savedUser = ReturningUser();
         Release(savedUser);
-        Singleton<ProgressManager>.Release();
         Console.SetIn(new StringReader(Example()));
 
         Program.Main();
@@ -131,5 +130,7 @@ public class StartTests
         Singleton<GameLoader>.Release();
         Singleton<UserDataManager>.Release();
         Singleton<LocalStorage>.Release();
+        Singleton<ProgressManager>.Release();
+        Singleton<RewardsDataManager>.Release();
     }
 }
