@@ -8,41 +8,15 @@ public class EmblemTests
 {
     static void FreshStart()
     {
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
-        Singleton<UserDataManager>.Release();
-        Singleton<LocalStorage>.Release();
-        Singleton<ProgressManager>.Release();
-        int n = 1;
-        while (!ProjectConfigConstants.CheckMasterlistsDownload(n, new Dictionary<string, MasterListVersionData>(), true, null))
-        {
-            n++;
-        }
+        TestSupport.FreshStart();
 
         // The emblem art is a blank placeholder in the stand-in; Resources hands back the same
         // object for a path, so the test paints it: a white shape, and a pattern white on the
         // left and black on the right (white takes the first colour, black the second).
-        Paint("Emblems/Shapes/shape3", 16, 16, (x, y) => Color.white);
-        Paint("Emblems/Patterns/pattern3", 16, 16, (x, y) => x < 8 ? Color.white : Color.black);
+        TestSupport.Paint("Emblems/Shapes/shape3", 16, 16, (x, y) => Color.white);
+        TestSupport.Paint("Emblems/Patterns/pattern3", 16, 16, (x, y) => x < 8 ? Color.white : Color.black);
 
         Object.Instantiate(Resources.Load<GameObject>("Emblems/EmblemGenerator"));
-    }
-
-    static void Paint(string path, int width, int height, System.Func<int, int, Color> pixel)
-    {
-        Texture2D tex = Resources.Load<Texture2D>(path);
-        tex.Reinitialize(width, height);
-        for (int y = 0; y < height; y++)
-            for (int x = 0; x < width; x++)
-                tex.SetPixel(x, y, pixel(x, y));
-        tex.Apply();
-    }
-
-    static void AssertColor(Color expected, Color actual)
-    {
-        Assert.True(Mathf.Abs(expected.r - actual.r) < 0.01f && Mathf.Abs(expected.g - actual.g) < 0.01f
-            && Mathf.Abs(expected.b - actual.b) < 0.01f && Mathf.Abs(expected.a - actual.a) < 0.01f,
-            "expected " + expected + " got " + actual);
     }
 
     static EmblemDataDefinition ShapePatternAndLabel()
@@ -139,11 +113,11 @@ public class EmblemTests
         Color32 shapePixel = PngPixel(shapePng, 3, 3);
         Assert.Equal(new Color32(255, 0, 0, 255), shapePixel);
 
-        AssertColor(Color.green, pattern.GetPixel(2, 2));
-        AssertColor(Color.blue, pattern.GetPixel(12, 2));
+        TestSupport.AssertColor(Color.green, pattern.GetPixel(2, 2));
+        TestSupport.AssertColor(Color.blue, pattern.GetPixel(12, 2));
 
         Assert.Equal("FC", labelText);
-        AssertColor(Color.white, labelColor);
+        TestSupport.AssertColor(Color.white, labelColor);
     }
 
     [Fact]

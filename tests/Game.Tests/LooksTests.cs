@@ -5,49 +5,16 @@ using Xunit;
 
 public class LooksTests
 {
-    static void FreshStart()
-    {
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
-        Singleton<UserDataManager>.Release();
-        Singleton<LocalStorage>.Release();
-        Singleton<ProgressManager>.Release();
-        int n = 1;
-        while (!ProjectConfigConstants.CheckMasterlistsDownload(n, new Dictionary<string, MasterListVersionData>(), true, null))
-        {
-            n++;
-        }
-    }
-
-    // The stand-in's art is a blank placeholder, and Resources hands back the same object on
-    // every load of a path, so a test paints the art it needs before the game reads it.
-    static void Paint(string path, int width, int height, System.Func<int, int, Color> pixel)
-    {
-        Texture2D tex = Resources.Load<Texture2D>(path);
-        tex.Reinitialize(width, height);
-        for (int y = 0; y < height; y++)
-            for (int x = 0; x < width; x++)
-                tex.SetPixel(x, y, pixel(x, y));
-        tex.Apply();
-    }
-
-    static void AssertColor(Color expected, Color actual)
-    {
-        Assert.True(Mathf.Abs(expected.r - actual.r) < 0.01f && Mathf.Abs(expected.g - actual.g) < 0.01f
-            && Mathf.Abs(expected.b - actual.b) < 0.01f && Mathf.Abs(expected.a - actual.a) < 0.01f,
-            "expected " + expected + " got " + actual);
-    }
-
     [Fact]
     public void KitColoursAndPatternReachTheShirtTexture()
     {
-        FreshStart();
+        TestSupport.FreshStart();
 
         // The body atlas is white; shirt patterns mark the first colour in red and the second in
         // green. Pattern 0 is all first colour, pattern 2 is split in halves.
-        Paint("PlayerParts/Characters/Textures/Player", 512, 256, (x, y) => Color.white);
-        Paint("PlayerParts/Shirts/Textures/Shirt01", 32, 32, (x, y) => new Color(1, 0, 0, 1));
-        Paint("PlayerParts/Shirts/Textures/Shirt03", 32, 32, (x, y) => x < 16 ? new Color(1, 0, 0, 1) : new Color(0, 1, 0, 1));
+        TestSupport.Paint("PlayerParts/Characters/Textures/Player", 512, 256, (x, y) => Color.white);
+        TestSupport.Paint("PlayerParts/Shirts/Textures/Shirt01", 32, 32, (x, y) => new Color(1, 0, 0, 1));
+        TestSupport.Paint("PlayerParts/Shirts/Textures/Shirt03", 32, 32, (x, y) => x < 16 ? new Color(1, 0, 0, 1) : new Color(0, 1, 0, 1));
 
         TeamData team = new TeamData();
         team.shirtPattern = 2;
@@ -57,9 +24,9 @@ public class LooksTests
         Texture2D shirt = PlayerFactory.Instance.CreateTeamPlayerShirt(team);
 
         // The shirt sits at (39, 116) of the atlas.
-        AssertColor(Color.blue, shirt.GetPixel(39 + 4, 116 + 4));
-        AssertColor(new Color(1, 1, 0), shirt.GetPixel(39 + 20, 116 + 4));
-        AssertColor(Color.white, shirt.GetPixel(5, 5));
+        TestSupport.AssertColor(Color.blue, shirt.GetPixel(39 + 4, 116 + 4));
+        TestSupport.AssertColor(new Color(1, 1, 0), shirt.GetPixel(39 + 20, 116 + 4));
+        TestSupport.AssertColor(Color.white, shirt.GetPixel(5, 5));
 
         Assert.Equal(6, ShirtPatternManager.Instance.GetMaxPlayerShirtPatternsCount());
     }
@@ -67,7 +34,7 @@ public class LooksTests
     [Fact]
     public void APortraitIsGeneratedForAPlayerOfTheRoster()
     {
-        FreshStart();
+        TestSupport.FreshStart();
         UserDataManager.Instance.InitUser(null);
 
         string appearanceId = MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.GetEntryById("striker_01").appearanceId;

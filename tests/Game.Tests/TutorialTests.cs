@@ -7,17 +7,8 @@ public class TutorialTests
     [Fact]
     public void BoosterPackTutorialWalksItsStepsInOrderAndMarksItselfDone()
     {
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
-        Singleton<UserDataManager>.Release();
-        Singleton<LocalStorage>.Release();
-        Singleton<ProgressManager>.Release();
+        TestSupport.FreshStart();
         DialogManager dialogs = DialogManager.Instance;
-        int n = 1;
-        while (!ProjectConfigConstants.CheckMasterlistsDownload(n, new Dictionary<string, MasterListVersionData>(), true, null))
-        {
-            n++;
-        }
         GameEventDispatcher.Instance.Dispatch(null, new EvnMasterListReadFinished());
         UserDataManager.Instance.InitUser(null);
         Assert.False(UserDataManager.Instance.UserData.uiTutorialDone);

@@ -4,24 +4,10 @@ using Xunit;
 
 public class UserDataTests
 {
-    static void FreshStart()
-    {
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
-        Singleton<UserDataManager>.Release();
-        Singleton<LocalStorage>.Release();
-        Singleton<ProgressManager>.Release();
-        int n = 1;
-        while (!ProjectConfigConstants.CheckMasterlistsDownload(n, new Dictionary<string, MasterListVersionData>(), true, null))
-        {
-            n++;
-        }
-    }
-
     [Fact]
     public void NewUserIsSavedAndLoadsBackWithCurrenciesAndTeam()
     {
-        FreshStart();
+        TestSupport.FreshStart();
         UserDataManager manager = UserDataManager.Instance;
         bool answered = false;
         manager.InitUser(() => answered = true);
@@ -50,7 +36,7 @@ public class UserDataTests
     [Fact]
     public void EnergyStopsAtZeroWhileCurrenciesAreSpentAsAsked()
     {
-        FreshStart();
+        TestSupport.FreshStart();
         UserDataManager manager = UserDataManager.Instance;
         manager.InitUser(null);
 
