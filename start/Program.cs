@@ -7,12 +7,18 @@ using UnityEngine.UI;
 /// <summary>
 /// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
 /// command a line, until quit or the end of input:
-/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit.
+/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit, and a finger on the
+/// screen (x right, y up, in pixels of the 1080x1920 screen): touch X Y (down, one frame) |
+/// move X Y [FRAMES] (moves there in even steps over FRAMES frames, default 1) | release (up, one
+/// frame) | swipe X1 Y1 X2 Y2 FRAMES (touch, move, release). While the finger is down a frame takes
+/// at least 1/30 s of real time, as the game times gestures by the clock.
 /// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton); NAME#N picks the
 /// N-th of several in the hierarchy (e.g. eventsItemPrefab/playButton#1 in a list).
 /// </summary>
 public static class Program
 {
+    static bool fingerDown;
+
     public static void Main()
     {
         Scenes.Register();
@@ -29,11 +35,7 @@ public static class Program
             if (words[0] == "quit")
                 break;
             else if (words[0] == "frames")
-                for (int i = int.Parse(rest); i > 0 && !EngineHost.QuitRequested; i--)
-                {
-                    EngineHost.RunFrame();
-                    Thread.Sleep(1);    // lets the server's answers arrive between frames
-                }
+                Frames(int.Parse(rest));
             else if (words[0] == "key")
                 EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
             else if (words[0] == "click" || words[0] == "type")
@@ -51,12 +53,52 @@ public static class Program
                     Debug.LogException(e);
                 }
             }
+            else if (words[0] == "touch" || words[0] == "move" || words[0] == "release" || words[0] == "swipe")
+                Finger(words[0], Array.ConvertAll(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries), float.Parse));
             else if (words[0] == "screen")
                 PrintScreen();
             else
-                Console.WriteLine("commands: frames N, key KEYCODE, click NAME, type NAME TEXT, screen, quit");
+                Console.WriteLine("commands: frames N, key KEYCODE, click NAME, type NAME TEXT, touch X Y, move X Y [FRAMES], release, swipe X1 Y1 X2 Y2 FRAMES, screen, quit");
         }
         Application.Quit();
+    }
+
+    static void Frames(int n)
+    {
+        for (int i = n; i > 0 && !EngineHost.QuitRequested; i--)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            EngineHost.RunFrame();
+            Thread.Sleep(1);    // lets the server's answers arrive between frames
+            if (fingerDown && clock.ElapsedMilliseconds < 33)
+                Thread.Sleep(33 - (int)clock.ElapsedMilliseconds);
+        }
+    }
+
+    static void Finger(string command, float[] n)
+    {
+        if (command == "touch" || command == "swipe")
+        {
+            EngineHost.Touch(new Vector2(n[0], n[1]));
+            fingerDown = true;
+            Frames(1);
+        }
+        if (command == "move" || command == "swipe")
+        {
+            int at = command == "move" ? 0 : 2, frames = n.Length > at + 2 ? (int)n[at + 2] : 1;
+            Vector2 from = Input.mousePosition, to = new Vector2(n[at], n[at + 1]);
+            for (int i = 1; i <= frames; i++)
+            {
+                EngineHost.MoveTouch(Vector2.Lerp(from, to, (float)i / frames));
+                Frames(1);
+            }
+        }
+        if (command == "release" || command == "swipe")
+        {
+            EngineHost.ReleaseTouch();
+            fingerDown = false;
+            Frames(1);
+        }
     }
 
     static void Click(string name)

@@ -23,6 +23,11 @@ namespace UnityEngine
             Input.mousePosition = new Vector3(screenPosition.x, screenPosition.y, 0f);
             Input.Queue(KeyCode.Mouse0 + button);
         }
+        // A finger on the screen: down at a screen point from the next frame (mouse button 0, as Unity turns a
+        // touch into the mouse), moved, and up the frame after its release.
+        public static void Touch(Vector2 screenPosition) { MoveTouch(screenPosition); Input.SetFinger(true); }
+        public static void MoveTouch(Vector2 screenPosition) => Input.mousePosition = new Vector3(screenPosition.x, screenPosition.y, 0f);
+        public static void ReleaseTouch() => Input.SetFinger(false);
         public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
         public static void SetInternetReachability(NetworkReachability value) => Application.internetReachability = value;
 

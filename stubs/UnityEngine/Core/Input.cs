@@ -1,5 +1,7 @@
 // Stands in for UnityEngine.Input, Touch and TouchPhase (Unity engine core). Keys and clicks come
-// from the host (EngineHost.PressKey / ClickMouse): a press is down for the next frame only.
+// from the host (EngineHost.PressKey / ClickMouse): a press is down for the next frame only. A finger
+// (EngineHost.Touch / MoveTouch / ReleaseTouch) is mouse button 0, held from the next frame until its
+// release, with mousePosition following it, as Unity turns a touch into the mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,9 +31,11 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        static bool s_Finger;
 
         internal static void Queue(KeyCode key) { lock (s_Queued) s_Queued.Add(key); }
         internal static void SetAxis(string name, float value) { s_Axes[name] = value; }
+        internal static void SetFinger(bool down) { s_Finger = down; }
 
         internal static void BeginFrame()
         {
@@ -44,11 +48,17 @@ namespace UnityEngine
                 foreach (var k in s_Queued) { s_Held.Add(k); s_Down.Add(k); s_Up.Remove(k); }
                 s_Queued.Clear();
             }
+            if (s_Finger)
+            {
+                if (!s_Up.Remove(KeyCode.Mouse0)) s_Down.Add(KeyCode.Mouse0);
+                s_Held.Add(KeyCode.Mouse0);
+            }
         }
 
         internal static void Reset()
         {
             s_Queued.Clear(); s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axes.Clear();
+            s_Finger = false;
             mousePosition = Vector3.zero;
         }
 
