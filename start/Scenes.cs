@@ -31,8 +31,12 @@ public static class Scenes
             Transform root = holder.transform.GetChild(0);
             root.SetParent(null, false);
             // Camera.main is the camera tagged MainCamera, which a description cannot say.
-            if (root.name == "Main Camera")
+            if (root.name == "Main Camera" || root.name == "GameCamera")
                 root.tag = "MainCamera";
+            // The match camera (its virtual cameras move nothing here) looks down on the pitch from
+            // behind Team1's goal, screen up toward the goal Team1 attacks (-z), as in the game.
+            if (root.name == "GameCamera")
+                root.SetPositionAndRotation(new Vector3(0f, 40f, 23f), Quaternion.Euler(60f, 180f, 0f));
         }
         Object.Destroy(holder);
     }

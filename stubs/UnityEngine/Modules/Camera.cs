@@ -14,14 +14,15 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
 
-        // The enabled camera tagged "MainCamera".
+        // The enabled camera tagged "MainCamera"; of several, the one loaded last (a match's over the stadium's).
         public static Camera main
         {
             get
             {
+                Camera main = null;
                 foreach (Camera c in FindObjectsOfType<Camera>())
-                    if (c.CompareTag("MainCamera")) return c;
-                return null;
+                    if (c.CompareTag("MainCamera")) main = c;
+                return main;
             }
         }
 

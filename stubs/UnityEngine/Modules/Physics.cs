@@ -66,8 +66,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
+        // Serialized as Unity names them, so a prefab description's "values" can size the box.
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public Vector3 size { get => m_Size; set => m_Size = value; }
         internal override float Distance(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p) - center;
