@@ -139,6 +139,7 @@ namespace UnityEngine
                 Coroutines.Process(false);
                 AsyncOperation.ProcessAll();
                 foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "LateUpdate") && IsLive(c)) Lifecycle.Call(c, "LateUpdate");
+                foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "OnGUI") && IsLive(c)) { GUI.BeginOnGUI(); Lifecycle.Call(c, "OnGUI"); }
                 Coroutines.Process(true);
                 ProcessDestroys();
             }
