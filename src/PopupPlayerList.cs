@@ -37,8 +37,10 @@ public class PopupPlayerList : MonoBehaviorSingleton<PopupPlayerList>
         {
             string pid = playerList[i].pid;
             GameObject go = Instantiate(elementPrefab, content);
-            go.GetComponentInChildren<Text>().text = pid;
-            go.GetComponentInChildren<Button>().onClick.AddListener(() => OnPlayerSelected(pid));
+            // The list is filled before the popup shows, so its rows are still inactive here.
+            go.GetComponentInChildren<Text>(true).text = pid;
+            go.GetComponentInChildren<Button>(true).onClick.AddListener(() => OnPlayerSelected(pid));
+            go.transform.Find("removeButton").GetComponent<Button>().onClick.AddListener(() => OnPlayerRemoved(pid));
         }
 
         MonoBehaviorSingleton<PlayerEditor>.Instance.SetPlayerList(playerList);
@@ -62,6 +64,14 @@ public class PopupPlayerList : MonoBehaviorSingleton<PopupPlayerList>
 
         if (onClose != null)
             onClose();
+    }
+
+    /// <summary>
+    /// Removes the player from the server's catalog and lists the players again.
+    /// </summary>
+    void OnPlayerRemoved(string pid)
+    {
+        MonoBehaviorSingleton<BlackLord>.Instance.RemovePlayer(pid, (res, data) => MonoBehaviorSingleton<PlayerEditor>.Instance.OpenPlayerListPopup());
     }
 
     void OnPlayerSelected(string pid)

@@ -26,9 +26,14 @@ public static class StringUtil
         return Convert.ToBase64String(toEncode);
     }
 
+    /// <summary>
+    /// Text that is not Base64 (a server's error or a timeout, which CmdGetPlayerData decodes too)
+    /// comes back as it is.
+    /// </summary>
     public static string DecodeFrom64(this string encoded)
     {
-        return Encoding.UTF8.GetString(DecodeFrom64ToByteArray(encoded));
+        byte[] bytes = new byte[encoded == null ? 0 : encoded.Length];
+        return encoded != null && Convert.TryFromBase64String(encoded, bytes, out int length) ? Encoding.UTF8.GetString(bytes, 0, length) : encoded;
     }
 
     public static byte[] DecodeFrom64ToByteArray(string encoded)

@@ -95,10 +95,13 @@ public static class TextureUtil
     }
 
     /// <summary>
-    /// Each pixel multiplied by color (alpha included).
+    /// Each pixel multiplied by color (alpha included); none for none.
     /// </summary>
     public static Texture2D ColorizeMultiply(this Texture tex, Color color)
     {
+        // A part slot with no texture (e.g. no hair) stays without one.
+        if (tex == null)
+            return null;
         Texture2D result = Copy(tex);
         Color[] px = result.GetPixels();
         for (int i = 0; i < px.Length; i++)

@@ -7,16 +7,17 @@ using UnityEngine.UI;
 /// <summary>
 /// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
 /// command a line, until quit or the end of input:
-/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit.
+/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit. The scene opened first is
+/// the one named on the command line (e.g. PlayerEditor, TeamEditor), as the editor opens a scene, else StarterScene.
 /// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton); NAME#N picks the
 /// N-th of several in the hierarchy (e.g. eventsItemPrefab/playButton#1 in a list).
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(params string[] args)
     {
         Scenes.Register();
-        EngineHost.LoadScene("StarterScene");
+        EngineHost.LoadScene(args.Length > 0 ? args[0] : "StarterScene");
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {

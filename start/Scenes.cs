@@ -3,12 +3,12 @@ using UnityEngine;
 /// <summary>
 /// What each scene holds, registered with the engine stand-in. A scene is the prefab description
 /// Resources/Scenes/&lt;name&gt;: its children, in order, are the scene's root objects.
-/// StarterScene is loaded first; SceneLoader adds Stadium1 (the manager) or Stadium1 and MatchScene
+/// StarterScene is loaded first (or the editor scene the start names); SceneLoader adds Stadium1 (the manager) or Stadium1 and MatchScene
 /// (a match) beside it.
 /// </summary>
 public static class Scenes
 {
-    public static readonly string[] Names = { "StarterScene", "Stadium1", "MatchScene" };
+    public static readonly string[] Names = { "StarterScene", "Stadium1", "MatchScene", "PlayerEditor", "TeamEditor" };
 
     public static void Register()
     {
@@ -30,9 +30,11 @@ public static class Scenes
         {
             Transform root = holder.transform.GetChild(0);
             root.SetParent(null, false);
-            // Camera.main is the camera tagged MainCamera, which a description cannot say.
+            // Camera.main is the camera tagged MainCamera, and the editors' model is tagged Player, which a description cannot say.
             if (root.name == "Main Camera")
                 root.tag = "MainCamera";
+            else if (root.name == "Player")
+                root.tag = "Player";
         }
         Object.Destroy(holder);
     }
