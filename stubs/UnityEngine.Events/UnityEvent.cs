@@ -60,7 +60,7 @@ namespace UnityEngine.Events
                         ? (ps[i].ParameterType.IsEnum ? Enum.Parse(ps[i].ParameterType, text) : Convert.ChangeType(text, ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture))
                         : values[i];
                 try { m.Invoke(call.target, pass); }
-                catch (TargetInvocationException e) { throw e.InnerException; }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
     }
