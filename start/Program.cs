@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
 /// command a line, until quit or the end of input:
-/// frames N | key KEYCODE | click NAME | type NAME TEXT | screen | quit. The scene opened first is
+/// frames N | key KEYCODE | click NAME | type NAME TEXT (an input field's text or a slider's value) | screen | quit. The scene opened first is
 /// the one named on the command line (e.g. PlayerEditor, TeamEditor), as the editor opens a scene, else StarterScene.
 /// NAME is a GameObject's name or the end of its path (e.g. MainMenu/playButton); NAME#N picks the
 /// N-th of several in the hierarchy (e.g. eventsItemPrefab/playButton#1 in a list).
@@ -73,8 +73,10 @@ public static class Program
     {
         string[] words = args.Split(' ', 2);
         string text = words.Length > 1 ? words[1] : "";
-        Selectable field = Find<Selectable>(words[0], s => s is InputField || s is TMP_InputField);
-        if (field is InputField input)
+        Selectable field = Find<Selectable>(words[0], s => s is InputField || s is TMP_InputField || s is Slider);
+        if (field is Slider slider)
+            slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+        else if (field is InputField input)
         {
             input.text = text;
             input.onEndEdit.Invoke(text);
@@ -115,6 +117,8 @@ public static class Program
             foreach (LordUI gui in LordUIManager.Instance.GetActiveGUIs().Values)
                 if (gui != null)
                     PrintTree(gui.transform, 0);
+        if (GUIUtility.systemCopyBuffer.Length > 0)
+            Console.WriteLine("clipboard: " + GUIUtility.systemCopyBuffer);
         foreach (GameObject go in EngineHost.AllObjects)
         {
             string shown = Describe(go);
