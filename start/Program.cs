@@ -2,12 +2,15 @@ using System;
 using System.Threading;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// The phone: registers the scenes, loads StarterScene and runs frames as standard input asks, one
 /// command a line, until quit or the end of input:
-/// frames N | key KEYCODE | click NAME | type NAME TEXT (an input field's text or a slider's value) | screen | quit, and a finger on the
+/// frames N | key KEYCODE | click NAME (a Button, or a Toggle it switches) | type NAME TEXT (an input
+/// field's text or a slider's value) | drag NAME TARGET (a UI drag from one object onto another) |
+/// screen | quit, and a finger on the
 /// screen (x right, y up, in pixels of the 1080x1920 screen): touch X Y (down, one frame) |
 /// move X Y [FRAMES] (moves there in even steps over FRAMES frames, default 1) | release (up, one
 /// frame) | swipe X1 Y1 X2 Y2 FRAMES (touch, move, release). While the finger is down a frame takes
@@ -39,13 +42,15 @@ public static class Program
                 Frames(int.Parse(rest));
             else if (words[0] == "key")
                 EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
-            else if (words[0] == "click" || words[0] == "type")
+            else if (words[0] == "click" || words[0] == "type" || words[0] == "drag")
             {
                 // As the engine's event system does, an exception in a UI handler is logged and the game goes on.
                 try
                 {
                     if (words[0] == "click")
                         Click(rest);
+                    else if (words[0] == "drag")
+                        Drag(rest);
                     else
                         TypeText(rest);
                 }
@@ -55,11 +60,11 @@ public static class Program
                 }
             }
             else if (words[0] == "touch" || words[0] == "move" || words[0] == "release" || words[0] == "swipe")
-                Finger(words[0], Array.ConvertAll(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries), float.Parse));
+                Finger(words[0], Array.ConvertAll(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries), w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)));
             else if (words[0] == "screen")
                 PrintScreen();
             else
-                Console.WriteLine("commands: frames N, key KEYCODE, click NAME, type NAME TEXT, touch X Y, move X Y [FRAMES], release, swipe X1 Y1 X2 Y2 FRAMES, screen, quit");
+                Console.WriteLine("commands: frames N, key KEYCODE, click NAME, type NAME TEXT, drag NAME TARGET, touch X Y, move X Y [FRAMES], release, swipe X1 Y1 X2 Y2 FRAMES, screen, quit");
         }
         Application.Quit();
     }
@@ -104,11 +109,51 @@ public static class Program
 
     static void Click(string name)
     {
-        Button button = Find<Button>(name);
-        if (button != null && !button.interactable)
+        Selectable control = Find<Selectable>(name, s => s is Button || s is Toggle);
+        if (control != null && !control.interactable)
             Console.WriteLine(name + " is not interactable");
-        else if (button != null)
+        else if (control is Button button)
             button.onClick.Invoke();
+        else if (control is Toggle toggle)
+            toggle.isOn = !toggle.isOn;
+    }
+
+    /// <summary>
+    /// As the event system does for a finger pressed on name, moved and lifted over target: the
+    /// drag goes to the first object up from name that takes drags (begin, one move, end), the drop
+    /// to the first object up from target that takes drops; the pointer is on each object's position.
+    /// </summary>
+    static void Drag(string args)
+    {
+        string[] names = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        Transform from = Find<Transform>(names[0]), to = names.Length > 1 ? Find<Transform>(names[1]) : null;
+        if (from == null || to == null)
+            return;
+        GameObject dragged = Handler<IDragHandler>(from);
+        var data = new PointerEventData(EventSystem.current) { position = from.position, pointerCurrentRaycast = new RaycastResult { gameObject = from.gameObject } };
+        foreach (IBeginDragHandler h in Handlers<IBeginDragHandler>(dragged))
+            h.OnBeginDrag(data);
+        data.position = to.position;
+        data.pointerCurrentRaycast = new RaycastResult { gameObject = to.gameObject };
+        foreach (IDragHandler h in Handlers<IDragHandler>(dragged))
+            h.OnDrag(data);
+        foreach (IDropHandler h in Handlers<IDropHandler>(Handler<IDropHandler>(to)))
+            h.OnDrop(data);
+        foreach (IEndDragHandler h in Handlers<IEndDragHandler>(dragged))
+            h.OnEndDrag(data);
+    }
+
+    static GameObject Handler<T>(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (Handlers<T>(t.gameObject).Length > 0)
+                return t.gameObject;
+        return null;
+    }
+
+    static T[] Handlers<T>(GameObject go)
+    {
+        return go == null ? new T[0] : Array.ConvertAll(Array.FindAll(go.GetComponents<Component>(), c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)), c => (T)(object)c);
     }
 
     static void TypeText(string args)
