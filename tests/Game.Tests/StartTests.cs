@@ -60,6 +60,44 @@ public class StartTests
     }
 
     [Fact]
+    public void ASwipeUpFromOwnHalfPassesTheBallToATeammate()
+    {
+        Release(ReturningUser());
+        string example = Example();
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
+        Program.Main();
+        Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
+
+        // The controlled player holds the ball in his own half, no opponent near.
+        foreach (PlayerLogic opponent in TeamManager.Instance.GetTeam2().GetPlayers())
+            opponent.gameObject.SetActive(false);
+        PlayerLogic passer = TeamManager.Instance.GetControlledPlayer();
+        passer.transform.position = new Vector3(0f, 0f, 10f);
+        Ball.Instance.SetPlayerOwner(passer);
+        EngineHost.RunFrame();
+
+        // A quick swipe up the screen, over the pitch.
+        EngineHost.Touch(new Vector2(540f, 600f));
+        EngineHost.RunFrame();
+        EngineHost.MoveTouch(new Vector2(540f, 1000f));
+        EngineHost.RunFrame();
+        EngineHost.ReleaseTouch();
+        EngineHost.RunFrame();
+
+        PlayerActionType action = passer.GetCurrentAction().GetActionType();
+        Assert.True(action == PlayerActionType.PassBall || action == PlayerActionType.PassBallGlobe, action.ToString());
+        PlayerLogic receiver = null;
+        for (int i = 0; i < 120 && (receiver == null || receiver == passer); i++)
+        {
+            EngineHost.RunFrame();
+            receiver = Ball.Instance.GetBallPlayerOwner();
+        }
+        Assert.NotNull(receiver);
+        Assert.NotSame(passer, receiver);
+        Assert.Equal(TeamSide.Team1, receiver.GetTeamSide());
+    }
+
+    [Fact]
     public void WithCheatsOnTheMainMenuKeysAddCurrencyAndOpenAPack()
     {
         string savedUser = ReturningUser();

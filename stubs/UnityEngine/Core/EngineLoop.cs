@@ -132,6 +132,7 @@ namespace UnityEngine
                 {
                     s_FixedAccumulator -= Time.fixedDeltaTime; steps++;
                     foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "FixedUpdate")) Lifecycle.Call(c, "FixedUpdate");
+                    Physics.Step();
                 }
                 foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "Update") && IsLive(c)) Lifecycle.Call(c, "Update");
                 EngineHost.RaiseFrameUpdate();

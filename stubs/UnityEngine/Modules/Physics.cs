@@ -1,7 +1,9 @@
 // Stands in for UnityEngine.Physics, Collider, SphereCollider, BoxCollider, CapsuleCollider, Ray,
 // RaycastHit, LayerMask and QueryTriggerInteraction (Unity engine physics module). Queries run over
 // the enabled colliders of active GameObjects, by sphere tracing each collider's distance function;
-// where no collider exists they answer no hit. No bodies are simulated.
+// where no collider exists they answer no hit. No bodies are simulated; each physics step a trigger
+// collider and another collider that start or stop overlapping (the other's centre within its
+// reach of the trigger, or the other way) get OnTriggerEnter / OnTriggerExit on both objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -52,6 +54,11 @@ namespace UnityEngine
 
         // Signed distance from a world point to the collider's surface (negative inside).
         internal virtual float Distance(Vector3 p) => float.PositiveInfinity;
+        // The world centre and how far the collider reaches from it at least.
+        internal virtual Vector3 Centre => transform.position;
+        internal virtual float Reach => 0f;
+        internal bool Live => enabled && !m_Destroyed && gameObject.activeInHierarchy;
+        internal bool Overlaps(Collider other) => Distance(other.Centre) <= other.Reach || other.Distance(Centre) <= Reach;
 
         internal static float MaxScale(Transform t) { var s = t.lossyScale; return Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
         internal static float MinScale(Transform t) { var s = t.lossyScale; return Mathf.Min(Mathf.Abs(s.x), Mathf.Min(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
@@ -62,6 +69,8 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         internal override float Distance(Vector3 p) => (p - transform.TransformPoint(center)).magnitude - radius * MaxScale(transform);
+        internal override Vector3 Centre => transform.TransformPoint(center);
+        internal override float Reach => radius * MinScale(transform);
     }
 
     public class BoxCollider : Collider
@@ -71,6 +80,8 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Size = Vector3.one;
         public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 size { get => m_Size; set => m_Size = value; }
+        internal override Vector3 Centre => transform.TransformPoint(center);
+        internal override float Reach => Mathf.Min(size.x, Mathf.Min(size.y, size.z)) / 2f * MinScale(transform);
         internal override float Distance(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p) - center;
@@ -87,6 +98,8 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;   // 0 = X, 1 = Y, 2 = Z
+        internal override Vector3 Centre => transform.TransformPoint(center);
+        internal override float Reach => radius * MinScale(transform);
         internal override float Distance(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p) - center;
@@ -101,6 +114,28 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
         public static bool queriesHitTriggers { get; set; } = true;
+        static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        // One physics step: trigger enter and exit messages for the pairs that started or stopped overlapping.
+        internal static void Step()
+        {
+            var live = new List<Collider>();
+            foreach (var c in EngineLoop.s_Components) if (c is Collider col && col.Live) live.Add(col);
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                    if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject && live[i].Overlaps(live[j]))
+                        now.Add((live[i], live[j]));
+            foreach (var (a, b) in now) if (!s_Touching.Contains((a, b))) Send("OnTriggerEnter", a, b);
+            foreach (var (a, b) in s_Touching) if (!now.Contains((a, b)) && a.Live && b.Live) Send("OnTriggerExit", a, b);
+            s_Touching = now;
+        }
+
+        static void Send(string message, Collider a, Collider b)
+        {
+            Lifecycle.SendMessageTo(a.gameObject, message, b);
+            Lifecycle.SendMessageTo(b.gameObject, message, a);
+        }
 
         static IEnumerable<Collider> Colliders(int layerMask, QueryTriggerInteraction q)
         {
