@@ -236,6 +236,8 @@ public static class Program
             s += " [input \"" + input.text + "\"]";
         foreach (Button button in go.GetComponents<Button>())
             s += button.interactable ? " [button]" : " [button, not interactable]";
+        foreach (Toggle toggle in go.GetComponents<Toggle>())
+            s += toggle.isOn ? " [toggle, on]" : " [toggle, off]";
         return s;
     }
 
