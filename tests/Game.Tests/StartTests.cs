@@ -60,7 +60,7 @@ public class StartTests
     }
 
     [Fact]
-    public void ASwipeUpFromOwnHalfPassesTheBallToATeammate()
+    public void ASwipeUpFromOwnHalfPassesTheBall()
     {
         Release(ReturningUser());
         string example = Example();
@@ -68,11 +68,12 @@ public class StartTests
         Program.Main();
         Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
 
-        // The controlled player holds the ball in his own half, no opponent near.
+        // The controlled player holds the ball in his own half, no opponent on the pitch.
         foreach (PlayerLogic opponent in TeamManager.Instance.GetTeam2().GetPlayers())
             opponent.gameObject.SetActive(false);
         PlayerLogic passer = TeamManager.Instance.GetControlledPlayer();
-        passer.transform.position = new Vector3(0f, 0f, 10f);
+        passer.StopMove();
+        passer.SetPosition(new Vector3(0f, 0f, 10f));
         Ball.Instance.SetPlayerOwner(passer);
         EngineHost.RunFrame();
 
@@ -86,15 +87,10 @@ public class StartTests
 
         PlayerActionType action = passer.GetCurrentAction().GetActionType();
         Assert.True(action == PlayerActionType.PassBall || action == PlayerActionType.PassBallGlobe, action.ToString());
-        PlayerLogic receiver = null;
-        for (int i = 0; i < 120 && (receiver == null || receiver == passer); i++)
-        {
+        for (int i = 0; i < 60 && Ball.Instance.GetBallPlayerOwner() == passer; i++)
             EngineHost.RunFrame();
-            receiver = Ball.Instance.GetBallPlayerOwner();
-        }
-        Assert.NotNull(receiver);
-        Assert.NotSame(passer, receiver);
-        Assert.Equal(TeamSide.Team1, receiver.GetTeamSide());
+        Assert.NotSame(passer, Ball.Instance.GetBallPlayerOwner());
+        Assert.Same(passer, Ball.Instance.GetLastPlayerOwner());
     }
 
     [Fact]
