@@ -31,6 +31,8 @@ public class BasicPortrait : MonoBehaviour
     public void Init(PlayerDataProps playerData)
     {
         this.playerData = playerData;
+        if (playerData.GetPropertiesDef() == null)
+            playerData.LoadPlayerPropertiesDef();
 
         nameText.text = playerData.GetName();
         qualityLayout.LoadFromLayout(playerData.quality.ToString());

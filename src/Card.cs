@@ -19,6 +19,8 @@ public class Card : MonoBehaviour
     public virtual void InitWithPlayer(PlayerDataProps playerDataProps, bool loadPortrait = true, bool ignoreOwnership = false, bool showLevel = false)
     {
         playerData = playerDataProps;
+        if (playerDataProps.GetPropertiesDef() == null)
+            playerDataProps.LoadPlayerPropertiesDef();
         if (loadPortrait && playerImage != null)
             playerImage.sprite = Singleton<PlayersResourcesManager>.Instance.GetPortrait(playerDataProps.playerId);
         if (nameText != null)

@@ -13,7 +13,7 @@ public class LocalNotificationManager : MonoBehaviorSingleton<LocalNotificationM
 
     public void OpenBoosterPackStartProcess(long openTimeInTicks)
     {
-        boosterPackReadyTicks = MonoBehaviorSingleton<DateTimeManager>.Instance.GetLocalDateTime().Ticks + openTimeInTicks;
+        boosterPackReadyTicks = openTimeInTicks;
         Debug.LogFormat("[LocalNotificationManager] Booster pack ready at {0}", new DateTime(boosterPackReadyTicks));
     }
 
