@@ -20,6 +20,8 @@ public class ShopTests
         MasterList<MissionsMasterList, MissionsEntry>.Instance.ReadMasterList(null, true, null);
         UserData user = Singleton<UserDataManager>.Instance.UserData;
         user.userLevel = 1;
+        // The scene's MissionNotificationsQueue, which a newly collected player asks to show its progress.
+        MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.showNotificationsCallback = delegate { };
         return user;
     }
 
