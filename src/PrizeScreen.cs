@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows one prize: its icon, description and amount (and the day, for daily rewards). Closing it
-/// dispatches EvnPrizeScreenClose.
+/// lets the top bar counters show the gain and dispatches EvnPrizeScreenClose.
 /// </summary>
 public class PrizeScreen : LordUIScreen
 {
@@ -43,6 +43,7 @@ public class PrizeScreen : LordUIScreen
     public override void Close()
     {
         base.Close();
+        MonoBehaviorSingleton<GameEventDispatcher>.Instance.Dispatch(this, new EvnShowFlyingObjects(FlyingObjectTypes.UNSPECIFIED));
         MonoBehaviorSingleton<GameEventDispatcher>.Instance.Dispatch(this, EvnPrizeScreenClose.notifier);
     }
 }
