@@ -9,6 +9,6 @@ public class IncentiveManager : MonoBehaviorSingleton<IncentiveManager>
         if (Singleton<UserDataManager>.Instance.UserData.currentPackOffer == PackOfferType.NONE)
             return;
         Singleton<ShopScreenMoveToSection>.Instance.openOnSection = ShopScreenSection.Boosters;
-        MonoBehaviorSingleton<LordUIManager>.Instance.ExecuteTransition(ShopScreen.GUIName);
+        MonoBehaviorSingleton<LordUIManager>.Instance.ExecuteTransition("shopscreen");
     }
 }

@@ -130,8 +130,7 @@ public class MissionProgressScreen : LordUIScreen
             transitionOutro = false;
             transition.TransitionEndEvent -= new LordUITransition.OnTransitionEndEvent(this.OnTrasitionEnd);
             showNotificationEndedHandler();
-            // Deactivated under the lowercase name, while GUIName is "MissionsProgress".
-            MonoBehaviorSingleton<LordUIManager>.Instance.DeactivateGUI("missionsprogress");
+            MonoBehaviorSingleton<LordUIManager>.Instance.DeactivateGUI(MissionProgressScreen.GUIName);
         }
     }
 
