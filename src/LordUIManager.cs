@@ -77,6 +77,11 @@ public class LordUIManager : MonoBehaviorSingleton<LordUIManager>
         activeGUIs[guiName] = gui;
         gui.transform.SetAsLastSibling();
         gui.gameObject.SetActive(true);
+        foreach (LordUITransition transition in gui.GetComponentsInChildren<LordUITransition>())
+        {
+            if (transition.introOnShow)
+                transition.StartIntroTransition();
+        }
         gui.OnShow(parameters);
         return gui;
     }

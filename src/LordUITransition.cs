@@ -11,6 +11,12 @@ public class LordUITransition : MonoBehaviour
     public float introDuration = 0.3f;
     public float outroDuration = 0.3f;
 
+    /// <summary>
+    /// Its intro is the screen's own: LordUIManager plays it each time the GUI is shown. The
+    /// others are started by their screens.
+    /// </summary>
+    public bool introOnShow;
+
     public event OnTransitionEndEvent TransitionEndEvent;
 
     protected bool playing;
