@@ -72,7 +72,7 @@ public class EditorScreen : LordUIScreen
     void OnEditBall()
     {
         AudioManager.Instance.PlaySound("uiClick");
-        MonoBehaviorSingleton<LordUIManager>.Instance.ExecuteTransition("selectballscreen");
+        MonoBehaviorSingleton<LordUIManager>.Instance.ActivateGUI(BallSelectorPopup.GUIName);
     }
 
     void OnEditKit()
