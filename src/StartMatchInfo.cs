@@ -343,7 +343,7 @@ public static class StartMatchInfo
     }
 
     /// <summary>
-    /// Sets only the two teams; the mode, tournament and multiplayer flag keep whatever values they
+    /// Sets the two teams and the mode; the tournament and multiplayer flag keep whatever values they
     /// had before.
     /// </summary>
     public static void SetGoalkeeperPenaltyInfo()
@@ -365,6 +365,7 @@ public static class StartMatchInfo
         
         team1Def = _team1Def;
         team2Def = _team2Def;
+        gameModeType = MatchModeType.GoalkeeperPenaltyChallenge;
     }
 
     public static void SetMultiplayerMatchInfo(TeamData opponentTeamData)

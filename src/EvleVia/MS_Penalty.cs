@@ -110,7 +110,11 @@ namespace EvleVia
 			{
 				MonoBehaviorSingleton<GameCamera>.Instance.SwitchToPenaltyForTeam2(true);
 			}
-			mm.StartRecording();
+			// The goalkeeper challenge's graph has no replay: the user's team is its keeper alone.
+			if (StartMatchInfo.gameModeType != MatchModeType.GoalkeeperPenaltyChallenge)
+			{
+				mm.StartRecording();
+			}
 			MonoBehaviorSingleton<PauseButton>.Instance.Show();
 
 			GameEventDispatcher dispatcher = MonoBehaviorSingleton<GameEventDispatcher>.Instance;
