@@ -1119,7 +1119,8 @@ public class Team : MonoBehaviour {
 
     public void StopAll()
     {
-        for (int i = 0; i < players.Length; i++)
+        // A mini game's rival and the goalkeeper challenge's user team have no field players.
+        for (int i = 0; players != null && i < players.Length; i++)
         {
             players[i].StopMove();
         }
