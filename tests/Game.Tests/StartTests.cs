@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public partial class StartTests
 {
     [Fact]
     public void ReturningUserReachesTheMainMenuFromStarterScene()
