@@ -82,10 +82,16 @@ namespace EvleVia
 			keeper = shooter.GetOpposingTeam().GetGoalKeeper();
 			mm.GetComponent<FSMOwner>().blackboard.SetValue("targetPlayer", shooter);
 
+			// The last kick's keeper may still be in its reaction, held through the replay: it ends
+			// here rather than report on this kick.
 			teamManager.GetTeam1().ForceCancelAllActions();
 			teamManager.GetTeam2().ForceCancelAllActions();
 			shooter.CancelAllActions(true);
 			keeper.CancelAllActions(true);
+			if (shooter.GetTeam().GetGoalKeeper() != null)
+			{
+				shooter.GetTeam().GetGoalKeeper().CancelAllActions(true);
+			}
 
 			// The spot is two thirds of the penalty area's depth out from the goal line.
 			Vector3 goalPos = MonoBehaviorSingleton<Field>.Instance.GetGoalPos(keeper.GetTeamSide());
