@@ -238,12 +238,19 @@ namespace EvleVia
 
 			if (IsChallenge())
 			{
-				MonoBehaviorSingleton<PenaltyChallengesUI>.Instance.SetGoalOrMissForTeam(ts, wasGoal);
+				PenaltyChallengesUI ui = MonoBehaviorSingleton<PenaltyChallengesUI>.Instance;
 				EventChallengeManager eventManager = MonoBehaviorSingleton<EventChallengeManager>.Instance;
 				if (eventManager.isPlaying)
 				{
-					eventManager.currentOpenedEvent.GetEventResult<EventChallengePenaltyResult>().penaltiesShootResult.Add(wasGoal ? PenaltyShootResult.Goal : PenaltyShootResult.Miss);
+					// The event's result holds this play's kicks, as its view shows one ball a kick.
+					EventChallengePenaltyResult result = eventManager.currentOpenedEvent.GetEventResult<EventChallengePenaltyResult>();
+					if (ui.GetGoalsNum() + ui.GetMissesNum() == 0)
+					{
+						result.penaltiesShootResult.Clear();
+					}
+					result.penaltiesShootResult.Add(wasGoal ? PenaltyShootResult.Goal : PenaltyShootResult.Miss);
 				}
+				ui.SetGoalOrMissForTeam(ts, wasGoal);
 			}
 			else if (StartMatchInfo.gameModeType == MatchModeType.ClassicPenaltiesShootout)
 			{
