@@ -14,10 +14,12 @@ namespace EvleVia
 
 		/// <summary>
 		/// Blows the whistle, pauses the match clock and freezes both teams, then shows the
-		/// blackboard title and subtitle for 2 seconds.
+		/// blackboard title and subtitle for 2 seconds. As the match's current state, of no play
+		/// type, it keeps the teams from thinking and the ball from scoring.
 		/// </summary>
 		protected override void OnExecute()
 		{
+			MonoBehaviorSingleton<MatchManager>.Instance.SetCurrentState(this);
 			MonoBehaviorSingleton<AudioManager>.Instance.PlaySound(SoundsNames.SND_WHISTLE_MEDIUM);
 			MonoBehaviorSingleton<Scoreboard>.Instance.PauseTimer();
 
