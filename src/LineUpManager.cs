@@ -4,7 +4,10 @@ using UnityEngine;
 /// <summary>
 /// The in-match line-up editor of the user's team (Team1): the goalkeeper, the field players in
 /// slot order, the bench, the alignment, and the substitutions asked for. Init and
-/// ClearSubstitutions take the line-up as the team now plays it.
+/// ClearSubstitutions take the line-up as the team now plays it. Its portraits (children) show
+/// the goalkeeper, the field players and the bench after the substitutions; a click on one
+/// portrait and then on another swaps the two players: two field players change slots at once,
+/// any other pair is a substitution.
 /// </summary>
 public class LineUpManager : MonoBehaviour
 {
@@ -13,10 +16,14 @@ public class LineUpManager : MonoBehaviour
     private string[] benchPlayerIds = new string[0];
     private AlignmentType alignmentType;
     private readonly List<SubstitutionData> substitutions = new List<SubstitutionData>();
+    private readonly List<PlayerPortraitElement> portraits = new List<PlayerPortraitElement>();
+    private PlayerPortraitElement selected;
 
     public void Init()
     {
-        ReadTeam();
+        portraits.Clear();
+        portraits.AddRange(GetComponentsInChildren<PlayerPortraitElement>(true));
+        RefreshPortraits();
     }
 
     private void ReadTeam()
@@ -50,12 +57,55 @@ public class LineUpManager : MonoBehaviour
     public void ClearSubstitutions()
     {
         substitutions.Clear();
-        ReadTeam();
+        RefreshPortraits();
     }
 
     public void RefreshPortraits()
     {
         ReadTeam();
+        ShowPortraits();
+    }
+
+    private void ShowPortraits()
+    {
+        selected = null;
+        UserData userData = Singleton<UserDataManager>.Instance.UserData;
+        string[] ids = GetPlayersWithSubstitutions();
+        for (int i = 0; i < portraits.Count; i++)
+        {
+            PlayerDataProps playerData = i < ids.Length && !string.IsNullOrEmpty(ids[i]) ? userData.GetPlayerData(ids[i]) : null;
+            portraits[i].gameObject.SetActive(playerData != null);
+            if (playerData != null)
+            {
+                portraits[i].Init(null, playerData, i <= fieldPlayerIds.Length ? PortraitType.LINE_UP : PortraitType.RESERVE, false, 1f, OnPortraitClick, true);
+            }
+        }
+    }
+
+    private void OnPortraitClick(PlayerPortraitElement portrait)
+    {
+        if (selected == null)
+        {
+            selected = portrait;
+            return;
+        }
+        string a = selected.PlayerId;
+        string b = portrait.PlayerId;
+        int fieldA = System.Array.IndexOf(fieldPlayerIds, a);
+        int fieldB = System.Array.IndexOf(fieldPlayerIds, b);
+        if (fieldA >= 0 && fieldB >= 0)
+        {
+            fieldPlayerIds[fieldA] = b;
+            fieldPlayerIds[fieldB] = a;
+        }
+        else if (a != b)
+        {
+            // The player out is the one on the pitch (the goalkeeper or a field player) when the
+            // other comes from the bench.
+            bool aOnBench = System.Array.IndexOf(GetPlayersWithSubstitutions(), a) > fieldPlayerIds.Length;
+            substitutions.Add(new SubstitutionData { playerOut = aOnBench ? b : a, playerIn = aOnBench ? a : b });
+        }
+        ShowPortraits();
     }
 
     public void UnloadPortraits()
