@@ -83,7 +83,7 @@ public class StartTests
     /// A first launch in a new data folder makes and saves the new user with its roster; once both
     /// tutorials are done, the next launch is a returning user's. Gives the saved user.
     /// </summary>
-    static string ReturningUser()
+    internal static string ReturningUser()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
         Launch(null, () => Singleton<GameLoader>.Instance.Finished);
@@ -111,7 +111,7 @@ public class StartTests
         }
     }
 
-    static string Example()
+    internal static string Example()
     {
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
@@ -122,7 +122,7 @@ public class StartTests
     /// <summary>
     /// Ends the last run (Reset empties PlayerPrefs) and keeps only the saved user, if any.
     /// </summary>
-    static void Release(string savedUser)
+    internal static void Release(string savedUser)
     {
         EngineHost.Reset();
         if (savedUser != null)
