@@ -1,10 +1,10 @@
 namespace EvleVia
 {
     /// <summary>
-    /// A goal's celebration: the recording for its replay stops, the "GOAL" banner shows, the camera
-    /// follows the scorer (the blackboard's targetPlayer), who runs to the nearest celebration point
-    /// while his field teammates run to him. The state ends when the scorer's celebration is over
-    /// (EvnGoalCelebrationIsOver).
+    /// A goal's celebration (a penalty's too): the clock stands, the recording for its replay
+    /// stops, the "GOAL" banner shows, the camera follows the scorer (the blackboard's
+    /// targetPlayer), who runs to the nearest celebration point while his field teammates run to
+    /// him. The state ends when the scorer's celebration is over (EvnGoalCelebrationIsOver).
     /// </summary>
     public class MS_Goal : FFActionTask
     {
@@ -19,6 +19,7 @@ namespace EvleVia
         {
             MonoBehaviorSingleton<MatchManager>.Instance.SetCurrentState(this);
             MonoBehaviorSingleton<MatchManager>.Instance.StopRecording();
+            MonoBehaviorSingleton<Scoreboard>.Instance.PauseTimer();
             MonoBehaviorSingleton<GameEventDispatcher>.Instance.AddListener(EvnGoalCelebrationIsOver.NAME, OnGoalCelebrationIsOver, nameof(MS_Goal));
 
             PlayerLogic scorer = blackboard.GetValue<PlayerLogic>("targetPlayer");
