@@ -31,6 +31,11 @@ public class StartTests
         Assert.Equal(!won, Singleton<ProgressManager>.Instance.eliminatedFromCup);
         if (won)
             Assert.Single(Singleton<ProgressManager>.Instance.GetTournamentProgress("cup_backyard").matchResults);
+        // After full time nothing moves on the pitch.
+        Vector3 ball = Ball.Instance.Position;
+        EngineHost.RunFrames(300);
+        Assert.Equal(ball, Ball.Instance.Position);
+        Assert.False(MatchManager.Instance.IsCurrentStatePlaying());
     }
 
     [Fact]
