@@ -31,6 +31,11 @@ public partial class StartTests
         Assert.Equal(!won, Singleton<ProgressManager>.Instance.eliminatedFromCup);
         if (won)
             Assert.Single(Singleton<ProgressManager>.Instance.GetTournamentProgress("cup_backyard").matchResults);
+        // After full time nothing moves on the pitch.
+        Vector3 ball = Ball.Instance.Position;
+        EngineHost.RunFrames(300);
+        Assert.Equal(ball, Ball.Instance.Position);
+        Assert.False(MatchManager.Instance.IsCurrentStatePlaying());
     }
 
     [Fact]
@@ -145,7 +150,7 @@ public partial class StartTests
         }
     }
 
-    static string Example()
+    internal static string Example()
     {
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
@@ -156,7 +161,7 @@ public partial class StartTests
     /// <summary>
     /// Ends the last run (Reset empties PlayerPrefs) and keeps only the saved user, if any.
     /// </summary>
-    static void Release(string savedUser)
+    internal static void Release(string savedUser)
     {
         EngineHost.Reset();
         if (savedUser != null)
