@@ -17,6 +17,10 @@ public class TeamScreen : LordUIScreen
     protected override void InitCommon()
     {
         lineUpManager.Init();
+        foreach (FormationToggle formationToggle in GetComponentsInChildren<FormationToggle>(true))
+        {
+            formationToggle.OnFormationSelected = lineUpManager.OnFormationSelected;
+        }
         if (MonoBehaviorSingleton<TutorialManager>.Instance.IsActive() &&
             MonoBehaviorSingleton<TutorialManager>.Instance.GetTutorialType() == TutorialType.UI_TEAM_MANAGEMENT)
         {
