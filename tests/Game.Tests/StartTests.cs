@@ -83,7 +83,7 @@ public class StartTests
     /// A first launch in a new data folder makes and saves the new user with its roster; once both
     /// tutorials are done, the next launch is a returning user's. Gives the saved user.
     /// </summary>
-    static string ReturningUser()
+    internal static string ReturningUser()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
         Launch(null, () => Singleton<GameLoader>.Instance.Finished);
@@ -98,7 +98,7 @@ public class StartTests
     /// Starts the game from StarterScene, with the saved user if any (Reset empties PlayerPrefs), and
     /// runs frames until done (at most 600).
     /// </summary>
-    static void Launch(string savedUser, Func<bool> done)
+    internal static void Launch(string savedUser, Func<bool> done)
     {
         Release(savedUser);
         Scenes.Register();
