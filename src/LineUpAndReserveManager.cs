@@ -90,7 +90,7 @@ public class LineUpAndReserveManager : MonoBehaviour
 
     /// <summary>
     /// A reserve's click picks it to come in (REPLACE_RESERVE_MODE); a line-up player's click then
-    /// swaps the two.
+    /// swaps the two. Out of that mode a line-up player's click opens the player's screen.
     /// </summary>
     private void OnPortraitClick(PlayerPortraitElement portrait)
     {
@@ -104,6 +104,10 @@ public class LineUpAndReserveManager : MonoBehaviour
         else if (state == TeamScreenState.REPLACE_RESERVE_MODE)
         {
             Swap(index, portraits.IndexOf(selectedReserve));
+        }
+        else
+        {
+            CharacterScreen.Show(portrait.PlayerData);
         }
     }
 
