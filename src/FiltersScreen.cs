@@ -11,6 +11,11 @@ public class FiltersScreen : LordUIScreen
 
     public Button applyButton;
     public Button closeButton;
+    /// <summary>
+    /// Toggle i switches bit i: the quality or the position (player type) of that value.
+    /// </summary>
+    public Toggle[] qualityToggles;
+    public Toggle[] positionToggles;
 
     public ulong qualityFilters;
     public ulong positionsFilters;
@@ -24,6 +29,25 @@ public class FiltersScreen : LordUIScreen
         screen.qualityFilters = quality;
         screen.positionsFilters = positions;
         screen.onApply = onApply;
+        SetToggles(screen.qualityToggles, quality);
+        SetToggles(screen.positionToggles, positions);
+    }
+
+    static void SetToggles(Toggle[] toggles, ulong mask)
+    {
+        for (int i = 0; i < toggles.Length; i++)
+            toggles[i].isOn = ((mask >> i) & 1) == 1;
+    }
+
+    static ulong GetMask(Toggle[] toggles)
+    {
+        ulong mask = 0;
+        for (int i = 0; i < toggles.Length; i++)
+        {
+            if (toggles[i].isOn)
+                mask |= 1UL << i;
+        }
+        return mask;
     }
 
     protected override void OnAwake()
@@ -34,6 +58,8 @@ public class FiltersScreen : LordUIScreen
 
     void Apply()
     {
+        qualityFilters = GetMask(qualityToggles);
+        positionsFilters = GetMask(positionToggles);
         Close();
         if (onApply != null)
             onApply(qualityFilters, positionsFilters);
