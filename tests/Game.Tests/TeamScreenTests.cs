@@ -5,7 +5,7 @@ using Xunit;
 public class TeamScreenTests
 {
     [Fact]
-    public void DragAndClicksSwapLineUpAndReservePlayersAndClosingSavesThem()
+    public void DragAndClicksSwapLineUpAndReservePlayersAndAFormationChoiceKeepsThem()
     {
         TestSupport.FreshStart();
         Singleton<UserDataManager>.Instance.InitUser(null);
@@ -13,7 +13,8 @@ public class TeamScreenTests
         string[] ids = { "keeper_01", "defender_01", "defender_02", "defender_03", "striker_01", "striker_02", "striker_03", "defender_04", "striker_04", "keeper_02" };
         foreach (string id in ids)
             user.players.Add(new PlayerDataProps(id, id));
-        user.SaveTeam(0, ids, 0);
+        for (int team = 0; team < 3; team++)
+            user.SaveTeam(team, ids, 0);
         LordUIManager ui = MonoBehaviorSingleton<LordUIManager>.Instance;
         typeof(LordUIManager).GetProperty("TransitionManager").SetValue(ui, new LordUITransitionManager());
         ui.ExecuteTransition("mainmenu");
@@ -34,7 +35,11 @@ public class TeamScreenTests
         // Reserve 8 clicked, then line-up player 2.
         portraits[8].button.onClick.Invoke();
         portraits[2].button.onClick.Invoke();
+        // The second formation toggle switches to the user's second saved team, keeping the first's changes.
+        ui.GetActiveGUI(TeamScreen.GUIName).transform.Find("buttons/formation1").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
         ui.ExecuteTransition("back");
+
+        Assert.Equal(1, user.currrentTeamIndex);
 
         Assert.Equal(new[] { "keeper_01", "defender_01", "striker_04", "defender_03", "striker_01", "striker_02", "keeper_02", "defender_04", "defender_02", "striker_03" }, user.team1PlayerIds);
     }
