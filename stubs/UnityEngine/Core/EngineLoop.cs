@@ -132,6 +132,7 @@ namespace UnityEngine
                 {
                     s_FixedAccumulator -= Time.fixedDeltaTime; steps++;
                     foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "FixedUpdate")) Lifecycle.Call(c, "FixedUpdate");
+                    Physics.Step();
                 }
                 foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "Update") && IsLive(c)) Lifecycle.Call(c, "Update");
                 EngineHost.RaiseFrameUpdate();
@@ -139,6 +140,7 @@ namespace UnityEngine
                 Coroutines.Process(false);
                 AsyncOperation.ProcessAll();
                 foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "LateUpdate") && IsLive(c)) Lifecycle.Call(c, "LateUpdate");
+                foreach (var c in Running()) if (c.m_Started && Lifecycle.Has(c, "OnGUI") && IsLive(c)) { GUI.BeginOnGUI(); Lifecycle.Call(c, "OnGUI"); }
                 Coroutines.Process(true);
                 ProcessDestroys();
             }
