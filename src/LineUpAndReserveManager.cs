@@ -122,7 +122,7 @@ public class LineUpAndReserveManager : MonoBehaviour
         foreach (PlayerPortraitElement portrait in portraits)
         {
             float distance = Vector3.Distance(portrait.transform.position, dragged.transform.position);
-            if (portrait != dragged && portrait.gameObject.activeSelf && distance < nearest)
+            if (portrait != dragged && portrait.gameObject.activeInHierarchy && distance < nearest)
             {
                 nearest = distance;
                 target = portrait;
