@@ -475,6 +475,14 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
             MonoBehaviorSingleton<TutorialManager>.Instance.UninitTutorial();
         }
 
+        // The tutorial final match ends the gameplay tutorial: the main menu then shows the intro sign.
+        if (StartMatchInfo.gameModeType == MatchModeType.TutorialFinalMatch)
+        {
+            userData.gameplayTutorialDone = true;
+            Singleton<UserDataManager>.Instance.Save();
+            Singleton<ProgressManager>.Instance.showIntroSign = true;
+        }
+
         // Progress and rewards apply only to tournament matches that are not the tutorial final.
         // Rewards need a full match, not multiplayer, and a win for Team1.
         if (StartMatchInfo.tournamentSelected != null &&

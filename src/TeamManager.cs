@@ -41,10 +41,14 @@ public class TeamManager : MonoBehaviorSingleton<TeamManager>
         return go.AddComponent<Team>();
     }
 
+    /// <summary>
+    /// The teams think while the match plays; the tutorial's lessons play without them.
+    /// </summary>
     void Update()
     {
         if (!MatchManager.IsAvailable() || !MatchManager.Instance.IsControlledByPlayer() || MatchManager.Instance.IsPaused()
-            || !(MatchManager.Instance.IsCurrentStatePlaying() || MatchManager.Instance.IsCurrentStateTutorial()))
+            || !(MatchManager.Instance.IsCurrentStatePlaying() || MatchManager.Instance.IsCurrentStateTutorial())
+            || MonoBehaviorSingleton<TutorialManager>.Instance.IsActive())
         {
             return;
         }

@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Runs the current tutorial step: the match tutorials that have a step (InitTutorial: passes,
-/// then shoots) run in order, NextTutorial moving to the next; the menu tutorials
-/// (InitUITutorials) are prepared by type. Dialog ends and texts and ball owner changes are forwarded to the running step.
+/// then shoots) run in order once their match runs, NextTutorial moving to the next (the match
+/// graph follows on EvnNextTutorialDialog) and, after the last, to the tutorial final match; the
+/// menu tutorials (InitUITutorials) are prepared by type. Dialog ends and texts, ball owner
+/// changes, goals, balls out, shots and time-outs are forwarded to the running step.
 /// </summary>
 public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
 {
@@ -11,6 +13,7 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
     TutorialType currentType = TutorialType.NONE;
     TutorialManagerStates state = TutorialManagerStates.STOPPED;
     bool listening;
+    bool startOnMatch;
 
     public ITutorialStep GetCurrentStep()
     {
@@ -29,8 +32,13 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
         return state;
     }
 
+    /// <summary>
+    /// The match tutorial waits in PREPARING_PLAYERS for its match (InitTutorial runs before the
+    /// match scene loads); once the match runs, its lesson is prepared and started on the next update.
+    /// </summary>
     public void SetState(TutorialManagerStates newState)
     {
+        startOnMatch = state == TutorialManagerStates.PREPARING_PLAYERS && newState == TutorialManagerStates.RUNNING_ON_MATCH;
         state = newState;
     }
 
@@ -40,7 +48,8 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
     }
 
     /// <summary>
-    /// Sets up the match tutorials, starting with the passes one.
+    /// Sets up the match tutorials, starting with the passes one, whose players are placed once
+    /// the match runs.
     /// </summary>
     public void InitTutorial()
     {
@@ -48,7 +57,8 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
         steps[TutorialType.PASS] = new TutorialPasses();
         steps[TutorialType.SHOOT] = new TutorialShoots();
         Listen();
-        PrepareTutorial(TutorialType.PASS);
+        currentType = TutorialType.PASS;
+        state = TutorialManagerStates.PREPARING_PLAYERS;
     }
 
     public void InitUITutorials()
@@ -83,11 +93,12 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
     }
 
     /// <summary>
-    /// Moves to the next match tutorial that is set up, or ends the tutorials when none is left.
+    /// Moves to the next match tutorial that is set up, or to the tutorial match when none is left.
     /// </summary>
     public void NextTutorial()
     {
-        for (TutorialType t = currentType + 1; t < TutorialType.UI_BOOSTER_PACK; t++)
+        MonoBehaviorSingleton<GameEventDispatcher>.Instance.Dispatch(this, new EvnNextTutorialDialog());
+        for (TutorialType t = currentType + 1; t < TutorialType.GOTO_MATCH; t++)
         {
             if (steps.ContainsKey(t))
             {
@@ -96,7 +107,7 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
                 return;
             }
         }
-        UninitTutorial();
+        SkipToMatch();
     }
 
     public void SkipStep()
@@ -165,6 +176,17 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
 
     void Update()
     {
+        if (startOnMatch)
+        {
+            startOnMatch = false;
+            GetCurrentStep().Prepare();
+            StartTutorial();
+        }
+        else if (currentType == TutorialType.GOTO_MATCH)
+        {
+            UninitTutorial();
+            MonoBehaviorSingleton<GameLogic>.Instance.LoadMatchScene(MatchModeType.TutorialFinalMatch);
+        }
         ITutorialStep step = GetCurrentStep();
         if (step != null && state != TutorialManagerStates.STOPPED)
             step.Update();
@@ -179,6 +201,10 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
         dispatcher.AddListener(EvnDialogEnded.NAME, OnDialogEnded, "TutorialManager");
         dispatcher.AddListener(EvnNewDialogText.NAME, OnNewDialogText, "TutorialManager");
         dispatcher.AddListener(EvnBallChangeOwner.NAME, OnBallChangeOwner, "TutorialManager");
+        dispatcher.AddListener(EvnGoal.NAME, OnGoal, "TutorialManager");
+        dispatcher.AddListener(EvnOutOfBounds.NAME, OnOutOfBounds, "TutorialManager");
+        dispatcher.AddListener(EvnShootToGoal.NAME, OnShootToGoal, "TutorialManager");
+        dispatcher.AddListener(EvnTutorialTimeOut.NAME, OnTimeOut, "TutorialManager");
     }
 
     void StopListening()
@@ -190,6 +216,10 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
         dispatcher.RemoveListener(EvnDialogEnded.NAME, OnDialogEnded, "TutorialManager");
         dispatcher.RemoveListener(EvnNewDialogText.NAME, OnNewDialogText, "TutorialManager");
         dispatcher.RemoveListener(EvnBallChangeOwner.NAME, OnBallChangeOwner, "TutorialManager");
+        dispatcher.RemoveListener(EvnGoal.NAME, OnGoal, "TutorialManager");
+        dispatcher.RemoveListener(EvnOutOfBounds.NAME, OnOutOfBounds, "TutorialManager");
+        dispatcher.RemoveListener(EvnShootToGoal.NAME, OnShootToGoal, "TutorialManager");
+        dispatcher.RemoveListener(EvnTutorialTimeOut.NAME, OnTimeOut, "TutorialManager");
     }
 
     void OnDialogEnded(object sender, GameEvent e)
@@ -214,5 +244,33 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
         ITutorialStep step = GetCurrentStep();
         if (step != null)
             step.OnBallChangeOwner();
+    }
+
+    void OnGoal(object sender, GameEvent e)
+    {
+        ITutorialStep step = GetCurrentStep();
+        if (step != null)
+            step.OnGoal();
+    }
+
+    void OnOutOfBounds(object sender, GameEvent e)
+    {
+        ITutorialStep step = GetCurrentStep();
+        if (step != null)
+            step.OnOutOfBounds();
+    }
+
+    void OnShootToGoal(object sender, GameEvent e)
+    {
+        ITutorialStep step = GetCurrentStep();
+        if (step != null)
+            step.ShootToGoal();
+    }
+
+    void OnTimeOut(object sender, GameEvent e)
+    {
+        ITutorialStep step = GetCurrentStep();
+        if (step != null)
+            step.OnTimeOut();
     }
 }

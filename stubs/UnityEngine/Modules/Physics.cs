@@ -50,7 +50,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
+        [SerializeField] bool m_IsTrigger;   // as Unity names it, for a prefab description's "values"
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
 
         // Signed distance from a world point to the collider's surface (negative inside).
         internal virtual float Distance(Vector3 p) => float.PositiveInfinity;
