@@ -88,7 +88,7 @@ public class MainMenuScreen : ScreenWithLoading {
 
         ChallengesAndMissionsButtons.ShowFullBar();
 		
-		if ( !MonoBehaviorSingleton<EventChallengeManager>.Instance.IsCurrentEventUpdatedThisSession() )
+		if ( !MonoBehaviorSingleton<EventChallengeManager>.Instance.IsCurrentEventUpdatedThisSession() && UserDataManager.Instance.UserData.uiTutorialDone )
 		{
 			StartAnnouncementsManager.Instance.ShowStartAnnuncements();
 		}

@@ -111,6 +111,10 @@ public class TutorialBoosterPack : ITutorialStep
             Singleton<UserDataManager>.Instance.UserData.uiTutorialDone = true;
             Singleton<UserDataManager>.Instance.Save(false);
 
+            // The pack screen runs its close twice (continue and hide); the step ends here so the
+            // second run doesn't end the next dialog too.
+            currentStep = Step.NONE;
+
             MonoBehaviorSingleton<TutorialBlockerScreen>.Instance.HideArrow();
             packSlot.Restore();
             MonoBehaviorSingleton<DialogManager>.Instance.StartDialog("tutorialBoosterPack9", 0f, false);
