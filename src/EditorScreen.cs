@@ -33,6 +33,13 @@ public class EditorScreen : LordUIScreen
     {
         teamNameInput.text = Singleton<UserDataManager>.Instance.UserData.teamName;
         ToggleAllButtons(true);
+        // The edit team tutorial waits for this screen to open.
+        if (MonoBehaviorSingleton<TutorialManager>.Instance.IsActive() &&
+            MonoBehaviorSingleton<TutorialManager>.Instance.GetTutorialType() == TutorialType.UI_EDIT_TEAM &&
+            ((TutorialEditTeam)MonoBehaviorSingleton<TutorialManager>.Instance.GetCurrentStep()).CurrentStep == TutorialEditTeam.Step.WAITING_KIT_EDITOR)
+        {
+            MonoBehaviorSingleton<TutorialManager>.Instance.OnUIAction();
+        }
     }
 
     public void ToggleAllButtons(bool enabled)

@@ -90,7 +90,7 @@ public class TutorialPlayCup : ITutorialStep
 		// then CupsScreen must be the active GUI.
 		if (string.Compare(dialogId, "tutorialPlayCup1")==0)
 		{
-			Object.Destroy(menuPlayButton.gameObject);
+			Object.Destroy(menuPlayButton);
 			MonoBehaviorSingleton<DialogManager>.Instance.StartDialog("tutorialPlayCup2");
 			MonoBehaviorSingleton<TutorialBlockerScreen>.Instance.HideArrow();
 		}
@@ -108,7 +108,7 @@ public class TutorialPlayCup : ITutorialStep
 		}
 		else if (string.Compare(dialogId, "tutorialPlayCup4")==0)
 		{
-			Object.Destroy(cupsPlayButton.gameObject);
+			Object.Destroy(cupsPlayButton);
 
 			MonoBehaviorSingleton<DialogManager>.Instance.StartDialog("tutorialPlayCup5");
 			MonoBehaviorSingleton<TutorialBlockerScreen>.Instance.HideArrow();
@@ -126,7 +126,7 @@ public class TutorialPlayCup : ITutorialStep
 		}
 		else if (string.Compare(dialogId, "tutorialPlayCup6")==0)
 		{
-			Object.Destroy(fixtureNextButton.gameObject);
+			Object.Destroy(fixtureNextButton);
 
 			MonoBehaviorSingleton<DialogManager>.Instance.StartDialog("tutorialPlayCup7");
 			MonoBehaviorSingleton<TutorialBlockerScreen>.Instance.HideArrow();
@@ -146,7 +146,7 @@ public class TutorialPlayCup : ITutorialStep
 		else if (string.Compare(dialogId, "tutorialPlayCup8")==0)
 		{
 			MonoBehaviorSingleton<TutorialBlockerScreen>.Instance.HideArrow();
-			Object.Destroy(matchPlayButton.gameObject);
+			Object.Destroy(matchPlayButton);
 
 			// The last dialog closes the whole UI tutorial, and no step follows in this class.
 			MonoBehaviorSingleton<TutorialManager>.Instance.UninitUITutorial();
