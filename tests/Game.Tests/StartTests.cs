@@ -160,7 +160,7 @@ public class StartTests
     /// <summary>
     /// Ends the last run (Reset empties PlayerPrefs) and keeps only the saved user, if any.
     /// </summary>
-    static void Release(string savedUser)
+    internal static void Release(string savedUser)
     {
         EngineHost.Reset();
         if (savedUser != null)

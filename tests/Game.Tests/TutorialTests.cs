@@ -1,55 +1,27 @@
-using System.Collections.Generic;
-using UnityEngine;
+using System;
+using System.IO;
 using Xunit;
 
 public class TutorialTests
 {
     [Fact]
-    public void BoosterPackTutorialWalksItsStepsInOrderAndMarksItselfDone()
+    public void BoosterPackTutorialIsWalkedThroughTheStartCommandsAndMarksItselfDone()
     {
-        TestSupport.FreshStart();
-        DialogManager dialogs = DialogManager.Instance;
-        GameEventDispatcher.Instance.Dispatch(null, new EvnMasterListReadFinished());
-        UserDataManager.Instance.InitUser(null);
-        Assert.False(UserDataManager.Instance.UserData.uiTutorialDone);
+        string savedUser = StartTests.ReturningUser().Replace("\"uiTutorialDone\":true", "\"uiTutorialDone\":false");
+        StartTests.Release(savedUser);
+        // Dialog 2 gives the pack (its prize screen), the pack is unlocked from its details, then
+        // opened from its slot, its cards shown and the pack screen closed, and dialog 9 read.
+        string skip = "click DialogPopupSimple/SkipTextButton\nframes 60\n";
+        Console.SetIn(new StringReader("frames 300\n" + skip + skip + "click PrizeScreen/closeButton\nframes 30\n" + skip + skip
+            + "click boosterPackSlotPrefab/openButton#0\nframes 30\nclick BoosterPackDetailsScreen/startUnlockButton\nframes 30\n"
+            + skip + skip + skip + "click boosterPackSlotPrefab/openButton#0\nframes 30\nclick BoosterPackScreen/skipButton\nframes 30\n"
+            + "click BoosterPackScreen/continueButton\nframes 60\n" + skip));
 
-        LordUIManager.Instance.ActivateGUI(MainMenuScreen.GUIName);
-        EngineHost.RunFrame();
+        Program.Main();
 
-        TutorialManager tutorials = TutorialManager.Instance;
-        tutorials.InitUITutorials();
-        tutorials.PrepareTutorial(TutorialType.UI_BOOSTER_PACK);
-        tutorials.StartTutorial();
-        TutorialBoosterPack tutorial = (TutorialBoosterPack)tutorials.GetCurrentStep();
-        Assert.True(tutorials.IsActive());
-        Assert.Equal(TutorialBoosterPack.Step.NONE, tutorial.CurrentStep);
-
-        // Dialogs 1, then 2 and 3 in one run: the pack details are awaited.
-        dialogs.ShowNextText();
-        EngineHost.RunFrame();
-        dialogs.ShowNextText();
-        dialogs.ShowNextText();
-        EngineHost.RunFrame();
-        Assert.Equal(TutorialBoosterPack.Step.WAITING_PACK_DETAILS, tutorial.CurrentStep);
-        dialogs.ShowNextText();
-        Assert.Equal(TutorialBoosterPack.Step.WAITING_PACK_DETAILS, tutorial.CurrentStep);
-
-        // Closing the details (the screen's UI action), then dialogs 5 to 7: the opening is awaited.
-        tutorials.OnUIAction();
-        dialogs.ShowNextText();
-        dialogs.ShowNextText();
-        dialogs.ShowNextText();
-        EngineHost.RunFrame();
-        Assert.Equal(TutorialBoosterPack.Step.WAITING_OPENING, tutorial.CurrentStep);
-        Assert.False(UserDataManager.Instance.UserData.uiTutorialDone);
-
-        // Opening the pack ends the tutorial's part and marks it done in the saved user data.
-        tutorials.OnUIAction();
-        EngineHost.RunFrame();
         Assert.True(UserDataManager.Instance.UserData.uiTutorialDone);
-
-        Singleton<UserDataManager>.Release();
-        UserDataManager.Instance.InitUser(null);
-        Assert.True(UserDataManager.Instance.UserData.uiTutorialDone);
+        Assert.Empty(UserDataManager.Instance.UserData.boosterPackSlots);
+        Assert.Equal(TutorialType.UI_TEAM_MANAGEMENT, TutorialManager.Instance.GetTutorialType());
+        Assert.False(LordUIManager.Instance.IsActive("EventsScreen"));
     }
 }
