@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -11,12 +9,8 @@ public class EditorTests
     [Fact]
     public void PlayerEditorSavesListsLoadsAndRemovesPlayersOnTheServer()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
         ServerState state = new ServerState();
-        using (StandInServer server = new StandInServer(port, state))
+        using (StandInServer server = new StandInServer(TestSupport.FreePort(), state))
         {
             server.Start();
             Run("PlayerEditor", "playerEditor.txt", server.BaseURL);

@@ -9,15 +9,6 @@ using Xunit;
 
 public class ServerTests
 {
-    static int FreePort()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
     static void UseServer(string baseURL)
     {
         EngineHost.Reset();
@@ -37,7 +28,7 @@ public class ServerTests
     [Fact]
     public void AddedPlayerComesBackFromTheServer()
     {
-        using (StandInServer server = new StandInServer(FreePort(), new ServerState()))
+        using (StandInServer server = new StandInServer(TestSupport.FreePort(), new ServerState()))
         {
             server.Start();
             UseServer(server.BaseURL);
@@ -62,7 +53,7 @@ public class ServerTests
     [Fact]
     public void ErrAnswerReachesTheCallbackAsFailure()
     {
-        using (StandInServer server = new StandInServer(FreePort(), new ServerState()))
+        using (StandInServer server = new StandInServer(TestSupport.FreePort(), new ServerState()))
         {
             server.Start();
             UseServer(server.BaseURL);
@@ -101,7 +92,7 @@ public class ServerTests
     [Fact]
     public void WithTheServerDownMasterListVersionsFailSoTheLoaderReadsLocalData()
     {
-        UseServer("http://127.0.0.1:" + FreePort());
+        UseServer("http://127.0.0.1:" + TestSupport.FreePort());
 
         bool? res = null;
         Dictionary<string, MasterListVersionData> versions = null;

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
@@ -10,13 +8,9 @@ public class SettingsTests
     [Fact]
     public void GiftCodeTypedInTheSettingsGiftConsoleIsRedeemedOnceAndAnEmptyOneIsAnswered()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
         ServerState state = new ServerState();
         state.GiftCodes["GEMS50"] = "{\"content\": [{\"type\": 2, \"id\": \"\", \"amount\": 50}]}";
-        using (StandInServer server = new StandInServer(port, state))
+        using (StandInServer server = new StandInServer(TestSupport.FreePort(), state))
         {
             server.Start();
             TestSupport.FreshStart();

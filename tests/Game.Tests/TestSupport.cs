@@ -37,6 +37,18 @@ static class TestSupport
         tex.Apply();
     }
 
+    /// <summary>
+    /// A loopback port that nothing listens on, for a server stand-in or a silent listener.
+    /// </summary>
+    public static int FreePort()
+    {
+        System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     public static void AssertColor(Color expected, Color actual)
     {
         Assert.True(Mathf.Abs(expected.r - actual.r) < 0.01f && Mathf.Abs(expected.g - actual.g) < 0.01f
