@@ -60,6 +60,36 @@ public class StartTests
     }
 
     [Fact]
+    public void FullTimeOfAWonCupMatchShowsItsRewardsOnTheResultScreen()
+    {
+        Release(ReturningUser());
+        string example = Example();
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
+        Program.Main();
+        int skullies = UserDataManager.Instance.UserData.softCurrency;
+
+        Scoreboard.Instance.SetScore(2, 0);
+        MatchManager.Instance.SetTimeOver();
+        for (int i = 0; i < 300 && !LordUIManager.Instance.IsActive(ResultScreen.GUIName); i++)
+            EngineHost.RunFrame();
+
+        // The won match's rewards are given and listed under the final score.
+        MatchReward reward = Singleton<MatchRewardsManager>.Instance.lastMatchReward;
+        Assert.InRange(reward.softCashAmount, 20, 50);
+        Assert.Equal(skullies + reward.softCashAmount, UserDataManager.Instance.UserData.softCurrency);
+        ResultScreen screen = LordUIManager.Instance.GetActiveGUI(ResultScreen.GUIName).GetComponent<ResultScreen>();
+        Assert.Equal("2", screen.team1Score.text);
+        Assert.Equal("0", screen.team2Score.text);
+        Assert.Contains(screen.rewardsPanel.rewardsParent.GetComponentsInChildren<RewardElement>(), e => e.infoText.text == reward.softCashAmount.ToString());
+
+        // Continue leaves the match for the main menu.
+        screen.transform.Find("continueButton").GetComponent<LordUIButton>().onClick.Invoke();
+        for (int i = 0; i < 300 && !LordUIManager.Instance.IsActive("MainMenu"); i++)
+            EngineHost.RunFrame();
+        Assert.True(LordUIManager.Instance.IsActive("MainMenu"));
+    }
+
+    [Fact]
     public void WithCheatsOnTheMainMenuKeysAddCurrencyAndOpenAPack()
     {
         string savedUser = ReturningUser();
