@@ -87,6 +87,7 @@ public class StartTests
         for (int i = 0; i < 300 && !LordUIManager.Instance.IsActive("MainMenu"); i++)
             EngineHost.RunFrame();
         Assert.True(LordUIManager.Instance.IsActive("MainMenu"));
+        Assert.False(MatchManager.IsAvailable());
     }
 
     [Fact]
