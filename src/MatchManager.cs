@@ -482,6 +482,8 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
         {
             if (!quit)
             {
+                MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.RegisterMatchResult(StartMatchInfo.goalsTeam1, StartMatchInfo.goalsTeam2,
+                    TeamManager.Instance.GetTeam2().GetTeamName(), userData.currentTournamentPlayedDifficulty);
                 Singleton<ProgressManager>.Instance.OnMatchOver();
             }
 

@@ -213,6 +213,7 @@ public class RewardsDataManager : Singleton<RewardsDataManager>
         else
         {
             BoosterPackContent content = boosterPackManager.OpenPack(boosterPackType);
+            MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.RegisterBoosterPack(boosterPackType);
 
             BoosterPacksMasterList boosterPackMasterList = MasterList<BoosterPacksMasterList, BoosterPacksEntry>.Instance;
             PlayerLevelProgressMasterList playerLevelProgressMasterList = MasterList<PlayerLevelProgressMasterList, PlayerLevelProgressEntry>.Instance;

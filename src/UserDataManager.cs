@@ -113,6 +113,7 @@ public class UserDataManager : Singleton<UserDataManager>
     {
         userData.softCurrency += amount;
         CurrencyChanged();
+        MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.RegisterEarnSkullies(amount);
     }
 
     public void ChangeSoftAndHardCurrency(int softAmount, int hardAmount)

@@ -20,6 +20,10 @@ public class ShopTests
         MasterList<MissionsMasterList, MissionsEntry>.Instance.ReadMasterList(null, true, null);
         UserData user = Singleton<UserDataManager>.Instance.UserData;
         user.userLevel = 1;
+        // Skullies and packs count for missions and challenges, which the loader gives the user.
+        user.missionsData = new System.Collections.Generic.List<ChallengeMissionUserData>();
+        user.challengesData = new System.Collections.Generic.List<ChallengeMissionUserData>();
+        MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.showNotificationsCallback = delegate { };
         return user;
     }
 

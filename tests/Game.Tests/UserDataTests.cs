@@ -16,6 +16,9 @@ public class UserDataTests
 
         string[] team = { "keeper_01", "defender_01", "defender_02", "defender_03", "striker_01", "striker_02", "striker_03", "keeper_02", "defender_04", "striker_rare_01" };
         manager.UserData.SaveTeam(0, team, 0);
+        // A change of skullies counts for missions and challenges, which the loader gives the user.
+        manager.UserData.missionsData = manager.UserData.challengesData = new List<ChallengeMissionUserData>();
+        MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.showNotificationsCallback = delegate { };
         manager.ChangeSoftCurrency(300);
         manager.ChangeHardCurrency(25);
         Singleton<ProgressManager>.Instance.ResetTournamentsProgress();
