@@ -114,6 +114,22 @@ public class GameServer : MonoBehaviorSingleton<GameServer>
     }
 
     /// <summary>
+    /// Asks the server for count leaderboard rows from rank fromRank on.
+    /// </summary>
+    public void GetLeaderboard(int fromRank, int count, Action<bool, UserInfoResponse> callback)
+    {
+        Singleton<CommandsManager>.Instance.Add(new Command("getleaderboard", string.Format("{0}.{1}", fromRank, count), delegate(bool res, string data)
+        {
+            UserInfoResponse response = null;
+            if (res)
+                response = JsonUtility.FromJson<UserInfoResponse>(data.DecodeFrom64());
+            if (callback != null)
+                callback(res, response);
+        }));
+        FlushQueue(false);
+    }
+
+    /// <summary>
     /// Sends the queued requests. Without force nothing is sent while the device has no network;
     /// the requests stay queued for a later flush.
     /// </summary>

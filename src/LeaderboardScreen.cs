@@ -56,6 +56,17 @@ public class LeaderboardScreen : LordUIScreen
             Dots[i].GetComponent<PageDot>().screen = this;
         }
         ClearDots();
+
+        MonoBehaviorSingleton<GameServer>.Instance.GetLeaderboard(0, RanksCountToDownload, OnGetLeaderboardSize);
+    }
+
+    /// <summary>
+    /// The first rows downloaded give the total; the local user (never signed in) has no position.
+    /// </summary>
+    void OnGetLeaderboardSize(bool res, UserInfoResponse userInfoRes)
+    {
+        bool ok = res && userInfoRes != null && userInfoRes.status == UserInfoStatus.Ok && userInfoRes.userList != null && userInfoRes.userList.ulist != null;
+        OnInitialize(ok, ok ? userInfoRes.userList.ulist.Count : 0, -1);
     }
 
     void OnInitialize(bool res, int total, int position)
@@ -72,6 +83,9 @@ public class LeaderboardScreen : LordUIScreen
         else
         {
             LoadingIcon.SetActive(false);
+            string title = LordUILocalization.Instance.GetText(GUIName, "NoConnectionTitle", "Leaderboard");
+            string message = LordUILocalization.Instance.GetText(GUIName, "NoConnectionMessage", "The leaderboard can't be reached now.");
+            LordUIMsgBoxManager.Instance.ShowPopup("MessagePopup", message, title);
         }
     }
 
@@ -155,6 +169,8 @@ public class LeaderboardScreen : LordUIScreen
         // Old rows are returned to the pool before new data arrives, so stale rows never show
         // during loading.
         RecycleItems();
+
+        MonoBehaviorSingleton<GameServer>.Instance.GetLeaderboard(fromRank, toRank, OnGetUserInfo);
     }
 
     void RecycleItems()
@@ -189,6 +205,12 @@ public class LeaderboardScreen : LordUIScreen
         {
             foreach (UserInfo info in userInfo)
             {
+                if (!items.ContainsKey(info.socialId))
+                {
+                    PoolGameObject row = MonoBehaviorSingleton<PoolManager>.Instance.GetPool("LeaderboardItem").Retrieve();
+                    row.transform.SetParent(Content.transform, false);
+                    items[info.socialId] = row.GetComponent<LeaderboardItem>();
+                }
                 if (items.ContainsKey(info.socialId))
                 {
                     LeaderboardItem item = items[info.socialId];
