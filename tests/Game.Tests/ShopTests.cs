@@ -23,6 +23,7 @@ public class ShopTests
         // Skullies and packs count for missions and challenges, which the loader gives the user.
         user.missionsData = new System.Collections.Generic.List<ChallengeMissionUserData>();
         user.challengesData = new System.Collections.Generic.List<ChallengeMissionUserData>();
+        // The scene's MissionNotificationsQueue, which a newly collected player asks to show its progress.
         MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance.showNotificationsCallback = delegate { };
         return user;
     }
