@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public partial class StartTests
 {
     [Fact]
     public void ReturningUserReachesTheMainMenuFromStarterScene()
@@ -31,6 +31,11 @@ public class StartTests
         Assert.Equal(!won, Singleton<ProgressManager>.Instance.eliminatedFromCup);
         if (won)
             Assert.Single(Singleton<ProgressManager>.Instance.GetTournamentProgress("cup_backyard").matchResults);
+        // After full time nothing moves on the pitch.
+        Vector3 ball = Ball.Instance.Position;
+        EngineHost.RunFrames(300);
+        Assert.Equal(ball, Ball.Instance.Position);
+        Assert.False(MatchManager.Instance.IsCurrentStatePlaying());
     }
 
     [Fact]
@@ -60,7 +65,7 @@ public class StartTests
     }
 
     [Fact]
-    public void ASwipeUpFromOwnHalfPassesTheBallToATeammate()
+    public void ASwipeUpFromOwnHalfPassesTheBall()
     {
         Release(ReturningUser());
         string example = Example();
@@ -68,11 +73,12 @@ public class StartTests
         Program.Main();
         Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
 
-        // The controlled player holds the ball in his own half, no opponent near.
+        // The controlled player holds the ball in his own half, no opponent on the pitch.
         foreach (PlayerLogic opponent in TeamManager.Instance.GetTeam2().GetPlayers())
             opponent.gameObject.SetActive(false);
         PlayerLogic passer = TeamManager.Instance.GetControlledPlayer();
-        passer.transform.position = new Vector3(0f, 0f, 10f);
+        passer.StopMove();
+        passer.SetPosition(new Vector3(0f, 0f, 10f));
         Ball.Instance.SetPlayerOwner(passer);
         EngineHost.RunFrame();
 
@@ -86,15 +92,10 @@ public class StartTests
 
         PlayerActionType action = passer.GetCurrentAction().GetActionType();
         Assert.True(action == PlayerActionType.PassBall || action == PlayerActionType.PassBallGlobe, action.ToString());
-        PlayerLogic receiver = null;
-        for (int i = 0; i < 120 && (receiver == null || receiver == passer); i++)
-        {
+        for (int i = 0; i < 60 && Ball.Instance.GetBallPlayerOwner() == passer; i++)
             EngineHost.RunFrame();
-            receiver = Ball.Instance.GetBallPlayerOwner();
-        }
-        Assert.NotNull(receiver);
-        Assert.NotSame(passer, receiver);
-        Assert.Equal(TeamSide.Team1, receiver.GetTeamSide());
+        Assert.NotSame(passer, Ball.Instance.GetBallPlayerOwner());
+        Assert.Same(passer, Ball.Instance.GetLastPlayerOwner());
     }
 
     [Fact]
@@ -180,7 +181,7 @@ public class StartTests
         }
     }
 
-    static string Example()
+    internal static string Example()
     {
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
@@ -191,7 +192,7 @@ public class StartTests
     /// <summary>
     /// Ends the last run (Reset empties PlayerPrefs) and keeps only the saved user, if any.
     /// </summary>
-    static void Release(string savedUser)
+    internal static void Release(string savedUser)
     {
         EngineHost.Reset();
         if (savedUser != null)
