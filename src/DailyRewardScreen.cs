@@ -60,6 +60,7 @@ public class DailyRewardScreen : LordUIScreen
 
     private void OnClose()
     {
+        Singleton<RewardsDataManager>.Instance.AddReward(currentReward.rewardType, currentReward.prizeId, currentReward.amount);
         // The prize screen is requested before this screen is deactivated.
         RewardsViewManager.Instance.ShowPrizeScreen(RewardType.DAILY_REWARD, currentReward.rewardType, currentReward.prizeId, currentReward.amount, currentReward.rewardIndex + 1);
         MonoBehaviorSingleton<LordUIManager>.Instance.DeactivateGUI(DailyRewardScreen.GUIName);
