@@ -12,7 +12,7 @@ public class ChallengesScreen : LordUIScreen {
     {
         // Refreshes the badge before the items go back to the pool, in case a claim on this screen
         // changed it.
-        MonoBehaviorSingleton<MissionsButtonUI>.Instance.UpdatePendingActionNotification();
+        MonoBehaviorSingleton<ChallengesButtonUI>.Instance.UpdatePendingActionNotification();
         MonoBehaviorSingleton<ChallengeManager>.Instance.ClearChallengesUIElements();
     }
 
