@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public partial class StartTests
 {
     [Fact]
     public void ReturningUserReachesTheMainMenuFromStarterScene()
@@ -132,5 +132,7 @@ public class StartTests
         Singleton<LocalStorage>.Release();
         Singleton<ProgressManager>.Release();
         Singleton<RewardsDataManager>.Release();
+        Singleton<StartRewardsChecker>.Release();
+        Singleton<StartAnnouncementsManager>.Release();
     }
 }
