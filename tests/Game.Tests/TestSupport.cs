@@ -18,6 +18,7 @@ static class TestSupport
         Singleton<UserDataManager>.Release();
         Singleton<LocalStorage>.Release();
         Singleton<ProgressManager>.Release();
+        Singleton<RewardsDataManager>.Release();
         int n = 1;
         while (!ProjectConfigConstants.CheckMasterlistsDownload(n, new Dictionary<string, MasterListVersionData>(), true, null))
         {
