@@ -51,6 +51,9 @@ public partial class StartTests
     static UserData Play(string savedUser, string commands, bool nextDay)
     {
         Release(savedUser);
+        // A new process would start the day's announcements afresh.
+        Singleton<StartRewardsChecker>.Release();
+        Singleton<StartAnnouncementsManager>.Release();
         if (nextDay)
         {
             PlayerPrefs.SetInt("CHEATS_ENABLED", 1);

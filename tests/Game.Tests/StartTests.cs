@@ -171,7 +171,5 @@ public partial class StartTests
         Singleton<LocalStorage>.Release();
         Singleton<ProgressManager>.Release();
         Singleton<RewardsDataManager>.Release();
-        Singleton<StartRewardsChecker>.Release();
-        Singleton<StartAnnouncementsManager>.Release();
     }
 }
