@@ -20,18 +20,21 @@ public class DateTimeManager : MonoBehaviorSingleton<DateTimeManager>
     public bool SyncingTime { get; private set; }
 
     /// <summary>
-    /// Loads the server time and calls back with its ticks. No time service is named by the game,
-    /// so the device clock (UTC) stands as the server's.
+    /// Loads the server time (BlackLord's getserverdate) and calls back with its ticks. When the
+    /// server does not answer, the device clock (UTC) stands as the server's.
     /// </summary>
     public void LoadServerTime(Action<long> onLoaded)
     {
         SyncingTime = true;
-        serverTicksAtLoad = DateTime.UtcNow.Ticks;
-        realtimeAtLoad = Time.realtimeSinceStartup;
-        loaded = true;
-        SyncingTime = false;
-        if (onLoaded != null)
-            onLoaded(serverTicksAtLoad);
+        MonoBehaviorSingleton<BlackLord>.Instance.GetDateTimeNow((bool res, DateTime serverDate) =>
+        {
+            serverTicksAtLoad = res ? serverDate.Ticks : DateTime.UtcNow.Ticks;
+            realtimeAtLoad = Time.realtimeSinceStartup;
+            loaded = true;
+            SyncingTime = false;
+            if (onLoaded != null)
+                onLoaded(serverTicksAtLoad);
+        });
     }
 
     /// <summary>
