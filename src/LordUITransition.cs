@@ -28,6 +28,12 @@ public class LordUITransition : MonoBehaviour
         get { return playingIntro ? introDuration : outroDuration; }
     }
 
+    void OnEnable()
+    {
+        if (introOnShow)
+            StartIntroTransition();
+    }
+
     public virtual void StartIntroTransition()
     {
         Play(true);

@@ -21,6 +21,9 @@ public static class Scenes
         Animator.RegisterStateBehaviour("kick", ScriptableObject.CreateInstance<PlayerKickNow>());
         Animator.RegisterStateBehaviour("penaltyKick", ScriptableObject.CreateInstance<PlayerKickNow>());
         Animator.RegisterStateBehaviour("tackle", ScriptableObject.CreateInstance<PlayerTackleNow>());
+        // The booster pack's opening clip (its animator's default state) opens the pack, then leaves.
+        Animator.RegisterAnimationEvent("", 0.5f, "OpenEvent");
+        Animator.RegisterAnimationEvent("", 1f, "ExitEvent");
     }
 
     static void Build(string scene)

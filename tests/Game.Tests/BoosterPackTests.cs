@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class BoosterPackTests
@@ -18,4 +19,32 @@ public class BoosterPackTests
             Assert.True(content.GetTotalPlayers() < platinum.cardCount);
         }
     }
+
+    /// <summary>
+    /// A pack opened on the main menu: its opening clip shows the deck, whose transition brings
+    /// the continue button; each press reveals one card, then the summary, then the screen closes.
+    /// </summary>
+    [Fact]
+    public void OpenedPackIsRevealedCardByCardThenClosed()
+    {
+        StartTests.Launch(StartTests.ReturningUser(), () => LordUIManager.Instance.IsActive("MainMenu"));
+        Cheats.EnableCheats();
+        EngineHost.PressKey(KeyCode.Alpha1);
+        EngineHost.RunFrames(2);
+        BoosterPackScreen screen = LordUIManager.Instance.GetActiveGUI(BoosterPackScreen.GUIName).GetComponent<BoosterPackScreen>();
+        Assert.False(screen.continueButton.gameObject.activeSelf);
+        EngineHost.RunFrames(60);
+        Assert.True(screen.deckGO.activeSelf);
+        Assert.True(screen.continueButton.gameObject.activeSelf);
+
+        int cards = screen.cardsParent.childCount, presses = 0;
+        for (; presses < 20 && LordUIManager.Instance.IsActive(BoosterPackScreen.GUIName); presses++)
+        {
+            screen.continueButton.onClick.Invoke();
+            EngineHost.RunFrames(60);
+        }
+        Assert.False(LordUIManager.Instance.IsActive(BoosterPackScreen.GUIName));
+        Assert.Equal(cards + 2, presses);
+    }
 }
+

@@ -4,7 +4,10 @@
 // enters the state of the same name). normalizedTime grows one unit per second (times speed) from
 // then on; a triggered state is left after one unit, back to the default state.
 // Stand-in extra: Animator.RegisterStateBehaviour(state, behaviour) attaches a StateMachineBehaviour
-// to a state name (what an animator controller asset does in Unity), to get OnStateEnter/OnStateExit.
+// to a state name (what an animator controller asset does in Unity), to get OnStateEnter/OnStateExit;
+// Animator.RegisterAnimationEvent(state, time, function) stands in for a clip's animation event: the
+// function is sent to the animator's object as the state's normalizedTime passes that time ("" is the
+// default state).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -41,6 +44,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         static readonly Dictionary<string, List<StateMachineBehaviour>> s_StateBehaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+        static readonly List<(string state, float time, string function)> s_Events = new List<(string, float, string)>();
 
         readonly Dictionary<string, AnimatorControllerParameter> m_Params = new Dictionary<string, AnimatorControllerParameter>();
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
@@ -55,6 +59,11 @@ namespace UnityEngine
         {
             if (!s_StateBehaviours.TryGetValue(stateName, out var list)) s_StateBehaviours[stateName] = list = new List<StateMachineBehaviour>();
             list.Add(behaviour);
+        }
+
+        public static void RegisterAnimationEvent(string stateName, float normalizedTime, string functionName)
+        {
+            if (!s_Events.Contains((stateName, normalizedTime, functionName))) s_Events.Add((stateName, normalizedTime, functionName));
         }
 
         public static int StringToHash(string name) => name == null ? 0 : name.Aggregate(17, (h, ch) => unchecked(h * 31 + ch));
@@ -140,7 +149,11 @@ namespace UnityEngine
         // ---- time ----
         public void Update(float deltaTime)
         {
+            float before = m_Time;
             m_Time += deltaTime * speed;
+            foreach (var e in s_Events.ToArray())
+                if (e.state == m_State && before < e.time && m_Time >= e.time)
+                    gameObject.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
             if (m_State.Length > 0)
                 foreach (var b in Behaviours(m_State)) b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
             if (m_StateFromTrigger && m_Time >= 1f) Enter("", false);
