@@ -102,15 +102,7 @@ public class GameServer : MonoBehaviorSingleton<GameServer>
     public void GetRemoteUserData(Action<bool, RemoteUserDataResponse> callback, string socialId, SocialPlatformType socialPlatformType)
     {
         string chunk = string.Format("{0}.{1}.{2}", PlayerEditorMenu.CurrentPlayersVersion, socialId.EncodeTo64(), (int)socialPlatformType);
-        Singleton<CommandsManager>.Instance.Add(new Command("getremoteuserdata", chunk, delegate(bool res, string data)
-        {
-            RemoteUserDataResponse response = null;
-            if (res)
-                response = JsonUtility.FromJson<RemoteUserDataResponse>(data.DecodeFrom64());
-            if (callback != null)
-                callback(res, response);
-        }));
-        FlushQueue(false);
+        Request("getremoteuserdata", chunk, callback);
     }
 
     /// <summary>
@@ -118,11 +110,20 @@ public class GameServer : MonoBehaviorSingleton<GameServer>
     /// </summary>
     public void GetLeaderboard(int fromRank, int count, Action<bool, UserInfoResponse> callback)
     {
-        Singleton<CommandsManager>.Instance.Add(new Command("getleaderboard", string.Format("{0}.{1}", fromRank, count), delegate(bool res, string data)
+        Request("getleaderboard", string.Format("{0}.{1}", fromRank, count), callback);
+    }
+
+    /// <summary>
+    /// Sends op with its argument chunk; the callback gets the answer's Base64 JSON as a T (null on
+    /// failure).
+    /// </summary>
+    void Request<T>(string op, string chunk, Action<bool, T> callback) where T : class
+    {
+        Singleton<CommandsManager>.Instance.Add(new Command(op, chunk, delegate(bool res, string data)
         {
-            UserInfoResponse response = null;
+            T response = null;
             if (res)
-                response = JsonUtility.FromJson<UserInfoResponse>(data.DecodeFrom64());
+                response = JsonUtility.FromJson<T>(data.DecodeFrom64());
             if (callback != null)
                 callback(res, response);
         }));
