@@ -151,9 +151,7 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
 
     public void OnUIAction()
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.OnUIAction();
+        ToStep(step => step.OnUIAction());
     }
 
     public bool AllowMove()
@@ -234,43 +232,41 @@ public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
 
     void OnNewDialogText(object sender, GameEvent e)
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.OnNewDialogText(((EvnNewDialogText)e).dialogId);
+        ToStep(step => step.OnNewDialogText(((EvnNewDialogText)e).dialogId));
     }
 
     void OnBallChangeOwner(object sender, GameEvent e)
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.OnBallChangeOwner();
+        ToStep(step => step.OnBallChangeOwner());
     }
 
     void OnGoal(object sender, GameEvent e)
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.OnGoal();
+        ToStep(step => step.OnGoal());
     }
 
     void OnOutOfBounds(object sender, GameEvent e)
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.OnOutOfBounds();
+        ToStep(step => step.OnOutOfBounds());
     }
 
     void OnShootToGoal(object sender, GameEvent e)
     {
-        ITutorialStep step = GetCurrentStep();
-        if (step != null)
-            step.ShootToGoal();
+        ToStep(step => step.ShootToGoal());
     }
 
     void OnTimeOut(object sender, GameEvent e)
     {
+        ToStep(step => step.OnTimeOut());
+    }
+
+    /// <summary>
+    /// Hands a happening to the running step, if any.
+    /// </summary>
+    void ToStep(System.Action<ITutorialStep> call)
+    {
         ITutorialStep step = GetCurrentStep();
         if (step != null)
-            step.OnTimeOut();
+            call(step);
     }
 }
