@@ -42,10 +42,7 @@ public class EditorTests
         Singleton<CommandsManager>.Release();
         GUIUtility.systemCopyBuffer = "";
         PlayerPrefs.SetString(GameServer.BaseURLKey, baseURL);
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "start", commands)))
-            dir = Path.GetDirectoryName(dir);
-        Console.SetIn(new StringReader(File.ReadAllText(Path.Combine(dir, "start", commands))));
+        Console.SetIn(new StringReader(StartTests.Example(commands)));
         Program.Main(scene);
     }
 }

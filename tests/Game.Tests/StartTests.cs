@@ -41,10 +41,7 @@ public partial class StartTests
     [Fact]
     public void AGoalCountsOnceAndPlayKicksOffAgainAfterItsReplay()
     {
-        Release(ReturningUser());
-        string example = Example();
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
-        Program.Main();
+        PlayIntoCupMatch("");
         Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
 
         // The ball, loose, crosses Team1's goal line (+z): a goal for Team2.
@@ -67,10 +64,7 @@ public partial class StartTests
     [Fact]
     public void ASwipeUpFromOwnHalfPassesTheBall()
     {
-        Release(ReturningUser());
-        string example = Example();
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
-        Program.Main();
+        PlayIntoCupMatch("");
         Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
 
         // The controlled player holds the ball in his own half, no opponent on the pitch.
@@ -101,10 +95,7 @@ public partial class StartTests
     [Fact]
     public void FullTimeOfAWonCupMatchShowsItsRewardsOnTheResultScreen()
     {
-        Release(ReturningUser());
-        string example = Example();
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"));
-        Program.Main();
+        PlayIntoCupMatch("");
         int skullies = UserDataManager.Instance.UserData.softCurrency;
 
         Scoreboard.Instance.SetScore(2, 0);
@@ -181,12 +172,24 @@ public partial class StartTests
         }
     }
 
-    internal static string Example()
+    internal static string Example(string name = "example.txt")
     {
         string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "start", "example.txt")))
+        while (!File.Exists(Path.Combine(dir, "start", name)))
             dir = Path.GetDirectoryName(dir);
-        return File.ReadAllText(Path.Combine(dir, "start", "example.txt"));
+        return File.ReadAllText(Path.Combine(dir, "start", name));
+    }
+
+    /// <summary>
+    /// A returning user's launch runs start/example.txt into its cup match, 150 frames of play, then
+    /// the given commands.
+    /// </summary>
+    internal static void PlayIntoCupMatch(string then)
+    {
+        Release(ReturningUser());
+        string example = Example();
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n" + then));
+        Program.Main();
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +6,9 @@ public class SubstitutionTests
     [Fact]
     public void APlayerSwappedInTheSwitchPlayerPanelComesOnAtTheRestartAfterAGoal()
     {
-        StartTests.Release(StartTests.ReturningUser());
-        string example = StartTests.Example();
         // In the pause screen's switch-player panel: the first field player for the second of the bench.
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("frames 7200")) + "frames 150\n"
-            + "click pauseTransitionButton\nclick PauseScreen/switchPlayerButton\nclick portrait1/button\nclick portrait8/button\n"
-            + "click okButton\nclick PauseScreen/resumeButton\nframes 5\n"));
-        Program.Main();
+        StartTests.PlayIntoCupMatch("click pauseTransitionButton\nclick PauseScreen/switchPlayerButton\nclick portrait1/button\nclick portrait8/button\n"
+            + "click okButton\nclick PauseScreen/resumeButton\nframes 5\n");
         Team team1 = TeamManager.Instance.GetTeam1();
         PlayerLogic playerOut = team1.GetPlayers()[0];
         PlayerLogic playerIn = team1.GetAlternatePlayers()[1];
