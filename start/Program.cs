@@ -75,7 +75,6 @@ public static class Program
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             EngineHost.RunFrame();
-            Thread.Sleep(1);    // lets the server's answers arrive between frames
             if (fingerDown && clock.ElapsedMilliseconds < 33)
                 Thread.Sleep(33 - (int)clock.ElapsedMilliseconds);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -19,10 +18,7 @@ public class ServerTests
     static void RunUntil(Func<bool> done)
     {
         for (int i = 0; i < 3000 && !done(); i++)
-        {
             EngineHost.RunFrame();
-            Thread.Sleep(2);
-        }
     }
 
     [Fact]

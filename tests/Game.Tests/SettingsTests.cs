@@ -1,4 +1,3 @@
-using System.Threading;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -48,10 +47,7 @@ public class SettingsTests
         console.codeInput.text = code;
         console.transform.Find("redeemButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         for (int i = 0; i < 1000 && console.isActiveAndEnabled && console.TextField.text == ""; i++)
-        {
             EngineHost.RunFrame();
-            Thread.Sleep(2);
-        }
         return console;
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -67,22 +66,28 @@ public partial class StartTests
         PlayIntoCupMatch("");
         Assert.True(MatchManager.Instance.IsCurrentStatePlaying());
 
-        // The controlled player holds the ball in his own half, no opponent on the pitch.
+        // The controlled player holds the ball in his own half, no opponent on the pitch, and a quick
+        // swipe up the screen, over the pitch. The game times a swipe by the clock: one that took the
+        // machine 250 ms or more was a slow drag, and is made again.
         foreach (PlayerLogic opponent in TeamManager.Instance.GetTeam2().GetPlayers())
             opponent.gameObject.SetActive(false);
         PlayerLogic passer = TeamManager.Instance.GetControlledPlayer();
-        passer.StopMove();
-        passer.SetPosition(new Vector3(0f, 0f, 10f));
-        Ball.Instance.SetPlayerOwner(passer);
-        EngineHost.RunFrame();
-
-        // A quick swipe up the screen, over the pitch.
-        EngineHost.Touch(new Vector2(540f, 600f));
-        EngineHost.RunFrame();
-        EngineHost.MoveTouch(new Vector2(540f, 1000f));
-        EngineHost.RunFrame();
-        EngineHost.ReleaseTouch();
-        EngineHost.RunFrame();
+        System.Diagnostics.Stopwatch clock = new System.Diagnostics.Stopwatch();
+        for (int i = 0; i < 20 && (i == 0 || clock.ElapsedMilliseconds >= 250); i++)
+        {
+            passer.StopMove();
+            passer.SetPosition(new Vector3(0f, 0f, 10f));
+            Ball.Instance.SetPlayerOwner(passer);
+            EngineHost.RunFrame();
+            clock.Restart();
+            EngineHost.Touch(new Vector2(540f, 600f));
+            EngineHost.RunFrame();
+            EngineHost.MoveTouch(new Vector2(540f, 1000f));
+            EngineHost.RunFrame();
+            EngineHost.ReleaseTouch();
+            EngineHost.RunFrame();
+            clock.Stop();
+        }
 
         PlayerActionType action = passer.GetCurrentAction().GetActionType();
         Assert.True(action == PlayerActionType.PassBall || action == PlayerActionType.PassBallGlobe, action.ToString());
@@ -164,12 +169,8 @@ public partial class StartTests
         Release(savedUser);
         Scenes.Register();
         EngineHost.LoadScene("StarterScene");
-        // The loader waits for the server's answers (or their failure), which arrive in real time.
         for (int i = 0; i < 600 && !done(); i++)
-        {
             EngineHost.RunFrame();
-            Thread.Sleep(2);
-        }
     }
 
     internal static string Example(string name = "example.txt")

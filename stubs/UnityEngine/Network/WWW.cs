@@ -1,6 +1,9 @@
 // Stands in for UnityEngine.WWW and WWWForm (Unity's legacy web access): real HTTP GET, or POST of the form,
 // with System.Net.Http; the request runs in the background and isDone turns true when it has finished, so
-// callers poll it each frame or yield it from a coroutine.
+// callers poll it each frame or yield it from a coroutine. As on a fast network, an answer (or a refused
+// connection) is there at the first look: isDone waits for it, up to 10 s of real time from the send, so
+// the frames that a caller counts don't depend on how busy the machine is; a server that stays silent
+// longer is left to the caller's own timeout.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -35,16 +38,19 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient s_Client = new HttpClient();
+        static readonly TimeSpan AnswerWait = TimeSpan.FromSeconds(10);
 
         volatile bool m_Done;
         byte[] m_Bytes = new byte[0];
         string m_Error;
+        Task m_Send;
+        readonly System.Diagnostics.Stopwatch m_Sent = System.Diagnostics.Stopwatch.StartNew();
 
         public string url { get; }
-        public bool isDone => m_Done;
+        public bool isDone => m_Done || m_Send.Wait(m_Sent.Elapsed < AnswerWait ? AnswerWait - m_Sent.Elapsed : TimeSpan.Zero) && m_Done;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];
-        public override bool keepWaiting => !m_Done;
+        public override bool keepWaiting => !isDone;
 
         public WWW(string url, WWWForm form)
         {
@@ -69,7 +75,7 @@ namespace UnityEngine
                 m_Done = true;
                 return;
             }
-            Task.Run(() => Send(request));
+            m_Send = Task.Run(() => Send(request));
         }
 
         async Task Send(HttpRequestMessage request)
