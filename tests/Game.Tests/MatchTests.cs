@@ -94,4 +94,40 @@ public class MatchTests
             EngineHost.Quiet = quiet;
         }
     }
+
+    [Fact]
+    public void ABallOutOfPlayIsThrownInOrKickedFromGoalByTheOtherTeam()
+    {
+        StartTests.PlayIntoCupMatch("");
+        NodeCanvas.StateMachines.FSM graph = MatchManager.Instance.GetComponent<NodeCanvas.StateMachines.FSMOwner>().graph;
+        Assert.Equal("Playing", graph.currentStateName);
+
+        // Team2 touched the ball last and it lies past the side line at +x: Team1 throws it in.
+        Ball ball = Ball.Instance;
+        ball.SetPlayerOwner(TeamManager.Instance.GetTeam2().GetPlayers()[0]);
+        ball.TelePort(new Vector3(Field.Instance.GetWidth() / 2f + 1f, 0.2f, 5f));
+        PlayerLogic thrower = WaitForOwnerWith<PA_ThrowIn>();
+        Assert.Equal(TeamSide.Team1, thrower.GetTeamSide());
+        Assert.Equal(Field.Instance.GetWidth() / 2f, thrower.Position.x, 1);
+        Assert.Equal("Playing", graph.currentStateName);
+        for (int i = 0; i < 300 && ball.GetBallPlayerOwner() == thrower; i++)
+            EngineHost.RunFrame();
+        Assert.Same(thrower, ball.GetLastPlayerOwner());
+
+        // Over the end line at -z, wide of the posts: a goal kick for Team2, whose goal is there.
+        ball.TelePort(new Vector3(10f, 0.2f, -Field.Instance.GetLength() / 2f - 1f));
+        Assert.Same(TeamManager.Instance.GetTeam2().GetGoalKeeper(), WaitForOwnerWith<PA_GoalKeeperThrowBall>());
+        Assert.Equal("Playing", graph.currentStateName);
+    }
+
+    /// <summary>
+    /// Runs frames until a player holds the ball in an action of type T (at most 300); gives him.
+    /// </summary>
+    static PlayerLogic WaitForOwnerWith<T>()
+    {
+        for (int i = 0; i < 300 && !(Ball.Instance.GetBallPlayerOwner()?.GetCurrentAction() is T); i++)
+            EngineHost.RunFrame();
+        Assert.True(Ball.Instance.GetBallPlayerOwner()?.GetCurrentAction() is T, typeof(T).Name);
+        return Ball.Instance.GetBallPlayerOwner();
+    }
 }
