@@ -302,6 +302,7 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
         matchControlledBy = MatchControlledBy.Player;
 
 		MonoBehaviorSingleton<Field>.Instance.Init();
+        MonoBehaviorSingleton<Scoreboard>.Instance.Reset();
 
 		ball = CreateBall();
         ball.InitMatch();
