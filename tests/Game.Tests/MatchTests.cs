@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -21,6 +24,73 @@ public class MatchTests
         PlayerLogic player = go.AddComponent<PlayerLogic>();
         player.SetProps(new PlayerProps(data));
         return player;
+    }
+
+    /// <summary>
+    /// The start's input, each line made as the start reads it, so that between two commands a test
+    /// can run frames until the state the next one needs.
+    /// </summary>
+    sealed class Lines : TextReader
+    {
+        readonly IEnumerator<string> lines;
+
+        public Lines(IEnumerable<string> lines)
+        {
+            this.lines = lines.GetEnumerator();
+        }
+
+        public override string ReadLine()
+        {
+            return lines.MoveNext() ? lines.Current : null;
+        }
+    }
+
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++)
+            EngineHost.RunFrame();
+    }
+
+    static bool Playing()
+    {
+        return MatchManager.IsAvailable() && MatchManager.Instance.IsCurrentStatePlaying();
+    }
+
+    /// <summary>
+    /// The lines of start/example.txt from the first that starts with from, up to its cup match's
+    /// start (the click on MatchInfoScreen/playButton).
+    /// </summary>
+    static string[] ExampleToTheCupMatch(string from)
+    {
+        string example = StartTests.Example();
+        int start = example.IndexOf(from);
+        return example.Substring(start, example.IndexOf("frames 7200") - start).Split('\n');
+    }
+
+    /// <summary>
+    /// Right after the cup match's kick-off, Team1 holding the ball, a tap of the start's commands
+    /// goes to the user's controlled player: the ball's holder dribbles.
+    /// </summary>
+    [Fact]
+    public void ATapRightAfterKickOffDribblesWithTheUsersControlledPlayer()
+    {
+        StartTests.Release(StartTests.ReturningUser());
+        PlayerLogic player = null;
+        IEnumerable<string> Commands()
+        {
+            foreach (string line in ExampleToTheCupMatch("frames 300"))
+                yield return line;
+            RunFramesUntil(() => Playing() && TeamManager.Instance.GetTeam1().HasBall());
+            player = TeamManager.Instance.GetControlledPlayer();
+            Assert.Same(player, Ball.Instance.GetBallPlayerOwner());
+            yield return "touch 540 900";
+            yield return "release";
+        }
+        Console.SetIn(new Lines(Commands()));
+
+        Program.Main();
+
+        Assert.Equal(PlayerActionType.Dribble, player.GetCurrentAction().GetActionType());
     }
 
     [Fact]
