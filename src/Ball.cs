@@ -6,7 +6,7 @@ using UnityEngine;
 /// BallPredict, so it follows its prediction), or homing on a receiver in a magnetic pass.
 /// MatchManager steps it from FixedUpdate through UpdateLogic. A free ball low enough is taken by
 /// the first player it reaches, except the one who just kicked it; a ball that goes into a goal
-/// raises the goal once (goalNotified).
+/// raises the goal once (goalNotified), and one that lies in the net raises none.
 /// </summary>
 public class Ball : MonoBehaviorSingleton<Ball>
 {
@@ -50,6 +50,7 @@ public class Ball : MonoBehaviorSingleton<Ball>
     private float magneticSpeed;
     private float magneticHeight;
     private Recorder recorder;
+    private bool inGoal;
 
     public Movement MovementMode
     {
@@ -470,7 +471,9 @@ public class Ball : MonoBehaviorSingleton<Ball>
 
     private void CheckGoal()
     {
-        if (goalNotified || !Field.Instance.IsPositionInGoal(transform.position))
+        bool wasInGoal = inGoal;
+        inGoal = Field.Instance.IsPositionInGoal(transform.position);
+        if (goalNotified || !inGoal || wasInGoal)
         {
             return;
         }

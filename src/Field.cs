@@ -83,11 +83,11 @@ public class Field : MonoBehaviorSingleton<Field>
     }
 
     /// <summary>
-    /// True when pos is behind a goal line, between the posts and under the bar.
+    /// True when pos is on or behind a goal line, between the posts and under the bar.
     /// </summary>
     public bool IsPositionInGoal(Vector3 pos)
     {
-        return Mathf.Abs(pos.z) > length / 2f && Mathf.Abs(pos.x) < goalWidth / 2f && pos.y < goalHeight;
+        return Mathf.Abs(pos.z) >= length / 2f && Mathf.Abs(pos.x) < goalWidth / 2f && pos.y < goalHeight;
     }
 
     /// <summary>
