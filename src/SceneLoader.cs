@@ -7,8 +7,9 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Moves the game between the manager (the stadium alone, behind the menus) and the match (a
 /// stadium plus the match scene). The scenes load additively beside StarterScene, whose objects
-/// live on; the scenes of the previous load are unloaded first. Stadium scenes are named
-/// "Stadium1", "Stadium2", ... A request made while a load runs is ignored.
+/// live on; the scenes of the previous load are unloaded first. The match scene is the active one
+/// while it is loaded, so the objects made in a match (its ball) belong to it and go with it.
+/// Stadium scenes are named "Stadium1", "Stadium2", ... A request made while a load runs is ignored.
 /// </summary>
 public class SceneLoader : MonoBehaviorSingleton<SceneLoader>
 {
@@ -62,6 +63,8 @@ public class SceneLoader : MonoBehaviorSingleton<SceneLoader>
             AsyncOperation op = SceneManager.LoadSceneAsync(scenes[i], LoadSceneMode.Additive);
             if (op == null)
                 continue;
+            if (scenes[i] == MATCH_SCENE)
+                op.completed += o => SceneManager.SetActiveScene(SceneManager.GetSceneByName(MATCH_SCENE));
             yield return op;
             loadedScenes.Add(scenes[i]);
         }

@@ -93,6 +93,51 @@ public class MatchTests
         Assert.Equal(PlayerActionType.Dribble, player.GetCurrentAction().GetActionType());
     }
 
+    /// <summary>
+    /// A cup match won by the cheat's ball on the rival's goal line and ended (cheat Q), its result
+    /// screen's continue, then the next fixture's match: it starts at 0-0 on a ball of its own
+    /// scene, which play moves.
+    /// </summary>
+    [Fact]
+    public void TheNextCupMatchOfASessionStartsAtNilNilOnItsOwnBall()
+    {
+        StartTests.Release(StartTests.ReturningUser());
+        Cheats.EnableCheats();
+        IEnumerable<string> Commands()
+        {
+            foreach (string line in ExampleToTheCupMatch("frames 300"))
+                yield return line;
+            RunFramesUntil(Playing);
+            yield return "key Alpha1";
+            yield return "frames 2";
+            Assert.Equal(1, Scoreboard.Instance.GetTeam1Score());
+            Assert.Equal(0, Scoreboard.Instance.GetTeam2Score());
+            // Full time once play has gone on after the goal.
+            RunFramesUntil(() => !Playing());
+            RunFramesUntil(Playing);
+            yield return "key Q";
+            RunFramesUntil(() => LordUIManager.Instance.IsActive(ResultScreen.GUIName));
+            yield return "click ResultScreen/continueButton";
+            RunFramesUntil(() => LordUIManager.Instance.IsActive("MainMenu"));
+            foreach (string line in ExampleToTheCupMatch("click MainMenu/playButton"))
+                yield return line;
+            RunFramesUntil(Playing);
+        }
+        Console.SetIn(new Lines(Commands()));
+
+        Program.Main();
+
+        Assert.True(Playing());
+        Assert.False(Scoreboard.Instance.IsTimeOver());
+        Assert.Equal(0, Scoreboard.Instance.GetTeam1Score() + Scoreboard.Instance.GetTeam2Score());
+        Ball ball = Assert.Single(UnityEngine.Object.FindObjectsOfType<Ball>());
+        Assert.Same(ball, Ball.Instance);
+        Assert.Equal("MatchScene", ball.gameObject.scene.name);
+        Vector3 at = ball.Position;
+        RunFramesUntil(() => ball.Position != at);
+        Assert.NotEqual(at, ball.Position);
+    }
+
     [Fact]
     public void ScoreboardCountsGoalsForTheirSideAndEndsAtFullTime()
     {

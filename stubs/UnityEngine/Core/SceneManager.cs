@@ -152,6 +152,7 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             foreach (var root in new Scene(h).GetRootGameObjects()) EngineLoop.DestroyNow(root);
             s_Loaded.Remove(h);
+            if (s_Active == h) s_Active = s_Loaded.Count > 0 ? s_Loaded[0] : 0;   // Unity makes another loaded scene active
             sceneUnloaded?.Invoke(new Scene(h));
             op.Complete();
             return op;
