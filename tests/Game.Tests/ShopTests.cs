@@ -18,6 +18,8 @@ public class ShopTests
         MasterList<UserLevelProgressMasterList, UserLevelProgressEntry>.Instance.CalculateRequiredAbsXP();
         MasterList<BoosterPacksMasterList, BoosterPacksEntry>.Instance.ReadMasterList(null, true, null);
         MasterList<MissionsMasterList, MissionsEntry>.Instance.ReadMasterList(null, true, null);
+        // A drawn card the user already owns gives the XP bonus of its quality, a game constant.
+        GameConstantsMasterList.Instance.ReadMasterList(null, true, null);
         UserData user = Singleton<UserDataManager>.Instance.UserData;
         user.userLevel = 1;
         // Skullies and packs count for missions and challenges, which the loader gives the user.

@@ -153,7 +153,10 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var root in s_Roots.ToArray()) { try { DestroyNow(root); } catch (Exception e) { Debug.LogException(e); } }
+            // Objects made while the others are torn down (a singleton that an OnDestroy asks for) go too.
+            var tornDown = new HashSet<GameObject>();
+            for (GameObject[] roots; (roots = s_Roots.Where(tornDown.Add).ToArray()).Length > 0;)
+                foreach (var root in roots) { try { DestroyNow(root); } catch (Exception e) { Debug.LogException(e); } }
             s_Roots.Clear();
             s_Components.Clear();
             s_PendingDestroy.Clear();
