@@ -88,5 +88,6 @@ public class ShopManager : Singleton<ShopManager>
                 Singleton<RewardsDataManager>.Instance.AddReward(PrizeItemType.PLAYER, entry.Reward);
                 break;
         }
+        MonoBehaviorSingleton<GameEventDispatcher>.Instance.Dispatch(this, new EvnShowFlyingObjects(FlyingObjectTypes.UNSPECIFIED));
     }
 }
