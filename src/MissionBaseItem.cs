@@ -51,6 +51,7 @@ public class MissionBaseItem : MonoBehaviour
         missionUD.missionClaimed = true;
         GiveRewards();
         Singleton<UserDataManager>.Instance.Save(true);
+        GetComponent<LordUILayout>().LoadFromLayout("MissionCompleted");
     }
 
     // called from button callback

@@ -89,6 +89,7 @@ public class ShopTests
         ChallengeMissionUserData mission = user.missionsData[0];
         MissionsEntry entry = MasterList<MissionsMasterList, MissionsEntry>.Instance.GetMissionsEntry(mission.missionId);
         MissionBaseItem item = new GameObject("MissionItem").AddComponent<MissionBaseItem>();
+        item.gameObject.AddComponent<LordUILayout>();
         item.SetMissionUserData(mission);
         int soft = user.softCurrency;
 

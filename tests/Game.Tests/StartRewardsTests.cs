@@ -34,10 +34,13 @@ public partial class StartTests
         user = Play(user.ToJson(), "frames 300\n"
             + "click ChallengesAndMissionsButtons/missionsButton\nframes 30\n"
             + "click MissionToClaim/claimButton\nframes 30\nclick MissionToClaim/claimButton\nframes 30\n"
+            + "click MissionCompleted/clearButton\nframes 30\n"
             + "click ChallengesAndMissionsButtons/challengesButton\nframes 30\n"
             + "click ChallengeToClaim/claimButton\nframes 30\nclick ChallengeToClaim/claimButton\nframes 30\n", false);
 
         Assert.True(user.missionsData[0].missionClaimed);
+        // The claimed row switched to its completed look, whose clear button cleared it.
+        Assert.True(user.missionsData[0].missionCleared);
         Assert.True(user.challengesData[0].missionClaimed);
         Assert.Equal(missionEntry.skullies + challengeEntry.skullies, user.softCurrency);
         Assert.Equal(missionEntry.gems + challengeEntry.gems, user.hardCurrency);
