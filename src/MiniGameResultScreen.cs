@@ -94,12 +94,12 @@ public class MiniGameResultScreen : LordUIScreen
 		gemsAmount.text = gemsAmountValue.ToString();
 
 		xpAmountValue = StartMatchInfo.miniGameResult.xpAmount;
-		// The boost is used only when the full energy-drink cost is available; it multiplies XP
-		// and spends that cost.
+		// The boost is used only when the full energy-drink cost is available; it adds its
+		// percentage to the XP and spends that cost.
 		bool xpBoosterApplied = userData.xpBooster >= StartMatchInfo.miniGameSelected.energyDrinkRequired;
 		if (xpBoosterApplied)
 		{
-			xpAmountValue *= GameConstants.xpBoostModifier;
+			xpAmountValue += xpAmountValue * GameConstants.xpBoostModifier / 100;
 			userDataManager.ChangeXPBoost(-StartMatchInfo.miniGameSelected.energyDrinkRequired);
 		}
 		// XP is added before it is displayed, so the value added already includes any boost.

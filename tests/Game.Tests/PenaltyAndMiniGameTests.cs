@@ -90,5 +90,9 @@ public partial class StartTests
         MiniGameResultScreen result = LordUIManager.Instance.GetActiveGUI(MiniGameResultScreen.GUIName).GetComponent<MiniGameResultScreen>();
         Assert.Equal(score.ToString(), result.scoreAmount.text);
         Assert.Equal(score, UserDataManager.Instance.UserData.kickToTargetsHighScore[(int)StartMatchInfo.miniGameSelected.difficulty]);
+
+        // The new user's full XP boost adds its 50% (gameConstants.json) to the play's XP.
+        int xp = StartMatchInfo.miniGameResult.xpAmount;
+        Assert.Equal((xp + xp / 2).ToString(), result.xpAmount.text);
     }
 }
