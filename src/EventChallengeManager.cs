@@ -104,9 +104,18 @@ public class EventChallengeManager : MonoBehaviorSingleton<EventChallengeManager
         return true;
     }
 
+    /// <summary>
+    /// True from a play until the events screen shows its update (the main menu sends the user
+    /// there once).
+    /// </summary>
     public bool IsCurrentEventUpdatedThisSession()
     {
         return currentEventUpdatedThisSession;
+    }
+
+    public void SetCurrentEventUpdateShown()
+    {
+        currentEventUpdatedThisSession = false;
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ public class EventsScreen : LordUIScreen
     protected override void InitCommon()
     {
         GameEventDispatcher.Instance.AddListener(EvnRefreshEvent.NAME, OnRefreshEvent, GUIKey());
+        MonoBehaviorSingleton<EventChallengeManager>.Instance.SetCurrentEventUpdateShown();
         Refresh();
     }
 

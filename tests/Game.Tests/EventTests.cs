@@ -60,4 +60,27 @@ public class EventTests
         Assert.Equal(0, user.currentOpentEventClaimedRewards[1]);
         Assert.Equal(1, user.currentOpenedEventStep);
     }
+
+    [Fact]
+    public void BackFromAPlayTheMainMenuShowsTheEventsScreenOnce()
+    {
+        StartTests.Launch(StartTests.ReturningUser(), () => LordUIManager.Instance.IsActive("MainMenu"));
+        EventChallengeManager manager = OpenPenaltyTier();
+        Assert.True(manager.PlayEvent());
+        for (int i = 0; i < 600 && !MatchManager.IsAvailable(); i++)
+            EngineHost.RunFrame();
+
+        // The play is left as the pause screen leaves it: lost, back to the menus.
+        manager.SetOpenedEventLost();
+        GameLogic.Instance.LoadManagerScene();
+        for (int i = 0; i < 600 && !LordUIManager.Instance.IsActive("EventsScreen"); i++)
+            EngineHost.RunFrame();
+        Assert.True(LordUIManager.Instance.IsActive("EventsScreen"));
+
+        EngineHost.PressKey(KeyCode.Escape);
+        for (int i = 0; i < 600 && !LordUIManager.Instance.IsActive("MainMenu"); i++)
+            EngineHost.RunFrame();
+        EngineHost.RunFrames(10);
+        Assert.False(LordUIManager.Instance.IsActive("EventsScreen"));
+    }
 }
