@@ -45,12 +45,6 @@ public class MatchTests
         }
     }
 
-    static void RunFramesUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++)
-            EngineHost.RunFrame();
-    }
-
     static bool Playing()
     {
         return MatchManager.IsAvailable() && MatchManager.Instance.IsCurrentStatePlaying();
@@ -80,7 +74,7 @@ public class MatchTests
         {
             foreach (string line in ExampleToTheCupMatch("frames 300"))
                 yield return line;
-            RunFramesUntil(() => Playing() && TeamManager.Instance.GetTeam1().HasBall());
+            TestSupport.RunFramesUntil(() => Playing() && TeamManager.Instance.GetTeam1().HasBall());
             player = TeamManager.Instance.GetControlledPlayer();
             Assert.Same(player, Ball.Instance.GetBallPlayerOwner());
             yield return "touch 540 900";
@@ -107,21 +101,21 @@ public class MatchTests
         {
             foreach (string line in ExampleToTheCupMatch("frames 300"))
                 yield return line;
-            RunFramesUntil(Playing);
+            TestSupport.RunFramesUntil(Playing);
             yield return "key Alpha1";
             yield return "frames 2";
             Assert.Equal(1, Scoreboard.Instance.GetTeam1Score());
             Assert.Equal(0, Scoreboard.Instance.GetTeam2Score());
             // Full time once play has gone on after the goal.
-            RunFramesUntil(() => !Playing());
-            RunFramesUntil(Playing);
+            TestSupport.RunFramesUntil(() => !Playing());
+            TestSupport.RunFramesUntil(Playing);
             yield return "key Q";
-            RunFramesUntil(() => LordUIManager.Instance.IsActive(ResultScreen.GUIName));
+            TestSupport.RunFramesUntil(() => LordUIManager.Instance.IsActive(ResultScreen.GUIName));
             yield return "click ResultScreen/continueButton";
-            RunFramesUntil(() => LordUIManager.Instance.IsActive("MainMenu"));
+            TestSupport.RunFramesUntil(() => LordUIManager.Instance.IsActive("MainMenu"));
             foreach (string line in ExampleToTheCupMatch("click MainMenu/playButton"))
                 yield return line;
-            RunFramesUntil(Playing);
+            TestSupport.RunFramesUntil(Playing);
         }
         Console.SetIn(new Lines(Commands()));
 
@@ -134,7 +128,7 @@ public class MatchTests
         Assert.Same(ball, Ball.Instance);
         Assert.Equal("MatchScene", ball.gameObject.scene.name);
         Vector3 at = ball.Position;
-        RunFramesUntil(() => ball.Position != at);
+        TestSupport.RunFramesUntil(() => ball.Position != at);
         Assert.NotEqual(at, ball.Position);
     }
 

@@ -16,12 +16,6 @@ public partial class StartTests
         Program.Main();
     }
 
-    static void RunFramesUntil(System.Func<bool> done, int max)
-    {
-        for (int i = 0; i < max && !done(); i++)
-            EngineHost.RunFrame();
-    }
-
     [Fact]
     public void APenaltyGoalAndAMissCountForTheShootOutsSides()
     {
@@ -40,18 +34,18 @@ public partial class StartTests
         EngineHost.RunFrame();
         PlayerLogic keeper = TeamManager.Instance.GetTeam2().GetGoalKeeper();
         keeper.SetPosition(new Vector3(30f, 0f, keeper.Position.z));
-        RunFramesUntil(() => Scoreboard.Instance.GetTeam1Score() > 0, 300);
+        TestSupport.RunFramesUntil(() => Scoreboard.Instance.GetTeam1Score() > 0, 300);
         Assert.Equal(1, Scoreboard.Instance.GetTeam1Score());
 
         // After the replay Team2 kicks at the user's keeper; the tap is the keeper's guess, and a
         // ball that may no longer score is a miss.
-        RunFramesUntil(() => MatchManager.Instance.IsCurrentStatePenalty() && ball.Position.z > 0f, 1500);
+        TestSupport.RunFramesUntil(() => MatchManager.Instance.IsCurrentStatePenalty() && ball.Position.z > 0f, 1500);
         Assert.True(MatchManager.Instance.IsCurrentStatePenalty() && ball.Position.z > 0f);
         EngineHost.PressKey(KeyCode.Mouse0);
         EngineHost.RunFrame();
         ball.MarkGoalAsNotified();
-        RunFramesUntil(() => !MatchManager.Instance.IsCurrentStatePenalty(), 300);
-        RunFramesUntil(() => MatchManager.Instance.IsCurrentStatePenalty(), 300);
+        TestSupport.RunFramesUntil(() => !MatchManager.Instance.IsCurrentStatePenalty(), 300);
+        TestSupport.RunFramesUntil(() => MatchManager.Instance.IsCurrentStatePenalty(), 300);
 
         // One kick each: Team1 kicks again, 1-0.
         Assert.True(MatchManager.Instance.IsCurrentStatePenalty() && ball.Position.z < 0f);
@@ -86,7 +80,7 @@ public partial class StartTests
         Assert.Equal(score, scoreboard.GetScore());
 
         // At time over the result screen shows the score and records it as the high score.
-        RunFramesUntil(() => LordUIManager.Instance.IsActive(MiniGameResultScreen.GUIName), 30 * 70);
+        TestSupport.RunFramesUntil(() => LordUIManager.Instance.IsActive(MiniGameResultScreen.GUIName), 30 * 70);
         MiniGameResultScreen result = LordUIManager.Instance.GetActiveGUI(MiniGameResultScreen.GUIName).GetComponent<MiniGameResultScreen>();
         Assert.Equal(score.ToString(), result.scoreAmount.text);
         Assert.Equal(score, UserDataManager.Instance.UserData.kickToTargetsHighScore[(int)StartMatchInfo.miniGameSelected.difficulty]);

@@ -15,12 +15,6 @@ public class ServerTests
         PlayerPrefs.SetString(GameServer.BaseURLKey, baseURL);
     }
 
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++)
-            EngineHost.RunFrame();
-    }
-
     [Fact]
     public void AddedPlayerComesBackFromTheServer()
     {
@@ -32,13 +26,13 @@ public class ServerTests
 
             bool? added = null;
             blackLord.AddPlayer(new PlayerAppearance { pid = "p_test", hairNum = 7, isGoalKeeper = true }, (res, data) => added = res);
-            RunUntil(() => added != null);
+            TestSupport.RunFramesUntil(() => added != null);
             Assert.True(added);
 
             bool? got = null;
             PlayerAppearance back = null;
             blackLord.GetPlayerData("p_test", (res, pd) => { got = res; back = pd; });
-            RunUntil(() => got != null);
+            TestSupport.RunFramesUntil(() => got != null);
             Assert.True(got);
             Assert.Equal("p_test", back.pid);
             Assert.Equal(7, back.hairNum);
@@ -56,7 +50,7 @@ public class ServerTests
 
             bool? removed = null;
             MonoBehaviorSingleton<BlackLord>.Instance.RemovePlayer("nobody", (res, data) => removed = res);
-            RunUntil(() => removed != null);
+            TestSupport.RunFramesUntil(() => removed != null);
             Assert.False(removed);
         }
     }
@@ -75,7 +69,7 @@ public class ServerTests
 
             bool? added = null;
             MonoBehaviorSingleton<BlackLord>.Instance.AddPlayer(new PlayerAppearance { pid = "p_late" }, (res, data) => added = res);
-            RunUntil(() => added != null);
+            TestSupport.RunFramesUntil(() => added != null);
             Assert.False(added);
         }
         finally
@@ -93,7 +87,7 @@ public class ServerTests
         bool? res = null;
         Dictionary<string, MasterListVersionData> versions = null;
         MonoBehaviorSingleton<GameServer>.Instance.ReadMasterListVersions((ok, v) => { res = ok; versions = v; });
-        RunUntil(() => res != null);
+        TestSupport.RunFramesUntil(() => res != null);
 
         Assert.False(res);
         Assert.Empty(versions);

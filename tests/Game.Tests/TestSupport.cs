@@ -26,6 +26,15 @@ static class TestSupport
         }
     }
 
+    /// <summary>
+    /// Runs frames until done, at most max.
+    /// </summary>
+    public static void RunFramesUntil(System.Func<bool> done, int max = 3000)
+    {
+        for (int i = 0; i < max && !done(); i++)
+            EngineHost.RunFrame();
+    }
+
     // The stand-in's art is a blank placeholder, and Resources hands back the same object on
     // every load of a path, so a test paints the art it needs before the game reads it.
     public static void Paint(string path, int width, int height, System.Func<int, int, Color> pixel)
