@@ -116,6 +116,7 @@ public class ActionButtonUI : MonoBehaviour
 				if (accumTimeRandomIcon > 0.1f)
 				{
 					accumTimeRandomIcon = 0.0f;
+					selectedActionIndex = Random.Range(0, icons.Length);
 					iconImage.sprite = icons[selectedActionIndex];
 					MonoBehaviorSingleton<AudioManager>.Instance.PlaySound("fillMeter");
 				}
