@@ -5,8 +5,7 @@ public class CmdGetPlayerData : BLCommand
 {   // playerId
 
 	/// <summary>
-	/// The data is decoded even when res is false, so error and timeout text reaches DecodeFrom64
-	/// too.
+	/// Only a successful reply is decoded; error and timeout text is passed on as it is.
 	/// </summary>
 	public CmdGetPlayerData(string playerId, BlackLordRes ber)
     {
@@ -19,7 +18,7 @@ public class CmdGetPlayerData : BLCommand
     protected override void CommandResponse(bool res, string data, float responseTime)
     {
         if(cbRes != null)
-            cbRes(res, data.DecodeFrom64());
+            cbRes(res, res ? data.DecodeFrom64() : data);
     }
 }
 
@@ -39,7 +38,7 @@ public class CmdGetPlayerVersions : BLCommand
         Debug.LogFormat("Server response: {0} data: {1} time: {2} secs", res, data, responseTime);
 
         if (cbRes != null)
-            cbRes(res, data.DecodeFrom64());
+            cbRes(res, res ? data.DecodeFrom64() : data);
     }
 }
 
@@ -209,7 +208,7 @@ public class CmdAddPlayerversion : BLCommand
     protected override void CommandResponse(bool res, string data, float responseTime)
     {
         if (cbRes != null)
-            cbRes(res, data.DecodeFrom64());
+            cbRes(res, res ? data.DecodeFrom64() : data);
     }
 }
 
@@ -270,7 +269,7 @@ public class CmdGetEmblemData : BLCommand
     protected override void CommandResponse(bool res, string data, float responseTime)
     {
         if (cbRes != null)
-            cbRes(res, data.DecodeFrom64());
+            cbRes(res, res ? data.DecodeFrom64() : data);
     }
 }
 
@@ -288,7 +287,7 @@ public class CmdGetEmblemList : BLCommand
     protected override void CommandResponse(bool res, string data, float responseTime)
     {
         if (cbRes != null)
-            cbRes(res, data.DecodeFrom64());
+            cbRes(res, res ? data.DecodeFrom64() : data);
     }
 }
 
