@@ -225,6 +225,10 @@ public class BoosterPackSlot : MonoBehaviour
 		{
 			userData = UserDataManager.Instance.UserData;
 		}
+		if (dateTimeManager == null)
+		{
+			dateTimeManager = DateTimeManager.Instance;
+		}
 
 		// The table gives the unlock time in hours; this ignores the cheat time set in SetPack, so
 		// the price follows the real unlock time.
