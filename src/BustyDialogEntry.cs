@@ -31,6 +31,7 @@ public class BustyDialogEntry : MasterListEntry
         nextId = MiniJSONUtils.GetString(ht, "NextId", string.Empty);
         background = MiniJSONUtils.GetString(ht, "Background", string.Empty);
         scene = MiniJSONUtils.GetString(ht, "Scene", string.Empty);
+        textId = MiniJSONUtils.GetString(ht, "TextId", string.Empty);
         count = MiniJSONUtils.GetInt32(ht, "Count", 0);
     }
     #endregion
