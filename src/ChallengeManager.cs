@@ -110,8 +110,8 @@ public class ChallengeManager : MonoBehaviorSingleton<ChallengeManager>
     private void Update()
     {
 
-        // The V key sets every challenge to complete.
-        if (Input.GetKeyDown(KeyCode.V))
+        // With cheats on, the V key sets every challenge to complete.
+        if (Cheats.IsCheatsOn() && Input.GetKeyDown(KeyCode.V))
         {
             UserData userData = Singleton<UserDataManager>.Instance.UserData;
             foreach (ChallengeMissionUserData mission in userData.challengesData)
