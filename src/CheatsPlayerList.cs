@@ -23,6 +23,10 @@ public class CheatsPlayerList : LordUIScroll {
     /// Lists the user's current players, and each click removes that player.
     /// </summary>
     public void ListPlayersToRemove() {
+        if (userData == null)
+            userData = Singleton<UserDataManager>.Instance.UserData;
+        if (pool == null)
+            pool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(itemPrefab.name);
         List<PlayerDataProps> players = userData.players;
 
         for (int i = 0; i < players.Count; i++) {
@@ -38,6 +42,10 @@ public class CheatsPlayerList : LordUIScroll {
     /// duplicates are offered.
     /// </summary>
     public void ListPlayersToAdd() {
+        if (userData == null)
+            userData = Singleton<UserDataManager>.Instance.UserData;
+        if (pool == null)
+            pool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(itemPrefab.name);
         List<PlayerPropertiesEntry> entries = MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.Entries;
 
         for (int i = 0; i < entries.Count; i++) {
