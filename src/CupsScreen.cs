@@ -136,7 +136,10 @@ public class CupsScreen : ScreenWithLoading
         // Guards the decrement above when the unlocked cup is the first one, and the case where no
         // visible id matched lastTournamentUnlocked.
         if (currentTournamentIndex == -1)
+        {
             currentTournamentIndex = 0;
+            doTransition = false;
+        }
 
         UpdateSetting();
 
@@ -349,10 +352,10 @@ public class CupsScreen : ScreenWithLoading
     {
         base.Update();
 
-        // waitingEmblemGeneration is never cleared here, so the fixture transition is requested on
-        // every frame while this screen stays updating.
+        // waitingEmblemGeneration is cleared here, so the fixture transition is requested once.
         if (waitingEmblemGeneration && MonoBehaviorSingleton<EmblemCache>.Instance.EmblemsWereGenerated())
         {
+            waitingEmblemGeneration = false;
             Debug.LogFormat("End emblem generation. frm: {0}", Time.frameCount);
             screenTransition.gameObject.SetActive(false);
             MonoBehaviorSingleton<LordUIManager>.Instance.ExecuteTransition("fixturescreen");

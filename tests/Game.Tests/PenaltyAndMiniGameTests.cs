@@ -12,7 +12,7 @@ public partial class StartTests
     {
         Release(savedUser);
         string example = Example();
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("click CupsScreen/cupArrowLeft")) + commands));
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("click eventsItemPrefab/playButton#1")) + commands));
         Program.Main();
     }
 
@@ -57,7 +57,7 @@ public partial class StartTests
     public void AMiniGameRoundsHitScoresAndTheResultScreenShowsIt()
     {
         PlayFromTheCupsScreen(ReturningUser(),
-            "click CupsScreen/cupArrowLeft\nframes 60\nclick eventsItemPrefab/playButton#2\nframes 100\nclick MiniGameScreen/playButton\nframes 300\n");
+            "frames 60\nclick eventsItemPrefab/playButton#2\nframes 100\nclick MiniGameScreen/playButton\nframes 300\n");
         Assert.True(MatchManager.Instance.IsCurrentStateKickToTargets());
         MiniGameScoreboard scoreboard = MiniGameScoreboard.Instance;
         Assert.Equal(0, scoreboard.GetScore());
