@@ -48,8 +48,8 @@ public class DailyMissionsUIManager : MonoBehaviorSingleton<DailyMissionsUIManag
             UpdateTimer();
         }
 
-        // The A key fills the global bar to 100.
-        if (Input.GetKeyDown(KeyCode.A))
+        // With cheats on, the A key fills the global bar to 100.
+        if (Cheats.IsCheatsOn() && Input.GetKeyDown(KeyCode.A))
         {
             Singleton<UserDataManager>.Instance.UserData.missionGlobalProgress = 100;
             UpdateGlobalProgress();
