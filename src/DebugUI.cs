@@ -161,7 +161,7 @@ public class DebugUI : MonoBehaviorSingleton<DebugUI> {
         }
 
         // Buttons toggle: pressing again returns to Default.
-        if( GUI.Button( new Rect( 2, ( this.butH * 3 ) + 4, butW, this.butH ), "PLAYERS", this.gsBut ) ) {
+        if( GUI.Button( new Rect( 360, ( this.butH * 2 ) + 6f + 2f, butW, this.butH ), "PLAYERS", this.gsBut ) ) {
             if( this.state == DebugUIState.ShowPlayers ) {
                 this.state = DebugUIState.Default;
             } else {
@@ -169,7 +169,7 @@ public class DebugUI : MonoBehaviorSingleton<DebugUI> {
             }
         }
 
-        if(GUI.Button(new Rect(2 + butW + 2 + 2, (this.butH * 3) + 4, butW, this.butH), "ACTIONS", this.gsBut)) {
+        if(GUI.Button(new Rect(360 + butW + 2 + 2, (this.butH * 2) + 6f + 2f, butW, this.butH), "ACTIONS", this.gsBut)) {
             if( this.state == DebugUIState.ShowActions) {
                 this.state = DebugUIState.Default;
             } else {
