@@ -22,7 +22,10 @@ public class DialogMsgBoxSimple : DialogMsgBoxBase
 		alignmentLayout.LoadFromLayout(dialogsEntry.alignment.ToString());
 
 		if(!string.IsNullOrEmpty(dialogsEntry.character))
+		{
+		    CharacterGameObjects[0].transform.parent.gameObject.SetActive(true);
 		    SetCharacter(dialogsEntry.character);
+		}
 		else CharacterGameObjects[0].transform.parent.gameObject.SetActive(false);
 	}
 }
