@@ -70,7 +70,7 @@ public class EmblemCache : MonoBehaviorSingleton<EmblemCache>
                     Invoke("GenerateNextEmblem", 0);
                 });
             }
-            else if(emblemJson == null)
+            else
             {
                 Debug.LogWarningFormat("The catalog has no base64 definition for emblem id: {0}", emblemId);
                 // Caching null marks the id as handled, so later batches skip it and
@@ -118,13 +118,13 @@ public class EmblemCache : MonoBehaviorSingleton<EmblemCache>
     /// </summary>
     public void GenerateEmblemsIfNecessary(List<string> emblemIds, List<string> emblemsJson = null, bool generateSmallVersion = true, EmblemsGenerationDone generationDone = null)
     {
-        this.generationDone = generationDone;
-
         if (!emblemsGenerated)
         {
             Debug.LogError("Cannot start a new pregeneration of emblems because I am still working on a previous call");
             return;
         }
+
+        this.generationDone = generationDone;
 
         this.emblemIds = emblemIds;
         this.emblemsJson = emblemsJson;
