@@ -282,7 +282,7 @@ public class EmblemDecorationsEditor : MonoBehaviorSingleton<EmblemDecorationsEd
             EmblemEditor.Instance.SetScaleButtonsState(currentDecoScaleIndex < decoScales.Length - 1, currentDecoScaleIndex > 0);
 
             RectTransform decoRect = (RectTransform)decoGO.transform;
-            decoRect.localScale = new Vector3(decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex]);
+            decoRect.localScale = new Vector3(Mathf.Sign(decoRect.localScale.x) * decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex]);
         }
     }
 
@@ -298,7 +298,7 @@ public class EmblemDecorationsEditor : MonoBehaviorSingleton<EmblemDecorationsEd
             EmblemEditor.Instance.SetScaleButtonsState(currentDecoScaleIndex < decoScales.Length - 1, currentDecoScaleIndex > 0);
 
             RectTransform decoRect = (RectTransform)decoGO.transform;
-            decoRect.localScale = new Vector3(decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex]);
+            decoRect.localScale = new Vector3(Mathf.Sign(decoRect.localScale.x) * decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex], decoScales[currentDecoScaleIndex]);
         }
     }
 
@@ -347,7 +347,7 @@ public class EmblemDecorationsEditor : MonoBehaviorSingleton<EmblemDecorationsEd
     {
         if (decoGO != null)
         {
-            // Flip is stored as a negative x scale; save and GetScaleIdx rely on this sign.
+            // Flip is stored as a negative x scale; save and the scale buttons keep this sign.
             decoGO.transform.localScale = new Vector3(decoGO.transform.localScale.x * -1, decoGO.transform.localScale.y, decoGO.transform.localScale.z);
         }
     }
@@ -358,9 +358,9 @@ public class EmblemDecorationsEditor : MonoBehaviorSingleton<EmblemDecorationsEd
         texDeco = decoItems[id].GetOriginalTexture();
         currentDecoSelected = decoGO;
         currentItemId = id;
-        // Flipped items have negative x, so snapping matches against the signed value and falls to
-        // the smallest step; the scale buttons then apply a positive value, dropping the flip.
-        currentDecoScaleIndex = GetScaleIdx(decoGO.transform.localScale.x);
+        // Flipped items have negative x, so snapping matches against the magnitude; the scale
+        // buttons keep the sign, preserving the flip.
+        currentDecoScaleIndex = GetScaleIdx(Mathf.Abs(decoGO.transform.localScale.x));
 
         // The delete button is moved beside the selected item's slot using a pivot array indexed
         // like decorationsSlots.
