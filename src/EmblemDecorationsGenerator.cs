@@ -46,10 +46,21 @@ public class EmblemDecorationsGenerator : MonoBehaviorSingleton<EmblemDecoration
     /// </summary>
     public void SetSilbingIndex(List<DecorationDataDefinition> decosDef)
     {
+        List<int> order = new List<int>();
         for (int i = 0; i < decosDef.Count; i++)
         {
-            // Applying in list order means a later item can shift an earlier one's index.
-            decoList[i].transform.SetSiblingIndex(decosDef[i].decoSiblingIndex);
+            order.Add(i);
+        }
+        order.Sort((a, b) => decosDef[a].decoSiblingIndex.CompareTo(decosDef[b].decoSiblingIndex));
+
+        // Move all to the end in target order, then place in ascending index so placed items stay put.
+        for (int i = 0; i < order.Count; i++)
+        {
+            decoList[order[i]].transform.SetAsLastSibling();
+        }
+        for (int i = 0; i < order.Count; i++)
+        {
+            decoList[order[i]].transform.SetSiblingIndex(decosDef[order[i]].decoSiblingIndex);
         }
     }
 

@@ -676,7 +676,9 @@ public class EmblemEditor : MonoBehaviorSingleton<EmblemEditor>
       EmblemDecorationsEditor.Instance.LoadDecorationsFromDef(emblemDataDef.decos);
 
     // Sibling indices are applied only after every part exists, because setting an index while
-    // siblings are still being created would shift it.
+    // siblings are still being created would shift it; in ascending order, so a later move does
+    // not shift a part already placed.
+    siblingOrderList.Sort((a, b) => a.siblingIndex.CompareTo(b.siblingIndex));
     for (int i = 0; i < siblingOrderList.Count; ++i)
     {
       TransformSiblingOrder tl = siblingOrderList[i];
