@@ -18,6 +18,8 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 
 	private EmblemGeneratorRes onComplete;
 
+	private int requestCount;
+
 	private enum State
 	{
 		IDLE,
@@ -53,6 +55,7 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 						state = State.IDLE;
 
 						// callback
+						int request = requestCount;
 						if (onComplete != null)
 						{
 								onComplete.Invoke(true, fullEmblem);
@@ -60,9 +63,12 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 
 						// Clear runs after the callback, so the callback can still read the loaded
 						// emblem objects while they are shown.
-						Clear();
-						
-						SetDisable();
+						if (request == requestCount)
+						{
+							Clear();
+							
+							SetDisable();
+						}
 					}
 					break;
 			}
@@ -120,13 +126,22 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 	{
 		Clear();
 
-			// On failure nothing is rendered and the state stays put, so onComplete is never
-			// invoked and the camera and canvas stay enabled.
+			// On failure nothing is rendered; the camera and canvas are disabled and onComplete
+			// is invoked with a failed result.
 			if( res )
 			{
 					LoadFromData(ed);
 					startFrame = Time.frameCount;
 					state = State.GENERATE_FULL_VERSION;
+			}
+			else
+			{
+					state = State.IDLE;
+					SetDisable();
+					if (onComplete != null)
+					{
+							onComplete.Invoke(false, null);
+					}
 			}
 	}
 
@@ -145,6 +160,7 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 
 	public void GenerateEmblemById(string emblemId, EmblemGeneratorRes onComplete)
 	{
+			requestCount++;
 			SetEnable();
 			this.onComplete = onComplete;
 			
@@ -153,6 +169,7 @@ public class EmblemGenerator : MonoBehaviorSingleton<EmblemGenerator>
 
 	public void GenerateEmblemByJSON(string emblemJSON, EmblemGeneratorRes onComplete)
 	{
+			requestCount++;
 			SetEnable();
 			this.onComplete = onComplete;
 			

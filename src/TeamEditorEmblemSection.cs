@@ -24,6 +24,9 @@ public class TeamEditorEmblemSection : MonoBehaviour
     void OnEmblemGenerated(bool res, Texture2D fullEmblem)
     {
         loadingGO.SetActive(false);
+        // A failed generation leaves the team's emblem as it was.
+        if (!res)
+            return;
 
         currentEmblemTexture.texture = fullEmblem;
 
