@@ -35,5 +35,6 @@ public  class EmblemLabelCurveConfig : MonoBehaviour
         }
 
         warpText.CurveScale = config.curveScale;
+        rectTransform.anchoredPosition = config.anchoredPosition;
     }
 }
