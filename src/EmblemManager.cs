@@ -81,7 +81,9 @@ public class EmblemManager : MonoBehaviorSingleton<EmblemManager>, ICustomizable
 
 		int c = 0;
 		// A do-while reads entries[0] before checking the count, so an empty or unbuilt pool
-		// throws here.
+		// is handled first.
+		if(entries == null || entries.Count == 0)
+			return false;
 		do
 		{
 			ed = entries[c];
