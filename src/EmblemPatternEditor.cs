@@ -69,8 +69,8 @@ public class EmblemPatternEditor: MonoBehaviorSingleton<EmblemPatternEditor>
 
         color1 = Color.blue;
         color2 = Color.green;
-        // Index 2 gives a starting scale of 0.7, while Reset sets localScale to 1 and so the index
-        // and the real scale can differ.
+        // Index 2 gives a starting scale of 0.7; Reset sets localScale to 1 along with its matching
+        // index.
         currentScaleIdx = 2;
     }
 
@@ -305,7 +305,7 @@ public class EmblemPatternEditor: MonoBehaviorSingleton<EmblemPatternEditor>
         color2 = Color.green;
         imgColor1.color = color1;
         imgColor2.color = color2;
-        currentScaleIdx = 2;
+        currentScaleIdx = 5;
 
         LoadPattern("pattern3");
 
@@ -333,6 +333,14 @@ public class EmblemPatternEditor: MonoBehaviorSingleton<EmblemPatternEditor>
         RectTransform t = (RectTransform)imgPattern.transform;
         t.anchoredPosition = new Vector2(ed.patternPosX, ed.patternPosY);
         t.localScale = new Vector3(ed.patternScale, ed.patternScale, ed.patternScale);
+        currentScaleIdx = 0;
+        for (int i = 1; i < patternScales.Length; i++)
+        {
+            if (Mathf.Abs(patternScales[i] - ed.patternScale) < Mathf.Abs(patternScales[currentScaleIdx] - ed.patternScale))
+            {
+                currentScaleIdx = i;
+            }
+        }
         // Scale and rotation come straight from the definition and need not match a step of
         // patternScales or a multiple of 45.
         t.localRotation = Quaternion.Euler(0, 0, ed.patternRotation);
@@ -352,6 +360,7 @@ public class EmblemPatternEditor: MonoBehaviorSingleton<EmblemPatternEditor>
         // empty list would throw here.
         int idx = UnityEngine.Random.Range(0, entries.Count);
         LoadPattern(entries[idx].Id);
+        currentScaleIdx = 5;
 
         RectTransform t = (RectTransform)imgPattern.transform;
         t.anchoredPosition = Vector2.zero;
