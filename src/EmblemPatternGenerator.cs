@@ -30,8 +30,8 @@ public class EmblemPatternGenerator : MonoBehaviorSingleton<EmblemPatternGenerat
     {
         EmblemPatternEntry patternEntry = emblemPatternsMasterList.GetEntryById(patterEntryId);
 
-        // The texture path is built from the entry Id, while the editor builds it from AssetName.
-        patternTex = Resources.Load<Texture2D>(string.Format("Emblems/Patterns/{0}", patternEntry.Id));
+        // The texture path is built from the entry AssetName, as the editor builds it.
+        patternTex = Resources.Load<Texture2D>(string.Format("Emblems/Patterns/{0}", patternEntry.AssetName));
         imgPattern.texture = TextureUtil.ColorizeReplace(patternTex, color1, color2);
     }
 
