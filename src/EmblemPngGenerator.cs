@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using ZyggyRunner.UI;
 
-#if UNITY_STANDALONE
+#if UNITY_EDITOR
 using UnityEditor;
 #endif
 
@@ -141,7 +141,7 @@ public class EmblemPngGenerator : MonoBehaviorSingleton<EmblemPngGenerator>
 
     void UpdateAsset(string path)
     {
-#if UNITY_STANDALONE
+#if UNITY_EDITOR
                 AssetDatabase.ImportAsset(path);      
                 Texture2D tex = AssetDatabase.LoadAssetAtPath<Texture2D>(path);
 
