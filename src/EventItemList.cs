@@ -109,6 +109,7 @@ public class EventItemList : MonoBehaviour {
 			enterButton.gameObject.SetActive(eventEntry.canRetryIfWon);
 		} else if (eventEntry.minUserLevel > userDataManager.UserData.userLevel) {
 			isLockedByLevel = true;
+			txtRequirementLvlLock.enabled = true;
 			txtRequirementLvlLock.text = string.Format(lordUILocalization.GetText("Events", "MinLevel", "BAD TEXT"), eventEntry.minUserLevel);
 			lordUILayout.LoadFromLayout("Blocked");
 		} else if (!string.IsNullOrEmpty(eventDataBaseDefinition.requirement) && !userDataManager.UserData.wonEvents.Contains(eventDataBaseDefinition.requirement)) {
