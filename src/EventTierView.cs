@@ -132,10 +132,9 @@ public class EventTierView : BasicEventItem {
 
 		// Check all rewards claimed -> complete event
 		bool allClaimed = true;
-		// True only if every entry is still 1, so after a claim above sets one to 2 this is false
-		// unless another 1 remains.
+		// True only if every entry is 2, so this is false while any reward is still unclaimed.
 		for(int i = 0; i < userDataManager.UserData.currentOpentEventClaimedRewards.Count; i++) {
-			allClaimed &= userDataManager.UserData.currentOpentEventClaimedRewards[i] == 1;
+			allClaimed &= userDataManager.UserData.currentOpentEventClaimedRewards[i] == 2;
 		}
 		if(allClaimed) {
 			eventChallengeManager.EventRewardClaimed();
