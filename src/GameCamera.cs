@@ -161,6 +161,10 @@ public class GameCamera : MonoBehaviorSingleton<GameCamera>
 		{
 			Debug.Log("GameCamera.SwitchTo called without Start being called first");
 		}
+		if(camMode != cameraMode)
+		{
+			camState = GameCameraState.None;
+		}
 		cameraMode = camMode;
 		
 		if(immediate == true)
@@ -237,8 +241,8 @@ public class GameCamera : MonoBehaviorSingleton<GameCamera>
 	}
     public void SwitchToKickBalls(Transform refPoint, bool immediate = false)
     {
-        vcamKickToTargets.Follow = refPoint;
-        vcamKickToTargets.LookAt = refPoint;
+        vcamKickBalls.Follow = refPoint;
+        vcamKickBalls.LookAt = refPoint;
         SwitchTo(GameCameraMode.KickBalls, immediate);
     }
 	public void SwitchToFreeKick(PlayerLogic kicker, bool immediate = false)
@@ -428,8 +432,8 @@ public class GameCamera : MonoBehaviorSingleton<GameCamera>
 	
 	public void SwitchToCupCelebration(bool immediate = false)
 	{
-		vcamReplayTeam2Back.Follow = targetGroup.transform;
-		vcamReplayTeam2Back.LookAt = targetGroup.transform;
+		vcamCupCelebration.Follow = targetGroup.transform;
+		vcamCupCelebration.LookAt = targetGroup.transform;
 		SwitchTo(GameCameraMode.CupCelebration, immediate);
 	}
 
