@@ -265,12 +265,14 @@ public class GameLoader : Singleton<GameLoader>
     void OnSyncSocialPlatform(SyncResponse response)
     {
         // The server knows no account for this social id, so a fresh local user is created; its
-        // callback is empty and does not move the step.
+        // callback moves the step once the user is ready.
         if (response != null && response.status == SyncStatus.NewUser)
         {
             Singleton<UserDataManager>.Instance.InitUser(delegate()
             {
+                loaderStep = GameLoaderStep.GenerateUserEmblem;
             });
+            return;
         }
 
         if (response != null && response.status == SyncStatus.FoundUser)
