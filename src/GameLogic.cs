@@ -48,7 +48,7 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
     {
         Singleton<GameLoader>.Instance.SetLoaderStepToCreatePlayerShirtTexture();
         // Set directly rather than through ChangeState so no loading screen is activated; the
-        // loader keeps being ticked in Update but nothing here leaves this state when it finishes.
+        // loader keeps being ticked in Update and the state returns to MANAGER when it finishes.
         currentState = GameLogicStates.UPDATING_PLAYER_SHIRT_PORTRAITS;
     }
 
@@ -76,6 +76,10 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
                 break;
             case GameLogicStates.UPDATING_PLAYER_SHIRT_PORTRAITS:
                 Singleton<GameLoader>.Instance.Update();
+                if (Singleton<GameLoader>.Instance.Finished)
+                {
+                    currentState = GameLogicStates.MANAGER;
+                }
                 break;
             case GameLogicStates.FIRST_LOADING:
             case GameLogicStates.LOADING:
