@@ -171,7 +171,7 @@ public class IntroSignManager : MonoBehaviorSingleton<IntroSignManager>
     
     void HideMainMenu()
     {
-        if (!MonoBehaviorSingleton<LordUIManager>.IsAvailable())
+        if (!MonoBehaviorSingleton<LordUIManager>.IsAvailable() || !MonoBehaviorSingleton<DialogManager>.IsAvailable() || !MonoBehaviorSingleton<DialogManager>.Instance.FinishLoading)
         {
             return;
         }
@@ -221,7 +221,7 @@ public class IntroSignManager : MonoBehaviorSingleton<IntroSignManager>
 
     void ShowDialog(string id, float delay = 0f, bool fullAlpha = false) {
         // A dialog requested before the dialog manager finishes loading is dropped, not queued.
-        // The caller's flag is still set, so the request is not retried.
+        // HideMainMenu waits for loading; other callers' flags are still set, so those requests are not retried.
         if (!MonoBehaviorSingleton<DialogManager>.IsAvailable() || !MonoBehaviorSingleton<DialogManager>.Instance.FinishLoading) {
             return;
         }
