@@ -197,8 +197,6 @@ public class LeaderboardScreen : LordUIScreen
     /// </summary>
     void RefreshItems()
     {
-        RecycleItems();
-
         List<string> socialIdList = new List<string>();
         List<string> dataList = new List<string>();
         if (userInfo != null)
