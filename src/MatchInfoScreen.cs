@@ -330,7 +330,7 @@ public class MatchInfoScreen : LordUIScreen
 
         // Chooses the play button variant depending on whether the user holds enough energy drinks
         // for the XP bonus. The same check is repeated when the match starts.
-        int bonusXpNeeded = StartMatchInfo.tournamentTeamsEntry.EnergyDrinkRequired;
+        int bonusXpNeeded = StartMatchInfo.tournamentTeamsEntry == null ? 0 : StartMatchInfo.tournamentTeamsEntry.EnergyDrinkRequired;
         bonusXpRequirement.SetTags(bonusXpNeeded);
         if (Singleton<UserDataManager>.Instance.UserData.xpBooster >= bonusXpNeeded)
         {
@@ -458,7 +458,7 @@ public class MatchInfoScreen : LordUIScreen
 
             // Energy drinks are spent only when the user has enough, which applies the bonus.
             // Otherwise the match starts without them.
-            int bonusXpNeeded = StartMatchInfo.tournamentTeamsEntry.EnergyDrinkRequired;
+            int bonusXpNeeded = StartMatchInfo.tournamentTeamsEntry == null ? 0 : StartMatchInfo.tournamentTeamsEntry.EnergyDrinkRequired;
             if (Singleton<UserDataManager>.Instance.UserData.xpBooster >= bonusXpNeeded)
             {
                 Singleton<UserDataManager>.Instance.ChangeXPBoost(-bonusXpNeeded);
