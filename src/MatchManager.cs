@@ -243,9 +243,8 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
         {
             PlayerLogic plLastOwner = Ball.Instance.GetLastPlayerOwner();
             
-            // plLastOwner is not null-checked here, so a keeper who gains the ball with no
-            // previous owner reaches this dereference.
-            if (plLastOwner.GetTeam().GetTeamSide() != plTem1.GetTeam().GetTeamSide())
+            // A keeper who gains the ball with no previous owner does not catch it here.
+            if (plLastOwner != null && plLastOwner.GetTeam().GetTeamSide() != plTem1.GetTeam().GetTeamSide())
             {
 				plTem1.CatchBall(true);
 			}
@@ -412,8 +411,8 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
         }
 
         // scorer can still be null here when the ball has neither a last owner nor a current
-        // owner. In that case this line throws.
-        if (ts != scorer.GetTeamSide()) {
+        // owner. In that case the goal is credited as below for an own goal.
+        if (scorer == null || ts != scorer.GetTeamSide()) {
 			Debug.Log("Autogoal");
 			// On an own goal, the credited player is the first player of the team that was awarded
 			// the goal. It is not the player who touched the ball last.
