@@ -162,6 +162,7 @@ public class MiniGameResultScreen : LordUIScreen
 		}
 
 		this.accumTime = 0;
+		this.currencyAdded = false;
 	}
 
 

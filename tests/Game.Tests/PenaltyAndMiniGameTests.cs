@@ -88,5 +88,15 @@ public partial class StartTests
         // The new user's full XP boost adds its 50% (gameConstants.json) to the play's XP.
         int xp = StartMatchInfo.miniGameResult.xpAmount;
         Assert.Equal((xp + xp / 2).ToString(), result.xpAmount.text);
+
+        // Shown again for the next play, the screen pays that play's skullies as well.
+        TestSupport.RunFramesUntil(result.CanBeClosed, 30 * 30);
+        UserData user = UserDataManager.Instance.UserData;
+        int skullies = user.softCurrency;
+        LordUIManager.Instance.DeactivateGUI(MiniGameResultScreen.GUIName);
+        StartMatchInfo.miniGameResult.skulliesAmount = 10;
+        LordUIManager.Instance.ActivateGUI(MiniGameResultScreen.GUIName);
+        TestSupport.RunFramesUntil(() => user.softCurrency != skullies, 60);
+        Assert.Equal(skullies + 10, user.softCurrency);
     }
 }
