@@ -83,7 +83,7 @@ public class MiniGameScoreboard : MonoBehaviorSingleton<MiniGameScoreboard>
     public int GetXPAmountValue() { return xpAmountValue; }
 
     public int GetScore() { return score; }
-    public int GetHiScore() { return score; }
+    public int GetHiScore() { return hiscore; }
     public int GetInitialHiScore() { return initialHiscore; }
 
 
@@ -142,8 +142,8 @@ public class MiniGameScoreboard : MonoBehaviorSingleton<MiniGameScoreboard>
                         skulliesAmountValue++;
                         skulliesAmount.text = String.Format("{0}", skulliesAmountValue);
 
-                        // The test is equality, so the counter stops only on an exact hit; a
-                        // negative add never matches and the count keeps rising.
+                        // The test is equality, so the counter stops only on an exact hit; adds
+                        // of zero or less are applied immediately and never animate.
                         if (skulliesAmountValue == targetAmount)
                         {
                             animState = AnimatingValueState.None;
@@ -269,7 +269,7 @@ public class MiniGameScoreboard : MonoBehaviorSingleton<MiniGameScoreboard>
 
     public void AddSkulliesAmount(int addValue, bool immediate = false)
     {
-        if (immediate)
+        if (immediate || addValue <= 0)
         {
             skulliesAmountValue += addValue;
             skulliesAmount.text = String.Format("{0}", skulliesAmountValue);
@@ -286,7 +286,7 @@ public class MiniGameScoreboard : MonoBehaviorSingleton<MiniGameScoreboard>
 
     public void AddGemsAmount(int addValue, bool immediate = false)
     {
-        if (immediate)
+        if (immediate || addValue <= 0)
         {
             gemsAmountValue += addValue;
             gemsAmount.text = String.Format("{0}", gemsAmountValue);
@@ -300,7 +300,7 @@ public class MiniGameScoreboard : MonoBehaviorSingleton<MiniGameScoreboard>
     }
     public void AddXPAmount(int addValue, bool immediate = false)
     {
-        if (immediate)
+        if (immediate || addValue <= 0)
         {
             xpAmountValue += addValue;
             xpAmount.text = String.Format("{0}", xpAmountValue);
