@@ -101,8 +101,8 @@ public class MiniGameScreen : LordUIScreen
 
         // After the 11 draws fail, only working out rules a player out, so an injured player may
         // be shown; this loop has no draw limit and ends only once a drawn player is not working
-        // out.
-        if( limit < 0)
+        // out, so it runs only when the roster holds such a player.
+        if( limit < 0 && AnyPlayerNotWorkingOut())
         {
             while (random.IsWorkingOut())
             {
@@ -124,8 +124,9 @@ public class MiniGameScreen : LordUIScreen
 
         SetHighScore(mg);
 
-        // A listener is added on every InitCommon with no removal shown, so each showing of the
-        // screen adds one more call to OnPlayButtonClick.
+        // The listener is removed before being added on every InitCommon, so each showing of the
+        // screen keeps a single call to OnPlayButtonClick.
+        playButton.onClick.RemoveListener(OnPlayButtonClick);
         playButton.onClick.AddListener(OnPlayButtonClick);
 
         var energyDrinksRequired = mg.energyDrinkRequired;
@@ -143,6 +144,18 @@ public class MiniGameScreen : LordUIScreen
             playButtonLayout.LoadFromLayout("NoEnergyDrink");
         }
 	}
+
+    private bool AnyPlayerNotWorkingOut()
+    {
+        foreach (var p in userData.players)
+        {
+            if (!p.IsWorkingOut())
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 
     void SetHighScore(MiniGamesEntry mg)
     {
