@@ -210,8 +210,11 @@ public class NeedsSubstitutionScreen : LordUIScreen
         {
             restoreCostValue += GetCostFromPlayer(playerId);
         }
-		// The goalkeeper is priced without a null check, unlike the restore loop.
-		restoreCostValue += GetCostFromPlayer(team.goalKeeper);
+		// The goalkeeper is priced only if set, like the restore loop.
+		if (team.goalKeeper != null)
+		{
+			restoreCostValue += GetCostFromPlayer(team.goalKeeper);
+		}
 		foreach(string playerId in team.alternatePlayers)
 		{
 			restoreCostValue += GetCostFromPlayer(playerId);
