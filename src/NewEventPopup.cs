@@ -17,7 +17,7 @@ public class NewEventPopup : LordUIMsgBox
     {
         events = EventChallengeManager.Instance.GetEvents();
         // With more than one event, the last one marked as main tier wins; if none is marked,
-        // mainEvent stays null.
+        // the first event is used.
         if (events.Count == 1)
         {
             mainEvent = events[0];
@@ -30,6 +30,10 @@ public class NewEventPopup : LordUIMsgBox
                 {
                     mainEvent = e;
                 }
+            }
+            if (mainEvent == null && events.Count > 0)
+            {
+                mainEvent = events[0];
             }
         }
 
