@@ -38,7 +38,7 @@ namespace NodeCanvas.Tasks.Conditions
         {
             // The cast starts at a fixed height of 0.5 and looks only at the x/z offset from ball
             // to goal.
-            Vector3 direction = new Vector3(oppGoalPos.x - ball.Position.x, 0.5f, oppGoalPos.z - ball.Position.z).normalized;
+            Vector3 direction = new Vector3(oppGoalPos.x - ball.Position.x, 0f, oppGoalPos.z - ball.Position.z).normalized;
             // The literal layer mask limits which colliders the sweep can report.
             bool result = Physics.SphereCastNonAlloc(
                 new Vector3(ball.Position.x, 0.5f, ball.Position.z),
