@@ -134,7 +134,6 @@ public class PA_FallDown : PlayerAction
 				if (accumTime > animInfo.fallDownAnimLen)
 				{
 					mover.StopMove();
-					timeInFloor = 3f;
 					accumTime = 0;
 					// Animations without goToFloor skip the floor wait and go straight to standing
 					// up.
