@@ -148,8 +148,7 @@ public class PA_KickToGoal : PlayerAction
 	private void OnKickNow(object sender, GameEvent e)
 	{
 		// The kick only happens if this player still owns the ball when the animation event
-		// arrives; otherwise the listener is dropped, and the action stays in WaitForKick with
-		// nothing left to finish it.
+		// arrives; otherwise the listener is dropped and the action finishes.
 		if (MonoBehaviorSingleton<Ball>.Instance.GetBallPlayerOwner() == player)
 		{
 			mover.StopMove();
@@ -167,6 +166,8 @@ public class PA_KickToGoal : PlayerAction
 		{
 			Debug.LogWarningFormat("I don't have the ball anymore");
 			ExitAction();
+			state = State.None;
+			SetActionFinished();
 		}
     }
 }
