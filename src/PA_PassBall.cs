@@ -200,7 +200,7 @@ public class PA_PassBall : PlayerAction
     /// </summary>
     private void TargetPlayerKickToGoal()
     {
-        PlayerLogic gk = targetPlayer.GetTeam().GetGoalKeeper();
+        PlayerLogic gk = targetPlayer.GetOpposingTeam().GetGoalKeeper();
 
         // Team1 and Team2 face opposite goals, so the same keeper x maps to mirrored left/right
         // columns.
