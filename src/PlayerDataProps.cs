@@ -269,14 +269,14 @@ public class PlayerDataProps
 		switch (q)
 		{
 			case PlayerQuality.RARE:
-				return quality == PlayerQuality.RARE || quality == PlayerQuality.EPIC || quality == PlayerQuality.LEGENDARY;
+				return quality == PlayerQuality.RARE || quality == PlayerQuality.EPIC || quality == PlayerQuality.LEGENDARY || quality == PlayerQuality.MYTHICAL;
 			case PlayerQuality.EPIC:
-				return quality == PlayerQuality.EPIC || quality == PlayerQuality.LEGENDARY;
+				return quality == PlayerQuality.EPIC || quality == PlayerQuality.LEGENDARY || quality == PlayerQuality.MYTHICAL;
 			case PlayerQuality.LEGENDARY:
-				return quality == PlayerQuality.LEGENDARY;
+				return quality == PlayerQuality.LEGENDARY || quality == PlayerQuality.MYTHICAL;
             default:
-                // COMMON and any unlisted quality pass; MYTHICAL is not counted as meeting RARE,
-                // EPIC or LEGENDARY.
+                // COMMON and any unlisted quality pass; MYTHICAL is counted as meeting RARE,
+                // EPIC and LEGENDARY.
                 return true;
         }
     }
@@ -427,9 +427,9 @@ public class PlayerDataProps
     public float GetStaminaRecoveryTimeInSecs()
     {
         float recoverPerTick = 1f / GameConstants.recoverFullStaminaInSeconds;
-        // Based on the stored value, not GetStamina, so recovery that has already happened since
-        // the last update is not subtracted.
-        float val = (1f - this.stamina) / recoverPerTick;
+        // Based on GetStamina, so recovery that has already happened since the last update is
+        // subtracted.
+        float val = (1f - GetStamina()) / recoverPerTick;
         return val;
     }
 
