@@ -675,11 +675,12 @@ public class PlayerEditor :  MonoBehaviorSingleton<PlayerEditor>
 		currentPlayerIdx = Mathf.Clamp( currentPlayerIdx + 1, 0, playerList.Count - 1 );
 		
 		PopupLoading.Instance.Show();
-		// The callback ignores res and passes pd straight to SetPlayerData, which reads pd.pid at
-		// once in CopyFromPlayerDataToUI, so a failed fetch has to hand back a usable appearance.
+		// The callback passes pd to SetPlayerData only when res is true, since SetPlayerData reads
+		// pd.pid at once in CopyFromPlayerDataToUI.
 		BlackLord.Instance.GetPlayerData( playerList[currentPlayerIdx].pid, delegate (bool res, PlayerAppearance pd) {
 			PopupLoading.Instance.Hide();
-			PlayerEditor.Instance.SetPlayerData( pd );
+			if( res )
+				PlayerEditor.Instance.SetPlayerData( pd );
 		});
 	}
 
@@ -691,7 +692,8 @@ public class PlayerEditor :  MonoBehaviorSingleton<PlayerEditor>
 		PopupLoading.Instance.Show();
 		BlackLord.Instance.GetPlayerData( playerList[currentPlayerIdx].pid, delegate (bool res, PlayerAppearance pd) {
 			PopupLoading.Instance.Hide();
-			PlayerEditor.Instance.SetPlayerData( pd );
+			if( res )
+				PlayerEditor.Instance.SetPlayerData( pd );
 		});
 	}
 
