@@ -113,7 +113,8 @@ public class PlayerFactory : MonoBehaviorSingleton<PlayerFactory>
         if (EmblemCache.IsAvailable())
         {
             Texture2D userEmblem = EmblemCache.Instance.GetSmallEmblemTexture(UserDataManager.Instance.UserData.userId.ToString());
-            newPlayerTemplateTex = SetEmblem(userEmblem, newPlayerTemplateTex, UserDataManager.Instance.UserData.emblemAlignment);
+            if (userEmblem != null)
+                newPlayerTemplateTex = SetEmblem(userEmblem, newPlayerTemplateTex, UserDataManager.Instance.UserData.emblemAlignment);
         }
 
         return newPlayerTemplateTex;

@@ -732,7 +732,8 @@ public class PlayerPartsFactory : MonoBehaviorSingleton<PlayerPartsFactory>
 		// The emblem is looked up by the current user's id, not by teamData, so it reflects the
 		// signed-in user's club.
 		Texture2D smallEmblemTex = MonoBehaviorSingleton<EmblemCache>.Instance.GetSmallEmblemTexture(Singleton<UserDataManager>.Instance.UserData.userId.ToString());
-		newPlayerTex = MonoBehaviorSingleton<PlayerFactory>.Instance.SetEmblem(smallEmblemTex, newPlayerTex, teamData.emblemAlignment);
+		if (smallEmblemTex != null)
+			newPlayerTex = MonoBehaviorSingleton<PlayerFactory>.Instance.SetEmblem(smallEmblemTex, newPlayerTex, teamData.emblemAlignment);
 
 		ApplyTexture(newPlayerTex);
 	}
