@@ -640,7 +640,7 @@ public static class PlayerLogicHelper
             distance = Vector3.Distance(playerRef.Position, pv[i].transform.position);
             if (distance < clostestDist && pv[i].IsPlayingInField())
             {
-                if (!includeGoalKeeper || pv[i].GetPlayerType() != PlayerType.Mid)             // penalty kick
+                if (includeGoalKeeper || pv[i].GetPlayerType() != PlayerType.Gk)             // penalty kick
                 {
                     if (excludeList == null || !excludeList.Contains(pv[i]))
                     {
