@@ -197,9 +197,9 @@ public class PlayerMover : MonoBehaviour
 
 		if (state == State.Moving)
 		{
-			// The direction uses the unflattened argument minus the player position, so it may
-			// carry a Y component before normalizing.
-			movDir = targetPoint - player.Position;
+			// The direction uses the flattened target minus the flattened player position, so it
+			// stays on the XZ plane.
+			movDir = this.targetPoint - new Vector3 (player.Position.x, 0.0f, player.Position.z);
 			distanceToTarget = movDir.magnitude;
 			movDir.Normalize ();
 		}
@@ -387,8 +387,8 @@ public class PlayerMover : MonoBehaviour
 
 	void SubTargetPointReached ()
 	{
-		// The real target is resumed at the current speed, which also becomes the new maxSpeed.
-		StartMove (targetPoint, movSpeed);
+		// The real target is resumed at the current speed, keeping the existing maxSpeed.
+		StartMove (targetPoint, maxSpeed);
 	}
 
 	void TargetPointReached ()
