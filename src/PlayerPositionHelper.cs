@@ -54,6 +54,6 @@ public static class PlayerPositionHelper
 			result = new Vector3 (result.x * -1.0f, result.y, result.z * -1.0f);
 		}
 		// team A change sides => attacking side change
-		return result + ((!attacking) ? Vector3.zero : attackOfs);
+		return result + ((!attacking) ? Vector3.zero : ((ts == TeamSide.Team2) ? new Vector3 (attackOfs.x * -1.0f, attackOfs.y, attackOfs.z * -1.0f) : attackOfs));
 	}
 }
