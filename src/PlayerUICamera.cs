@@ -144,12 +144,13 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     }
 
     /// <summary>
-    /// Hides all four cached objects first so only one model is in view, then points
+    /// Hides all four cached objects and the on-demand player first so only one model is in view, then points
     /// PlayerPartsFactory at the shown one before switching cameras.
     /// </summary>
     public void ShowCachedGK(CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
+        if (nonCachedPlayer != null) nonCachedPlayer.SetActive(false);
         cachedShirtGK.SetActive(false);
         cachedShirtPlayer.SetActive(false);
         cachedGK.SetActive(false);
@@ -173,6 +174,7 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     public void ShowCachedPlayer(CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
+        if (nonCachedPlayer != null) nonCachedPlayer.SetActive(false);
         cachedShirtGK.SetActive(false);
         cachedShirtPlayer.SetActive(false);
         cachedGK.SetActive(false);
@@ -209,6 +211,10 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     public void CreateAndShowPlayer(PlayerAppearance playerAppearanceDef, TeamData teamDef = null, CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
+        if (cachedGK != null) cachedGK.SetActive(false);
+        if (cachedPlayer != null) cachedPlayer.SetActive(false);
+        if (cachedShirtGK != null) cachedShirtGK.SetActive(false);
+        if (cachedShirtPlayer != null) cachedShirtPlayer.SetActive(false);
         // Check if previous player has same id
         if (StringUtil.Compare(playerAppearanceDef.pid, nonCachedPlayerId) == 0)
         {
