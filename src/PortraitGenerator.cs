@@ -84,11 +84,14 @@ public class PortraitGenerator : MonoBehaviorSingleton<PortraitGenerator>
         players = new List<PlayerAppearanceEntry>();
         players.Add(MasterList<PlayerAppearanceMasterList, PlayerAppearanceEntry>.Instance.Entries[0]);
         int i = 0;
+        currentPlayer = 0;
         Debug.LogFormat("Create player {0}", players[i].Id);
         portraitTakenDict.Add(players[i].Id, File.Exists(Application.dataPath + PORTRAIT_EDITOR_PATH +
             PORTRAIT_PREFIX + players[i].Id + PORTRAIT_EXTENSION));
         pictureTimer = new CounterTimer(FIRST_PICTURE_TIME);
         takingPictures = true;
+        PlayerAppearance mpPlayerDef = MasterList<PlayerAppearanceMasterList, PlayerAppearanceEntry>.Instance.GetPlayerAppearanceDefinitionFromId(players[i].Id);
+        playerUICamera.CreateAndShowPlayer(mpPlayerDef, null, CreationMode.FOR_PORTRAIT);
     }
 
     void OnMasterListRead(bool res)
