@@ -91,9 +91,8 @@ public class PosAndRotInterpolator : MonoBehaviorSingleton<PosAndRotInterpolator
 		
 		if(state != State.Idle)
 		{
-			// The interrupted tween is finished at the new endPos and endQ, because parameters are
-			// still the new call's.
-			objT.position = endPos;
+			// The interrupted tween is finished at its own stored end position and rotation.
+			objT.position = this.endPos;
 			
 			if(lookAtT != null)
 			{
@@ -101,7 +100,7 @@ public class PosAndRotInterpolator : MonoBehaviorSingleton<PosAndRotInterpolator
 			}
 			else
 			{
-				objT.rotation = endQ;
+				objT.rotation = this.endQ;
 			}
 			
 			state = State.Idle;
