@@ -29,8 +29,8 @@ public class ShineEffect : MonoBehaviour
 	{
 		timer = new CounterTimer();
 		
-		// Starts off; the timer must exist before SetState, which is why it is created first.
-		SetState(ShineState.OFF);
+		// Starts waiting; the timer must exist before SetState, which is why it is created first.
+		SetState(ShineState.WAITING);
     }
 
     public void SetState(ShineState newState)
