@@ -59,7 +59,7 @@ public class ShiverEffect : MonoBehaviour
     {
         currentTime += dt;
         float factor = currentTime / rotationDuration;
-        float zRotation = MathUtils.EaseOutElastic(currentTime, intialZRotation - endZRotation, intialZRotation, rotationDuration);
+        float zRotation = MathUtils.EaseOutElastic(currentTime, endZRotation - intialZRotation, intialZRotation, rotationDuration);
 
         transform.localRotation = Quaternion.Euler(new Vector3(0, 0, zRotation));
 
