@@ -47,11 +47,15 @@ public class StadiumSequenceCamera : MonoBehaviour
 	{
 		if(!active) return;
 		
-		// The stadium may load after Start, so the lookup is retried, but lookAtPos is only
-		// computed in Start.
+		// The stadium may load after Start, so the lookup is retried and lookAtPos is
+		// computed once it is found.
 		if(lookAtObject == null)
 		{
 			lookAtObject = GameObject.FindWithTag("Stadium");
+			if(lookAtObject != null)
+			{
+				lookAtPos = new Vector3(lookAtObject.transform.position.x, lookAtObject.transform.position.y + offsetY, lookAtObject.transform.position.z);
+			}
 		}
 		accumTime += UnityEngine.Time.deltaTime * speed;
 		// Lerp from the current position with a growing factor eases in; once accumTime reaches 1
