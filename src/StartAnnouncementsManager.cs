@@ -63,7 +63,10 @@ public class StartAnnouncementsManager : Singleton<StartAnnouncementsManager>
                 Singleton<RewardsViewManager>.Instance.ShowPrizeScreen(RewardType.STARTER_PACK_REWARD, PrizeItemType.GEMS, PrizeItemType.GEMS.ToString(), startRewardsChecker.StarterPackGems);
                 break;
             case StartAnouncementsTypes.START_UP_GIFT:
-                MonoBehaviorSingleton<StartUpGiftsManager>.Instance.ShowNextGift();
+                // With every gift shown on an earlier start, no message comes to close: the chain
+                // goes on at once.
+                if (!MonoBehaviorSingleton<StartUpGiftsManager>.Instance.ShowNextGift())
+                    ShowNextAnnouncement(this, null);
                 break;
             case StartAnouncementsTypes.NEW_EVENT:
                 LordUIMsgBoxManager.Instance.ShowPopup("NewEventPopup");

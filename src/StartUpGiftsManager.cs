@@ -36,9 +36,12 @@ public class StartUpGiftsManager : MonoBehaviorSingleton<StartUpGiftsManager> {
 		return startupGifts.Count > 0;
 	}
 	public bool ShowNextGift() {
-		if(startupGifts.Count > 0) {
+		while(startupGifts.Count > 0) {
 			StartupGiftInfo startupGift = startupGifts[0];
 			startupGifts.RemoveAt(0);
+			if(PlayerPrefs.HasKey(GIFT_SHOWED_KEY_PREFIX + startupGift.id)) {
+				continue;
+			}
 			ShowGift(startupGift);
 			return true;
 		}

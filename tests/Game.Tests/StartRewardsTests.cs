@@ -1,4 +1,5 @@
 using System.IO;
+using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,28 @@ public partial class StartTests
         Assert.Equal(missionEntry.skullies + challengeEntry.skullies, user.softCurrency);
         Assert.Equal(missionEntry.gems + challengeEntry.gems, user.hardCurrency);
         Assert.Equal(MissionBaseItem.MISSION_POINTS, user.missionGlobalProgress);
+    }
+
+    [Fact]
+    public void AStartUpGiftShownOnAnEarlierStartLetsTheDaysAnnouncementsGoOn()
+    {
+        string savedUser = ReturningUser();
+        ServerState state = new ServerState();
+        state.StartupGifts.Add("{\"id\": 7, \"msg\": \"Welcome back\", \"giftStrings\": \"{\\\"content\\\": []}\"}");
+        using (StandInServer server = new StandInServer(TestSupport.FreePort(), state))
+        {
+            server.Start();
+            Release(savedUser);
+            Singleton<StartRewardsChecker>.Release();
+            Singleton<StartAnnouncementsManager>.Release();
+            Singleton<CommandsManager>.Release();
+            PlayerPrefs.SetString(GameServer.BaseURLKey, server.BaseURL);
+            PlayerPrefs.SetInt("ClaimedStartupGift_7", 1);
+            PlayerPrefs.SetInt("ShowedStartupGift_7", 1);
+            System.Console.SetIn(new StringReader("frames 300\nclick DailyRewards/closeButton\nframes 30\nclick PrizeScreen/closeButton\nframes 30\n"));
+            Program.Main();
+        }
+        Assert.True(LordUIManager.Instance.IsActive(NewEventPopup.POPUP_NAME));
     }
 
     /// <summary>
