@@ -56,18 +56,30 @@ public class StarterPackSection : MonoBehaviour
 
         itemsPool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(packListItemPrefab.name);
 
-        // Five rows in a fixed order: pack, gems, coins, player, ball.
-        AddItem().InitWithPack(packEntry.boosterPack);
-        AddItem().InitWithGems(packEntry.gems.ToString());
-        AddItem().InitWithSkullies(packEntry.skullies.ToString());
-        AddItem().InitWithPlayer(packEntry.playerId);
-        AddItem().InitWithBall(packEntry.ballId);
+        AddPackItems();
 
         UpdateTimeVars();
         dailyGiftText.SetTags(packEntry.dailyGiftGems, packEntry.dailyGiftDuration);
         worthText.SetTags(packEntry.worth);
         priceText.SetTags(packEntry.price);
         titleText.SetTags(LordUILocalization.Instance.GetText("PackOfferNames", packEntry.packOfferType.ToString(), packEntry.packOfferType.ToString()));
+    }
+
+    private void AddPackItems()
+    {
+        // Five rows in a fixed order: pack, gems, coins, player, ball.
+        AddItem().InitWithPack(packEntry.boosterPack);
+        AddItem().InitWithGems(packEntry.gems.ToString());
+        AddItem().InitWithSkullies(packEntry.skullies.ToString());
+        AddItem().InitWithPlayer(packEntry.playerId);
+        AddItem().InitWithBall(packEntry.ballId);
+    }
+
+    private void OnEnable()
+    {
+        // Start fills the rows on the first enable; later enables refill what OnDisable returned.
+        if (packEntry == null || items.Count > 0) return;
+        AddPackItems();
     }
 
     PackOfferItem AddItem()
