@@ -457,6 +457,7 @@ public class Team : MonoBehaviour {
             if (players[i].IsGoalKeeper())
             {
                 players[i] = DestroyAndRebuildAsPlayer(players[i]);
+                players[i].SetPlayerIndex(i);
                 continue;
             }
 
@@ -546,7 +547,7 @@ public class Team : MonoBehaviour {
                 subsId = replacePlayer.GetPlayerId();
 
                 int replacedIdx = replacedPlayer.GetPlayerIndex();
-                int replacePlayerIdx = replacePlayer.GetPlayerIndex();
+                int replacePlayerIdx = Array.IndexOf(alternatePlayers, replacePlayer);
 
                 // The outgoing player takes the incoming player's bench slot and index, and the
                 // incoming player takes the outgoing one's field slot, or goal with index 0; the
