@@ -14,6 +14,8 @@ public class TeamCatalog : MonoBehaviorSingleton<TeamCatalog>
     /// </summary>
     private GetTeamDataDlg getTeamDataCallback;
 
+    private GetTeamDataDlg getRivalTeamDataCallback;
+
     //local
     private Dictionary <string, TeamData> teamDataDictionary;
     /// <summary>
@@ -237,12 +239,12 @@ public class TeamCatalog : MonoBehaviorSingleton<TeamCatalog>
     }
 
     /// <summary>
-    /// Shares getTeamDataCallback with RetrieveTeamDataFromSocialId, so only one of the two
-    /// requests can be pending at a time.
+    /// Holds its callback in getRivalTeamDataCallback, apart from RetrieveTeamDataFromSocialId, so
+    /// one request of each kind can be pending at a time.
     /// </summary>
     public void GetRivalTeamUniform(string playerId, GetTeamDataDlg getTeamDataDlgCallback)
     {
-        getTeamDataCallback = getTeamDataDlgCallback;
+        getRivalTeamDataCallback = getTeamDataDlgCallback;
         MonoBehaviorSingleton<BlackLord>.Instance.GetPlayerData(playerId, HandleGetPlayerDataRes);        
     }
 
@@ -270,8 +272,8 @@ public class TeamCatalog : MonoBehaviorSingleton<TeamCatalog>
             alternatePlayers = null
         };
                 
-        // Throws if getTeamDataCallback is null, since it is called here without a check.
-        getTeamDataCallback(res, rivalTeamData);
+        // Throws if getRivalTeamDataCallback is null, since it is called here without a check.
+        getRivalTeamDataCallback(res, rivalTeamData);
     }
 
 }
