@@ -88,6 +88,7 @@ public class TeamEditorEmblemsList : MonoBehaviorSingleton<TeamEditorEmblemsList
 
     void EndLoading()
     {
+        wait = false;
         MonoBehaviorSingleton<TeamEditorManager>.Instance.loadingScreen.Hide();
         emblemsLoaded = true;
     }
