@@ -111,8 +111,8 @@ public class UpgradeCharacterPanel : MonoBehaviour
 		// Pool lookup goes by prefab name, so the prefab name must match the name of a registered
 		// pool.
 		portraitsPool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(portraitPrefab.name);
-		// Read once per Init and used later to block sacrificing the only goalkeeper; it is not
-		// recounted after an upgrade removes players.
+		// Read at Init and read again on each upgrade click, then used to block sacrificing every
+		// goalkeeper.
 		userGKAmount = userData.GetGoalkeepersAmount();
 
 		currentPlayerProps = playerProps;
@@ -851,8 +851,9 @@ public class UpgradeCharacterPanel : MonoBehaviour
 	
 	void OnUpgradeClick()
 	{
-		// Uses the goalkeeper count read at Init to keep the team from losing its only goalkeeper.
-		if(isSacrificingGK && userGKAmount == 1) // we can't upgrade using our only goalkeeper as a mat
+		// Uses the current goalkeeper count to keep the team from losing all of its goalkeepers.
+		userGKAmount = userData.GetGoalkeepersAmount();
+		if(isSacrificingGK && GetSacrificedGKAmount() >= userGKAmount) // we can't upgrade using our only goalkeeper as a mat
 		{
 			string title = LordUILocalization.Instance.GetText("CharacterScreen", "CantUpgradeTitle", "CantUpgradeTitle");
 			string message = LordUILocalization.Instance.GetText("CharacterScreen", "MinimumGKMessage", "MinimumGKMessage");
@@ -1019,6 +1020,19 @@ public class UpgradeCharacterPanel : MonoBehaviour
 		}
 		
 		return meetAmount;
+	}
+	
+	private int GetSacrificedGKAmount()
+	{
+		int amount = 0;
+		for(int i = 0; i < playersDataToScrifice.Count; i++)
+		{
+			if(playersDataToScrifice[i].playerType == PlayerType.GK)
+			{
+				amount++;
+			}
+		}
+		return amount;
 	}
 	
 	private void OnHigherSacrificePopupClose(LordUIMsgBox popup, MsgBoxResult result)
