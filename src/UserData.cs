@@ -696,11 +696,19 @@ public class UserData
     {
         this.players.Remove(playerData);
 
-        // Only team 0 is repaired: a removed player left in teams 1 or 2 keeps a dangling id.
-        int playerIndex = this.GetPlayerIndexOnTeam(playerData.playerId, 0);
-        if (playerIndex != -1)
+        // Every team lineup that held the removed player gets the hole filled.
+        for (int teamIndex = 0; teamIndex < 3; teamIndex++)
         {
-            this.AddRandomReservePlayerToTeam(0, playerIndex);
+            if (this.GetTeamPlayersArray(teamIndex) == null)
+            {
+                continue;
+            }
+
+            int playerIndex = this.GetPlayerIndexOnTeam(playerData.playerId, teamIndex);
+            if (playerIndex != -1)
+            {
+                this.AddRandomReservePlayerToTeam(teamIndex, playerIndex);
+            }
         }
     }
 
@@ -974,8 +982,8 @@ public class UserData
     public void SetLastTournamentUnlocked()
     {
         // Picks the tournament before the first locked one. If all are unlocked,
-        // lastTournamentUnlocked stays the first entry. An empty list throws.
-        this.lastTournamentUnlocked = tournamentsProgress[0].tournamentId;
+        // lastTournamentUnlocked stays the last entry. An empty list throws.
+        this.lastTournamentUnlocked = tournamentsProgress[tournamentsProgress.Count - 1].tournamentId;
         for (int i = 1; i < tournamentsProgress.Count; i++)
         {
             if (this.tournamentsProgress[i].tournamentUnlocked == false)

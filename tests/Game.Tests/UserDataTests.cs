@@ -50,4 +50,39 @@ public class UserDataTests
         Assert.Equal(6, manager.UserData.hardCurrency);
         Assert.Equal(0, manager.UserData.xpBooster);
     }
+
+    [Fact]
+    public void ASacrificedReserveLeavesTheOtherSavedTeams()
+    {
+        TestSupport.FreshStart();
+        UserDataManager.Instance.InitUser(null);
+        UserData user = UserDataManager.Instance.UserData;
+        string[] ids = { "keeper_01", "defender_01", "defender_02", "defender_03", "striker_01", "striker_02", "striker_03", "defender_04", "striker_04", "keeper_02", "striker_05" };
+        foreach (string id in ids)
+            user.players.Add(new PlayerDataProps(id, id));
+        user.SaveTeam(0, ids[1..], 0);
+        user.SaveTeam(1, ids[..10], 0);
+        user.SaveTeam(2, ids[..10], 0);
+
+        // keeper_01, a reserve outside the first team, is used up in an upgrade: the two other
+        // teams get the one player they lack in its place.
+        user.RemovePlayer(user.GetPlayerData("keeper_01"));
+        Assert.Equal("striker_05", user.team2PlayerIds[0]);
+        Assert.Equal("striker_05", user.team3PlayerIds[0]);
+        Assert.Equal(ids[1..], user.team1PlayerIds);
+    }
+
+    [Fact]
+    public void WithEveryCupUnlockedTheLastUnlockedIsTheNewest()
+    {
+        TestSupport.FreshStart();
+        UserDataManager.Instance.InitUser(null);
+        UserData user = UserDataManager.Instance.UserData;
+
+        // Winning the later cups unlocks them in turn; the cups screen opens on the newest.
+        Singleton<ProgressManager>.Instance.ResetTournamentsProgress();
+        Singleton<ProgressManager>.Instance.UnlockTournament("cup_prison");
+        Singleton<ProgressManager>.Instance.UnlockTournament("cup_olympic");
+        Assert.Equal("cup_olympic", user.lastTournamentUnlocked);
+    }
 }
