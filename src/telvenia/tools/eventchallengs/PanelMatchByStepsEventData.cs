@@ -288,6 +288,9 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 				txtError.text = "Steps are missing!";
 			}
 
+			txtError.color = !isValid ? Color.red : Color.green;
+			txtError.gameObject.SetActive(true);
+
 			if (isValid)
 			{
 				EventTierMatchDataDefinition dataDefinition = new EventTierMatchDataDefinition {startDifficultyLevel = startAmount, endDifficultyLevel = endAmount, score=scorePerGoal,
@@ -309,8 +312,9 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 				dataDefinition.complete = completeGlobal;
 	
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is written to inpData, where LoadData reads it back.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				inpData.text = encoded64;
 			}
 		}
 

@@ -260,6 +260,9 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 				txtError.text = "Steps are missing!";
 			}
 
+			txtError.color = !isValid ? Color.red : Color.green;
+			txtError.gameObject.SetActive(true);
+
 			if (isValid)
 			{
 				EventTierPenaltyDataDefinition dataDefinition = new EventTierPenaltyDataDefinition {goalkeeperLevelStart = startAmount, goalkeeperLevelEnd = endAmount, 

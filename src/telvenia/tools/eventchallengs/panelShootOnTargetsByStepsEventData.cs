@@ -298,6 +298,9 @@ namespace telvenia.tools.eventchallengs
                 txtError.text = "Steps are missing!";
             }
 
+            txtError.color = validData ? Color.green : Color.red;
+            txtError.gameObject.SetActive(true);
+
             if (validData)
             {
                 EventTierKickToTargetsDataDefinition jsonToEncode = new EventTierKickToTargetsDataDefinition()
