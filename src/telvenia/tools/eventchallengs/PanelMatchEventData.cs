@@ -69,8 +69,9 @@ public class PanelMatchEventData : MonoBehaviour {
 			{
 				EventChallengeMatchDataDefinition dataDefinition = new EventChallengeMatchDataDefinition {teamUser = goalkeeper, teamRival = goals};
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is copied to the system clipboard.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				GUIUtility.systemCopyBuffer = encoded64;
 			}
 		}
 	}
