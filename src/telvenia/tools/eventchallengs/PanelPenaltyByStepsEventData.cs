@@ -283,8 +283,9 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 				dataDefinition.complete = completeGlobal;
 	
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is written to the data field.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				inpData.text = encoded64;
 			}
 		}
 
