@@ -75,8 +75,9 @@ public class PanelPenaltyEventData : MonoBehaviour {
 			{
 				EventChallengePenaltyDataDefinition dataDefinition = new EventChallengePenaltyDataDefinition {playerId = player, goalkeeperId = goalkeeper, complete = goalAmount};
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is copied to the system clipboard.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				GUIUtility.systemCopyBuffer = encoded64;
 			}
 		}
 	}
