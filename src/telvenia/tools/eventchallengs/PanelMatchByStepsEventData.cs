@@ -101,6 +101,10 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 			//if load
 			if (!string.IsNullOrEmpty(inpData.text))
 			{
+				// LoadFromB64 returns null only for empty text, which the guard above already
+				// rules out; bad Base64 or JSON fails inside the decode or parse, before the old
+				// steps are cleared.
+				var dataDefinition = LoadFromB64<EventTierMatchDataDefinition>(inpData.text);
 				milestones.Clear();
 				if(milestoneObjs.Count > 0)
 				{
@@ -113,10 +117,6 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 					}
 				}
 				milestoneObjs.Clear();
-
-				// LoadFromB64 returns null only for empty text, which the guard above already
-				// rules out; bad Base64 or JSON fails inside the decode or parse.
-				var dataDefinition = LoadFromB64<EventTierMatchDataDefinition>(inpData.text);
 
 				inpStartLevel.text = dataDefinition.startDifficultyLevel.ToString();
 				inpEndLevel.text = dataDefinition.endDifficultyLevel.ToString();

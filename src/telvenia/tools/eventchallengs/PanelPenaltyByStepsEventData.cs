@@ -95,6 +95,7 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 			//if load
 			if (!string.IsNullOrEmpty(inpData.text))
 			{
+				var dataDefinition = LoadFromB64<EventTierPenaltyDataDefinition>(inpData.text);
 				milestones.Clear();
 				if(milestoneObjs.Count > 0)
 				{
@@ -107,8 +108,6 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 					}
 				}
 				milestoneObjs.Clear();
-
-				var dataDefinition = LoadFromB64<EventTierPenaltyDataDefinition>(inpData.text);
 
 				// The tier's goalkeeper level range fills the same start and end fields used by
 				// Generate.

@@ -97,6 +97,9 @@ namespace telvenia.tools.eventchallengs
         {
             if (!string.IsNullOrEmpty(inpData.text))
             {
+                // Base64 that won't decode, or JSON of another shape, throws here before the old
+                // steps are cleared.
+                EventTierKickToTargetsDataDefinition eventDefinition = LoadFromB64<EventTierKickToTargetsDataDefinition>(inpData.text);
                 milestones.Clear();
                 if (milestoneObjs.Count > 0)
                 {
@@ -111,9 +114,6 @@ namespace telvenia.tools.eventchallengs
 
                 milestoneObjs.Clear();
 
-                // Base64 that won't decode, or JSON of another shape, throws here after the old
-                // steps are already cleared.
-                EventTierKickToTargetsDataDefinition eventDefinition = LoadFromB64<EventTierKickToTargetsDataDefinition>(inpData.text);
                 inpDifficulty.text = eventDefinition.difficulty.ToString();
                 inpMinScore.text = eventDefinition.minScore.ToString();
                 inpMaxScore.text = eventDefinition.maxScore.ToString();
@@ -331,6 +331,7 @@ namespace telvenia.tools.eventchallengs
 
                 string json = JsonUtility.ToJson(jsonToEncode);
                 string encoded = StringUtil.EncodeTo64(json);
+                inpData.text = encoded;
             }
         }
 
