@@ -12,7 +12,7 @@ public partial class StartTests
     {
         Release(savedUser);
         string example = Example();
-        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("click CupsScreen/cupArrowLeft")) + commands));
+        Console.SetIn(new StringReader(example.Substring(0, example.IndexOf("click eventsItemPrefab/playButton#1")) + commands));
         Program.Main();
     }
 
@@ -57,7 +57,7 @@ public partial class StartTests
     public void AMiniGameRoundsHitScoresAndTheResultScreenShowsIt()
     {
         PlayFromTheCupsScreen(ReturningUser(),
-            "click CupsScreen/cupArrowLeft\nframes 60\nclick eventsItemPrefab/playButton#2\nframes 100\nclick MiniGameScreen/playButton\nframes 300\n");
+            "frames 60\nclick eventsItemPrefab/playButton#2\nframes 100\nclick MiniGameScreen/playButton\nframes 300\n");
         Assert.True(MatchManager.Instance.IsCurrentStateKickToTargets());
         MiniGameScoreboard scoreboard = MiniGameScoreboard.Instance;
         Assert.Equal(0, scoreboard.GetScore());
@@ -88,5 +88,15 @@ public partial class StartTests
         // The new user's full XP boost adds its 50% (gameConstants.json) to the play's XP.
         int xp = StartMatchInfo.miniGameResult.xpAmount;
         Assert.Equal((xp + xp / 2).ToString(), result.xpAmount.text);
+
+        // Shown again for the next play, the screen pays that play's skullies as well.
+        TestSupport.RunFramesUntil(result.CanBeClosed, 30 * 30);
+        UserData user = UserDataManager.Instance.UserData;
+        int skullies = user.softCurrency;
+        LordUIManager.Instance.DeactivateGUI(MiniGameResultScreen.GUIName);
+        StartMatchInfo.miniGameResult.skulliesAmount = 10;
+        LordUIManager.Instance.ActivateGUI(MiniGameResultScreen.GUIName);
+        TestSupport.RunFramesUntil(() => user.softCurrency != skullies, 60);
+        Assert.Equal(skullies + 10, user.softCurrency);
     }
 }

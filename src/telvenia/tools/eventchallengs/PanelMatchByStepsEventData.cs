@@ -101,6 +101,10 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 			//if load
 			if (!string.IsNullOrEmpty(inpData.text))
 			{
+				// LoadFromB64 returns null only for empty text, which the guard above already
+				// rules out; bad Base64 or JSON fails inside the decode or parse, before the old
+				// steps are cleared.
+				var dataDefinition = LoadFromB64<EventTierMatchDataDefinition>(inpData.text);
 				milestones.Clear();
 				if(milestoneObjs.Count > 0)
 				{
@@ -113,10 +117,6 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 					}
 				}
 				milestoneObjs.Clear();
-
-				// LoadFromB64 returns null only for empty text, which the guard above already
-				// rules out; bad Base64 or JSON fails inside the decode or parse.
-				var dataDefinition = LoadFromB64<EventTierMatchDataDefinition>(inpData.text);
 
 				inpStartLevel.text = dataDefinition.startDifficultyLevel.ToString();
 				inpEndLevel.text = dataDefinition.endDifficultyLevel.ToString();
@@ -288,6 +288,9 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 				txtError.text = "Steps are missing!";
 			}
 
+			txtError.color = !isValid ? Color.red : Color.green;
+			txtError.gameObject.SetActive(true);
+
 			if (isValid)
 			{
 				EventTierMatchDataDefinition dataDefinition = new EventTierMatchDataDefinition {startDifficultyLevel = startAmount, endDifficultyLevel = endAmount, score=scorePerGoal,
@@ -309,8 +312,9 @@ public class PanelMatchByStepsEventData : MonoBehaviour {
 				dataDefinition.complete = completeGlobal;
 	
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is written to inpData, where LoadData reads it back.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				inpData.text = encoded64;
 			}
 		}
 

@@ -95,6 +95,7 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 			//if load
 			if (!string.IsNullOrEmpty(inpData.text))
 			{
+				var dataDefinition = LoadFromB64<EventTierPenaltyDataDefinition>(inpData.text);
 				milestones.Clear();
 				if(milestoneObjs.Count > 0)
 				{
@@ -107,8 +108,6 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 					}
 				}
 				milestoneObjs.Clear();
-
-				var dataDefinition = LoadFromB64<EventTierPenaltyDataDefinition>(inpData.text);
 
 				// The tier's goalkeeper level range fills the same start and end fields used by
 				// Generate.
@@ -260,6 +259,9 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 				txtError.text = "Steps are missing!";
 			}
 
+			txtError.color = !isValid ? Color.red : Color.green;
+			txtError.gameObject.SetActive(true);
+
 			if (isValid)
 			{
 				EventTierPenaltyDataDefinition dataDefinition = new EventTierPenaltyDataDefinition {goalkeeperLevelStart = startAmount, goalkeeperLevelEnd = endAmount, 
@@ -280,8 +282,9 @@ public class PanelPenaltyByStepsEventData : MonoBehaviour {
 				dataDefinition.complete = completeGlobal;
 	
 				string str = JsonUtility.ToJson(dataDefinition);
-				// The encoded text is kept only in this local.
+				// The encoded text is written to the data field.
 				string encoded64 = StringUtil.EncodeTo64(str);
+				inpData.text = encoded64;
 			}
 		}
 
