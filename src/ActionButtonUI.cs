@@ -302,13 +302,13 @@ public class ActionButtonUI : MonoBehaviour
 		// This mapping must match the index constants and the order of icons.
 		switch (idx)
 		{
-			case 1:
+			case StuntIndex:
 				return SpecialActionTypeHelper.GetSpecialAction(SpecialActionType.StunOpponents);
-			case 2:
+			case SuperSpeedIndex:
 				return SpecialActionTypeHelper.GetSpecialAction(SpecialActionType.SuperSpeed);
-			case 3:
+			case GoalX2Index:
 				return SpecialActionTypeHelper.GetSpecialAction(SpecialActionType.GoalX2);
-			case 4:
+			case PenaltyIndex:
 				return SpecialActionTypeHelper.GetSpecialAction(SpecialActionType.Penalty);
 			default:
 				return SpecialActionTypeHelper.GetSpecialAction(SpecialActionType.SuperShoot);
