@@ -143,7 +143,7 @@ public class CheatsMainMenuScreen : MonoBehaviour
 	{
 		// The cheat adds a pack only while fewer than 4 slots are filled; the slot view is
 		// refreshed either way.
-		if (UserDataManager.Instance.UserData.boosterPackSlots.Count < 4)
+		if (UserDataManager.Instance.UserData.boosterPackSlots.Count < UserData.MAX_BOOSTER_PACK_SLOTS)
 		{
 			// The upper bound is exclusive, so any of the three pack types can be chosen.
 			int randomIdx = UnityEngine.Random.Range(0, boosterPacks.Length);

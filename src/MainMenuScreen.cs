@@ -98,7 +98,7 @@ public class MainMenuScreen : ScreenWithLoading {
         // Always takes exactly four slots from the pool. FillSlots, GetBoosterSlot and the open
         // handler all rely on there being four slots.
         Pool packSlotPool = MonoBehaviorSingleton< PoolManager>.Instance.GetPool(boosterPackSlotPrefab.name);
-        for ( int i = 0; i < 4; ++i )
+        for ( int i = 0; i < UserData.MAX_BOOSTER_PACK_SLOTS; ++i )
         {
             BoosterPackSlot packSlot =  packSlotPool.Retrieve().GetComponent<BoosterPackSlot>();
             packSlot.transform.SetParent(boosterPackSlotsParent);
@@ -243,10 +243,10 @@ public class MainMenuScreen : ScreenWithLoading {
 
         // Slot 3 is the last of the four slots, so nothing sits after it to shift down and no
         // extra save is made here.
-        if (slotIndex != 3)
+        if (slotIndex != UserData.MAX_BOOSTER_PACK_SLOTS - 1)
         {
             //update the ready to open if the slot is ready
-            for (int i = slotIndex + 1; i < 4; i++)
+            for (int i = slotIndex + 1; i < UserData.MAX_BOOSTER_PACK_SLOTS; i++)
             {
                 //check closed slots
                 if (i == userData.slotActive)

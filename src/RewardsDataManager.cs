@@ -205,7 +205,7 @@ public class RewardsDataManager : Singleton<RewardsDataManager>
     {
         if (forSlots)
         {
-            if (userData.boosterPackSlots.Count < 4)
+            if (userData.boosterPackSlots.Count < UserData.MAX_BOOSTER_PACK_SLOTS)
             {
                 userData.boosterPackSlots.Add(boosterPackType);
             }
