@@ -318,13 +318,13 @@ public class MatchInfoScreen : LordUIScreen
             for (int i = 0; i < teamAPlayersParent.childCount; i++)
             {
                 Transform t = teamAPlayersParent.GetChild(i);
-                t.localScale = Vector3.one * 0.8f;
+                t.localScale = Vector3.one * GameConstants.IPHONE_X_PLAYER_PORTRAIT_SCALE;
             }
 
             for (int j = 0; j < teamBPlayersParent.childCount; j++)
             {
                 Transform t = teamBPlayersParent.GetChild(j);
-                t.localScale = Vector3.one * 0.8f;
+                t.localScale = Vector3.one * GameConstants.IPHONE_X_PLAYER_PORTRAIT_SCALE;
             }
         }
 
