@@ -49,14 +49,14 @@ public class AudioManager : MonoBehaviorSingleton<AudioManager>
 	{
 		soundASList = GetSoundList();
 
-		musicAS = gameObject.AddComponent<AudioSource>() as AudioSource;
+		musicAS = gameObject.AddComponent<AudioSource>();
 		musicAS.playOnAwake = false;
-		musicIntroAS = gameObject.AddComponent<AudioSource>() as AudioSource;
+		musicIntroAS = gameObject.AddComponent<AudioSource>();
 		musicIntroAS.playOnAwake = false;
 		fxASList = new AudioSource[Channels];
 		for (int i = 0; i < Channels; ++i)
 		{
-			fxASList[i] = gameObject.AddComponent<AudioSource>() as AudioSource;
+			fxASList[i] = gameObject.AddComponent<AudioSource>();
 			fxASList[i].playOnAwake = false;
 		}
 	}

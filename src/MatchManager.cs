@@ -416,7 +416,7 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
 			Debug.Log("Autogoal");
 			// On an own goal, the credited player is the first player of the team that was awarded
 			// the goal. It is not the player who touched the ball last.
-			Team team = TeamManager.Instance.GetTeam((TeamSide)ts);
+			Team team = TeamManager.Instance.GetTeam(ts);
             playerScorer = team.GetPlayers()[0];
         } else {
             playerScorer = scorer;
@@ -426,7 +426,7 @@ public class MatchManager : MonoBehaviorSingleton<MatchManager> {
         TeamManager.Instance.GetTeam(TeamSide.Team2).ForceCancelAllActions();
 
         blackboard.SetValue("targetPlayer", playerScorer);
-        GameEventDispatcher.Instance.Dispatch(this, new EvnGoal((TeamSide)ts, playerScorer));
+        GameEventDispatcher.Instance.Dispatch(this, new EvnGoal(ts, playerScorer));
     }
 
     public void SetPenaltyGoalForTeam(TeamSide ts, PlayerLogic scorer)

@@ -518,7 +518,7 @@ public class PlayerLogic : MonoBehaviour
 
     public void AttachCup(GameObject cupPrefab, Vector3 localPos, Quaternion localRot)
     {
-        GameObject cup = GameObject.Instantiate(cupPrefab) as GameObject;
+        GameObject cup = GameObject.Instantiate(cupPrefab);
         cup.transform.SetParent(handProxyBone);
         cup.transform.localPosition = localPos;
         cup.transform.localRotation = localRot;
@@ -679,7 +679,7 @@ public class PlayerLogic : MonoBehaviour
 			DeactivateFX();
 		}
 
-		currentEffect = GameObject.Instantiate(particlesEffect[(int)fx]) as GameObject;
+		currentEffect = GameObject.Instantiate(particlesEffect[(int)fx]);
         currentEffect.transform.SetParent(transform);
         currentEffect.transform.localPosition = Vector3.zero;
 

@@ -75,7 +75,7 @@ public class TeamEditorEmblemsList : MonoBehaviorSingleton<TeamEditorEmblemsList
 
     void OnEmblemGenerated(bool res, Texture2D fullEmblem)
     {
-        GameObject go = Instantiate(emblemElementPrefab) as GameObject;
+        GameObject go = Instantiate(emblemElementPrefab);
         TeamEditorEmblemListElement element = go.GetComponent<TeamEditorEmblemListElement>();
         // currentEmblem has not moved since the request, so this is the generated emblem's id.
         element.Init(emblemDefShortList[currentEmblem].eid);

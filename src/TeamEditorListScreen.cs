@@ -23,7 +23,7 @@ public class TeamEditorListScreen : MonoBehaviorSingleton<TeamEditorListScreen>
         List<TeamEntry> list = MasterList<TeamMasterList, TeamEntry>.Instance.Entries;
         for (int i = 0; i < list.Count; i++)
         {
-            GameObject go = Instantiate(listElementPrefab) as GameObject;
+            GameObject go = Instantiate(listElementPrefab);
             go.transform.SetParent(contentTransform);
             TeamEditorTeamElement team = go.GetComponent<TeamEditorTeamElement>();
             team.Init(list[i]);
