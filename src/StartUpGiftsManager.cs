@@ -36,18 +36,17 @@ public class StartUpGiftsManager : MonoBehaviorSingleton<StartUpGiftsManager> {
 		return startupGifts.Count > 0;
 	}
 	public bool ShowNextGift() {
-		while(startupGifts.Count > 0) {
+		if(startupGifts.Count > 0) {
 			StartupGiftInfo startupGift = startupGifts[0];
 			startupGifts.RemoveAt(0);
-			if(PlayerPrefs.HasKey(GIFT_SHOWED_KEY_PREFIX + startupGift.id)) {
-				continue;
-			}
-			ShowGift(startupGift);
-			return true;
+			return ShowGift(startupGift);
 		}
 		return false;
 	}
-	private void ShowGift(StartupGiftInfo gift) {
+	/// <summary>
+	/// True when a gift's message is showing, this one's or a later one's.
+	/// </summary>
+	private bool ShowGift(StartupGiftInfo gift) {
 		// The shown flag is written before the message appears, so each gift is displayed at most
 		// once.
 		bool alreadyShowed = PlayerPrefs.HasKey(GIFT_SHOWED_KEY_PREFIX + gift.id);
@@ -58,9 +57,10 @@ public class StartUpGiftsManager : MonoBehaviorSingleton<StartUpGiftsManager> {
 			//-- SHOW GIFT
 			currentPrizesList = new List<Prize>(gift.gifts);
 			StartupGiftMessage.Show(gift.msg);
+			return true;
 		} else {
 			// Already shown gifts are skipped in favour of the next one.
-			ShowNextGift();
+			return ShowNextGift();
 		}
 	}
 
