@@ -20,13 +20,21 @@ public class CheatsPlayerList : LordUIScroll {
 
     #region Players listing
     /// <summary>
-    /// Lists the user's current players, and each click removes that player.
+    /// The lists may be asked for before Start has run (its object activated in the same frame),
+    /// so what Start fetches is fetched here if still missing.
     /// </summary>
-    public void ListPlayersToRemove() {
+    void InitBeforeStart() {
         if (userData == null)
             userData = Singleton<UserDataManager>.Instance.UserData;
         if (pool == null)
             pool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(itemPrefab.name);
+    }
+
+    /// <summary>
+    /// Lists the user's current players, and each click removes that player.
+    /// </summary>
+    public void ListPlayersToRemove() {
+        InitBeforeStart();
         List<PlayerDataProps> players = userData.players;
 
         for (int i = 0; i < players.Count; i++) {
@@ -42,10 +50,7 @@ public class CheatsPlayerList : LordUIScroll {
     /// duplicates are offered.
     /// </summary>
     public void ListPlayersToAdd() {
-        if (userData == null)
-            userData = Singleton<UserDataManager>.Instance.UserData;
-        if (pool == null)
-            pool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(itemPrefab.name);
+        InitBeforeStart();
         List<PlayerPropertiesEntry> entries = MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.Entries;
 
         for (int i = 0; i < entries.Count; i++) {
