@@ -102,7 +102,7 @@ public class MiniGameScreen : LordUIScreen
         // After the 11 draws fail, only working out rules a player out, so an injured player may
         // be shown; this loop has no draw limit and ends only once a drawn player is not working
         // out, so it runs only when the roster holds such a player.
-        if( limit < 0 && AnyPlayerNotWorkingOut())
+        if( limit < 0 && userData.players.Exists(p => !p.IsWorkingOut()))
         {
             while (random.IsWorkingOut())
             {
@@ -144,18 +144,6 @@ public class MiniGameScreen : LordUIScreen
             playButtonLayout.LoadFromLayout("NoEnergyDrink");
         }
 	}
-
-    private bool AnyPlayerNotWorkingOut()
-    {
-        foreach (var p in userData.players)
-        {
-            if (!p.IsWorkingOut())
-            {
-                return true;
-            }
-        }
-        return false;
-    }
 
     void SetHighScore(MiniGamesEntry mg)
     {
