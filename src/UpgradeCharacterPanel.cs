@@ -63,7 +63,6 @@ public class UpgradeCharacterPanel : MonoBehaviour
 	/// value, unlike sacrificed players.
 	/// </summary>
 	private int absCansXpToSacrifice;
-	private int userGKAmount;
 	private bool isSacrificingGK;
 	private float sacrificeCost;
 	private float sacrificeXpPercentage;
@@ -111,9 +110,6 @@ public class UpgradeCharacterPanel : MonoBehaviour
 		// Pool lookup goes by prefab name, so the prefab name must match the name of a registered
 		// pool.
 		portraitsPool = MonoBehaviorSingleton<PoolManager>.Instance.GetPool(portraitPrefab.name);
-		// Read at Init and read again on each upgrade click, then used to block sacrificing every
-		// goalkeeper.
-		userGKAmount = userData.GetGoalkeepersAmount();
 
 		currentPlayerProps = playerProps;
 		playerMaxed = currentPlayerProps.progressData.HasReachedMaxLevel();
@@ -852,8 +848,7 @@ public class UpgradeCharacterPanel : MonoBehaviour
 	void OnUpgradeClick()
 	{
 		// Uses the current goalkeeper count to keep the team from losing all of its goalkeepers.
-		userGKAmount = userData.GetGoalkeepersAmount();
-		if(isSacrificingGK && GetSacrificedGKAmount() >= userGKAmount) // we can't upgrade using our only goalkeeper as a mat
+		if(isSacrificingGK && playersDataToScrifice.FindAll(p => p.playerType == PlayerType.GK).Count >= userData.GetGoalkeepersAmount()) // we can't upgrade using our only goalkeeper as a mat
 		{
 			string title = LordUILocalization.Instance.GetText("CharacterScreen", "CantUpgradeTitle", "CantUpgradeTitle");
 			string message = LordUILocalization.Instance.GetText("CharacterScreen", "MinimumGKMessage", "MinimumGKMessage");
@@ -1020,19 +1015,6 @@ public class UpgradeCharacterPanel : MonoBehaviour
 		}
 		
 		return meetAmount;
-	}
-	
-	private int GetSacrificedGKAmount()
-	{
-		int amount = 0;
-		for(int i = 0; i < playersDataToScrifice.Count; i++)
-		{
-			if(playersDataToScrifice[i].playerType == PlayerType.GK)
-			{
-				amount++;
-			}
-		}
-		return amount;
 	}
 	
 	private void OnHigherSacrificePopupClose(LordUIMsgBox popup, MsgBoxResult result)
