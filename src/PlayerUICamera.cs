@@ -144,17 +144,26 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     }
 
     /// <summary>
-    /// Hides all four cached objects and the on-demand player first so only one model is in view, then points
-    /// PlayerPartsFactory at the shown one before switching cameras.
+    /// Hides the four cached objects and the on-demand player, so the model shown next is the only
+    /// one in view.
+    /// </summary>
+    void HideModels()
+    {
+        if (nonCachedPlayer != null) nonCachedPlayer.SetActive(false);
+        if (cachedShirtGK != null) cachedShirtGK.SetActive(false);
+        if (cachedShirtPlayer != null) cachedShirtPlayer.SetActive(false);
+        if (cachedGK != null) cachedGK.SetActive(false);
+        if (cachedPlayer != null) cachedPlayer.SetActive(false);
+    }
+
+    /// <summary>
+    /// Hides every model first so only one is in view, then points PlayerPartsFactory at the shown
+    /// one before switching cameras.
     /// </summary>
     public void ShowCachedGK(CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
-        if (nonCachedPlayer != null) nonCachedPlayer.SetActive(false);
-        cachedShirtGK.SetActive(false);
-        cachedShirtPlayer.SetActive(false);
-        cachedGK.SetActive(false);
-        cachedPlayer.SetActive(false);
+        HideModels();
 
         if (creationMode == CreationMode.FOR_PORTRAIT_SHIRT)
         {
@@ -174,11 +183,7 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     public void ShowCachedPlayer(CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
-        if (nonCachedPlayer != null) nonCachedPlayer.SetActive(false);
-        cachedShirtGK.SetActive(false);
-        cachedShirtPlayer.SetActive(false);
-        cachedGK.SetActive(false);
-        cachedPlayer.SetActive(false);
+        HideModels();
 
         if (creationMode == CreationMode.FOR_PORTRAIT_SHIRT)
         {
@@ -211,10 +216,7 @@ public class PlayerUICamera : MonoBehaviorSingleton<PlayerUICamera>
     public void CreateAndShowPlayer(PlayerAppearance playerAppearanceDef, TeamData teamDef = null, CreationMode creationMode = CreationMode.FOR_UI)
     {
         playerInfoRotator.ResetRotation();
-        if (cachedGK != null) cachedGK.SetActive(false);
-        if (cachedPlayer != null) cachedPlayer.SetActive(false);
-        if (cachedShirtGK != null) cachedShirtGK.SetActive(false);
-        if (cachedShirtPlayer != null) cachedShirtPlayer.SetActive(false);
+        HideModels();
         // Check if previous player has same id
         if (StringUtil.Compare(playerAppearanceDef.pid, nonCachedPlayerId) == 0)
         {
