@@ -40,6 +40,7 @@ public class BasicEventItem : MonoBehaviour
 		eventChallengeManager = MonoBehaviorSingleton<EventChallengeManager>.Instance;
 		userDataManager = Singleton<UserDataManager>.Instance;
 		lordUIMsgBoxManager = LordUIMsgBoxManager.Instance;
+		gameEventDispatcher = GameEventDispatcher.Instance;
 		lordUILayout = GetComponent<LordUILayout>();
 		// Subclasses set up through CustomAwake, which runs after the shared references are
 		// fetched.
