@@ -501,8 +501,8 @@ public class MissionAndChallengeRegister : MonoBehaviorSingleton<MissionAndChall
                         }
                         break;
                 }
+                CheckGlobalMissionBar(list, data);
             }
-            CheckGlobalMissionBar(list, data);
         }
     }
 
@@ -563,8 +563,8 @@ public class MissionAndChallengeRegister : MonoBehaviorSingleton<MissionAndChall
                         }
                         break;
                 }
+                CheckGlobalMissionBar(list, data);
             }
-            CheckGlobalMissionBar(list, data);
         }
     }
 
@@ -1117,9 +1117,8 @@ public class MissionAndChallengeRegister : MonoBehaviorSingleton<MissionAndChall
                         break;
 
                     case MissionType.CompletePlayerCollection:
-                        // A null player returns from the whole method, so entries after this one
-                        // in the list are not checked in that call.
-                        if (player == null) { return; }
+                        // Without a player there is no album category to check.
+                        if (player == null) { break; }
                         bool completed = true;
                         var albumCategory = player.GetPropertiesDef().albumCategory;
                         var listPlayers = MasterList<PlayerPropertiesMasterList, PlayerPropertiesEntry>.Instance.Entries;

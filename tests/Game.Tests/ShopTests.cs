@@ -104,4 +104,31 @@ public class ShopTests
         Assert.True(mission.missionClaimed);
         Assert.Equal(soft + entry.skullies, user.softCurrency);
     }
+
+    [Fact]
+    public void PenaltyAndCollectionRegistersAdvanceOnlyTheMissionsTheyCount()
+    {
+        UserData user = NewUser();
+        MissionAndChallengeRegister register = MonoBehaviorSingleton<MissionAndChallengeRegister>.Instance;
+        ChallengeMissionUserData Mission(MissionType type, int progress, int complete)
+        {
+            ChallengeMissionUserData data = new ChallengeMissionUserData { missionId = type.ToString(), missionType = type, missionProgress = progress, missionComplete = complete };
+            user.missionsData.Add(data);
+            return data;
+        }
+
+        // With the missions bar full, a rival's penalty goal completes nothing: a mission done
+        // earlier does not advance the bar's missions again.
+        user.missionGlobalProgress = 100;
+        Mission(MissionType.ConvertGoals, 1, 1);
+        ChallengeMissionUserData bar = Mission(MissionType.CompleteMissionBar, 0, 5);
+        register.RegisterPenaltyGoalForTeam(TeamSide.Team2);
+        Assert.Equal(0, bar.missionProgress);
+
+        // A collection registered without a player still counts the missions after a whole-album one.
+        Mission(MissionType.CompletePlayerCollection, 0, 1);
+        ChallengeMissionUserData anyPlayer = Mission(MissionType.CollectionablePlayers, 0, 3);
+        register.RegisterCollectionablePlayers();
+        Assert.Equal(1, anyPlayer.missionProgress);
+    }
 }
