@@ -96,10 +96,14 @@ public class PA_WaitPassBall : PlayerAction
     }
 
     /// <summary>
-    /// The listener is removed only on finish. Since the action can be cancelled, a cancel leaves
-    /// it registered.
+    /// The listener is removed on finish and on cancel.
     /// </summary>
     public override void OnFinish()
+    {
+        MonoBehaviorSingleton<GameEventDispatcher>.Instance.RemoveListener("EvnBallChangeOwner", OnBallChangeOwner, "PA_WaitPassBall");
+    }
+
+    protected override void OnCancel()
     {
         MonoBehaviorSingleton<GameEventDispatcher>.Instance.RemoveListener("EvnBallChangeOwner", OnBallChangeOwner, "PA_WaitPassBall");
     }
