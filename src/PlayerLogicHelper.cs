@@ -900,8 +900,8 @@ public static class PlayerLogicHelper
                 continue;
             }
             // For Team2 the test is mirrored. A teammate is kept when his z is at least this
-            // player's z minus 2, so with this player at z 10, a teammate at z 8 is kept.
-            if (!sideIsRight && player.Position.z > players[i].Position.z + 2f)
+            // player's z plus 2, so with this player at z 10, a teammate at z 12 is kept.
+            if (!sideIsRight && player.Position.z > players[i].Position.z - 2f)
             {
                 continue;
             }

@@ -227,6 +227,18 @@ public class MatchTests
         ball.TelePort(new Vector3(10f, 0.2f, -Field.Instance.GetLength() / 2f - 1f));
         Assert.Same(TeamManager.Instance.GetTeam2().GetGoalKeeper(), WaitForOwnerWith<PA_GoalKeeperThrowBall>());
         Assert.Equal("Playing", graph.currentStateName);
+
+        // Team2 attacks +z: a teammate 3 ahead of the keeper is in front of him, one 1 behind is not.
+        PlayerLogic[] team2 = TeamManager.Instance.GetTeam2().GetPlayers();
+        PlayerLogic keeper = TeamManager.Instance.GetTeam2().GetGoalKeeper();
+        PlayerLogic mate = Array.Find(team2, p => p.CanReceiveNewAction());
+        keeper.SetPosition(Vector3.zero);
+        foreach (PlayerLogic p in team2)
+            p.SetPosition(new Vector3(p.Position.x, 0f, -10f));
+        mate.SetPosition(new Vector3(3f, 0f, 3f));
+        Assert.Same(mate, PlayerLogicHelper.GetClosestTeamPlayerInFrontOfMe(keeper, 30f));
+        mate.SetPosition(new Vector3(3f, 0f, -1f));
+        Assert.Null(PlayerLogicHelper.GetClosestTeamPlayerInFrontOfMe(keeper, 30f));
     }
 
     /// <summary>
