@@ -223,13 +223,12 @@ public class EventTierView : BasicEventItem {
     if (milestones != null) {
       for (int i = 0; i < milestones.Length; i++) {
         if (milestones[i] != null) {
-          milestones[i].gameObject.SetActive(false);
-          Destroy(milestones[i]);
+          milestones[i].GetComponent<PoolGameObject>().Return();
         }
       }
     }
 
-    // Markers are pooled; old ones are hidden and their components destroyed before rebuilding.
+    // Markers are pooled; old ones are returned to the pool before rebuilding.
     milestones = new EventMilestonePointView[eventChallengeMilestones.GetNumMilestones()];
 		Pool pool = PoolManager.Instance.GetPool("Milestone");
 
