@@ -67,11 +67,9 @@ public class EventPenaltyView : BasicEventItem {
 	}
 
 	/// <summary>
-	/// Replaces the base Awake wiring; balls are gathered from children, including inactive ones.
+	/// Runs after the base Awake wiring; balls are gathered from children, including inactive ones.
 	/// </summary>
 	protected override void CustomAwake() {
-		this.gameEventDispatcher = GameEventDispatcher.Instance;
-
 		if(openEventButton != null)
 			this.openEventButton.onClick.AddListener(this.OpenEventPopup);
 

@@ -142,8 +142,6 @@ public class EventTierView : BasicEventItem {
 	}
 
 	protected override void CustomAwake() {
-		this.gameEventDispatcher = GameEventDispatcher.Instance;
-
 		if(openEventButton != null)
 			this.openEventButton.onClick.AddListener(this.OpenEventPopup);
 
